@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class Rotate : MonoBehaviour
+{
+	private Vector3 angle;
+
+	private void Start()
+	{
+		angle = base.transform.eulerAngles;
+	}
+
+	private void Update()
+	{
+		// The object spins about Y at 100 degrees per second, whatever the frame rate.
+		angle.y += Time.deltaTime * 100f;
+		base.transform.eulerAngles = angle;
+	}
+}
