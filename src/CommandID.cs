@@ -1,0 +1,19 @@
+public enum CommandID
+{
+    DriveLeftFrontWheel,
+    DriveLeftBackWheel,
+    DriveRightFrontWheel,
+    DriveRightBackWheel,
+    RotateLeft,
+    RotateRight,
+    RotateArmLeft,
+    RotateArmRight,
+    OpenSmallArm,
+    CloseSmallArm,
+    RiseBigArm,
+    DownBigArm,
+    OpenShovel,
+    CloseShovel,
+    RotateGrappleFollowClockwise,
+    RotateGrappleCounterClockwise
+}

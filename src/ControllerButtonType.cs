@@ -1,0 +1,6 @@
+public enum ControllerButtonType
+{
+    Button,
+    AxisPositive,
+    AxisNegative
+}

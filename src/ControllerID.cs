@@ -1,0 +1,7 @@
+public enum ControllerID
+{
+    PS4,
+    PS3,
+    TAITO,
+    Custom
+}

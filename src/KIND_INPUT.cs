@@ -1,0 +1,6 @@
+public enum KIND_INPUT
+{
+    KeyBoard,
+    GamePad,
+    VirtualKeyBoard
+}

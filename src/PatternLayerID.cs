@@ -1,0 +1,8 @@
+public enum PatternLayerID
+{
+    JIS,
+    Komatsu,
+    Custom,
+    None,
+    none = None
+}
