@@ -29,7 +29,7 @@ namespace UnityEngine
             foreach (GameObject g in GameObject.all.ToArray()) g.destroyed = true;
             GameObject.all.Clear();
             behaviours.Clear(); pendingDestroy.Clear(); timedDestroy.Clear(); invokes.Clear();
-            fixedAccumulator = 0f;
+            fixedAccumulator = 0f; loading = 0;
             Time.ResetClock();
             SceneManager.ResetScenes();
             Application.ResetApp();
@@ -118,9 +118,19 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
+        static int loading;
+        /// <summary>While a scene is being built, no Awake or OnEnable runs: Unity sets every serialized field first.</summary>
+        public static void BeginSceneLoad() { loading++; }
+        /// <summary>Ends the build of a scene: Awake and OnEnable for everything that is active, as Unity does after a load.</summary>
+        public static void EndSceneLoad()
+        {
+            if (loading > 0 && --loading > 0) return;
+            foreach (GameObject g in GameObject.all.ToArray()) if (!g.destroyed && g.transform.parent == null) RefreshActive(g);
+        }
+
         internal static void Register(Component c)
         {
-            if (c is MonoBehaviour mb)
+            if (c is MonoBehaviour mb && loading == 0)
             {
                 behaviours.Add(mb);
                 RefreshBehaviour(mb);
@@ -130,6 +140,7 @@ namespace UnityEngine
         /// <summary>Brings every behaviour under g in line with its active state: Awake, OnEnable, OnDisable.</summary>
         internal static void RefreshActive(GameObject g)
         {
+            if (loading > 0) return;
             bool active = g.activeInHierarchy;
             foreach (Component c in g.components.ToArray())
                 if (c is MonoBehaviour mb) RefreshBehaviour(mb);
@@ -140,7 +151,7 @@ namespace UnityEngine
 
         internal static void RefreshBehaviour(MonoBehaviour mb)
         {
-            if (mb.destroyed || mb.go == null) return;
+            if (mb.destroyed || mb.go == null || loading > 0) return;
             bool active = mb.go.activeInHierarchy;
             if (active && !mb.awoken)
             {

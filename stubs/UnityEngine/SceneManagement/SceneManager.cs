@@ -85,7 +85,9 @@ namespace UnityEngine.SceneManagement
             names[h] = sceneName;
             activeHandle = h;
             Time.LevelLoaded();
-            sceneBuilder?.Invoke(sceneName);
+            EngineLoop.BeginSceneLoad();
+            try { sceneBuilder?.Invoke(sceneName); }
+            finally { EngineLoop.EndSceneLoad(); }
             sceneLoaded?.Invoke(new Scene(h), LoadSceneMode.Single);
         }
 

@@ -1,0 +1,6 @@
+public enum EventID
+{
+    FinishedNotify,
+    OnFallSoilSuccess,
+    OnCallObiCollision
+}

@@ -1,0 +1,6 @@
+public enum LevelDigging
+{
+    Level1,
+    Level2,
+    Level3
+}
