@@ -130,7 +130,7 @@ namespace UnityEngine
 
         internal static void Register(Component c)
         {
-            if (c is MonoBehaviour mb && loading == 0)
+            if (c is MonoBehaviour mb)
             {
                 behaviours.Add(mb);
                 RefreshBehaviour(mb);
