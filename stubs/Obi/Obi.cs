@@ -76,6 +76,8 @@ namespace Obi
 
         /// <summary>Two objects touch: when one side is a rope (an ObiActor in a solver) and the other an ObiCollider,
         /// that rope's solver reports a contact at distance 0 between the rope's first particle and the collider.</summary>
+        static ObiSolver() { Physics.touched += (a, b, isTrigger, phase) => { if (phase != "exit") NotifyTouch(a, b); }; }
+
         public static void NotifyTouch(GameObject a, GameObject b)
         {
             if (a == null || b == null) return;
@@ -148,22 +150,13 @@ namespace Obi
 
         internal void Register()
         {
-            Component unityCollider = FindUnityCollider();
+            Component unityCollider = GetComponent<Collider>();
             if (unityCollider == null) return;
             id = unityCollider.GetInstanceID();
             idToCollider[id] = unityCollider;
         }
 
         protected virtual void OnDisable() { idToCollider.Remove(id); }
-
-        // The engine stand-in's UnityEngine.Collider (matched by name, as this folder builds without it).
-        Component FindUnityCollider()
-        {
-            foreach (Component c in GetComponents<Component>())
-                for (Type t = c.GetType(); t != null; t = t.BaseType)
-                    if (t.FullName == "UnityEngine.Collider") return c;
-            return null;
-        }
     }
 
     public class ObiCollider : ObiColliderBase { }

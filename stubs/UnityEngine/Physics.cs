@@ -152,12 +152,12 @@ namespace UnityEngine
             if (a == null || b == null || !a.activeInHierarchy || !b.activeInHierarchy) return;
             string suffix = phase == "enter" ? "Enter" : phase == "stay" ? "Stay" : phase == "exit" ? "Exit" : null;
             if (suffix == null) { Debug.LogError("Physics.Touch: unknown phase " + phase); return; }
+            touched?.Invoke(a, b, trigger, phase);
             Collider ca = ColliderOf(a), cb = ColliderOf(b);
             if (ca == null || cb == null) { Debug.LogWarning("Physics.Touch: " + (ca == null ? a.name : b.name) + " has no collider"); return; }
             string message = (trigger ? "OnTrigger" : "OnCollision") + suffix;
             Send(a, ca, message, trigger ? (object)cb : MakeCollision(ca, cb, b));
             Send(b, cb, message, trigger ? (object)ca : MakeCollision(cb, ca, a));
-            touched?.Invoke(a, b, trigger, phase);
         }
 
         static void Send(GameObject g, Collider own, string message, object arg)
