@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Solution.Character;
 
 namespace NoVRSafetySim4
 {

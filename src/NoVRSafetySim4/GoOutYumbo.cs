@@ -19,7 +19,7 @@ namespace NoVRSafetySim4
 
         Excavator exScript;
         ChoosePanelSetting chooseGUIScript;
-        Solution.Character.WorkerController workerScript;
+        WorkerController workerScript;
 
 
         bool isGoOutYumbo;
@@ -43,7 +43,7 @@ namespace NoVRSafetySim4
             exScript = yumbo.GetComponent<Excavator>();
             // Machine controls stay locked for the whole step. OnComplete turns them back on.
             exScript.canWorking = false;
-            workerScript = Worker.GetComponent<Solution.Character.WorkerController>();
+            workerScript = Worker.GetComponent<WorkerController>();
 
             workerScript.SetActiveAgent(true);
             workerScript.Move(workerTarget.position);

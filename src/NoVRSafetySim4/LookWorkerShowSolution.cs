@@ -54,8 +54,8 @@ namespace NoVRSafetySim4
             Yumbo.transform.position = YumboDefaultPos;
             Worker.transform.position = WorkerDefaultPos;
 
-            TextManager.SetText(DynamicTextName.Guide, "novr.stage2.guide.\u0008LookWorker");
-            TextManager.SetText(DynamicTextName.InfoState, "novr.stage2.guide.\u0008LookWorker");
+            TextManager.SetText(DynamicTextName.Guide, "novr.stage2.guide.LookWorker");
+            TextManager.SetText(DynamicTextName.InfoState, "novr.stage2.guide.LookWorker");
             TextManager.SetText(DynamicTextName.SolutionContent, "safetysim.stage4.solution");
         }
 

@@ -28,7 +28,7 @@ namespace NoVRSafetySim6
 
         bool isComplete;
 
-        Solution.Character.WorkerController workerScript;
+        WorkerController workerScript;
 
         cakeslice.InteractiveOutlineEffect outlineScript;
 
@@ -54,7 +54,7 @@ namespace NoVRSafetySim6
             truckControl = truck.GetComponent<TruckControl>();
             dumperCollider = dumperColliderGO.GetComponent<BoxCollider>();
 
-            workerScript = worker.GetComponent<Solution.Character.WorkerController>();
+            workerScript = worker.GetComponent<WorkerController>();
             outlineScript = worker.GetComponent<cakeslice.InteractiveOutlineEffect>();
             // The worker's outline is turned off so no interaction hint shows during loading.
             outlineScript.ActiveOutline(false);

@@ -55,8 +55,8 @@ namespace SafetySim2
             // Animator.Play(stateNameHash 0, layer 5, normalizedTime 0): restarts that layer's
             // state from its beginning.
             exAnim.Play(0, 5, 0f);
-            TextManager.SetText(DynamicTextName.Guide, "novr.stage2.guide.\u0008LookWorker");
-            TextManager.SetText(DynamicTextName.InfoState, "novr.stage2.guide.\u0008LookWorker");
+            TextManager.SetText(DynamicTextName.Guide, "novr.stage2.guide.LookWorker");
+            TextManager.SetText(DynamicTextName.InfoState, "novr.stage2.guide.LookWorker");
             // The solution text is set up front here. The stage 1 and stage 3 versions set it when
             // the board opens.
             TextManager.SetText(DynamicTextName.SolutionContent, "safetysim.stage2.solution");
