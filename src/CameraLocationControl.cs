@@ -55,8 +55,8 @@ public class CameraLocationControl : MonoBehaviour
         {
             if (exScript.isPressForRight || exScript.isPressForLeft || Input.GetKey(KeyCode.R) || Input.GetKey(KeyCode.Y))
             {
-                isGoOut = false;
                 ChangeCameraLocation("Front");
+                isGoOut = false;
                 ChangeCanGoing(true);
             }
         }

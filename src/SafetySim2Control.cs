@@ -93,10 +93,10 @@ public class SafetySim2Control : MonoBehaviour
             // tell script state of game is finish
             isFinish = true;
 
+            workerSource.PlayOneShot(workerSource.clip);
+
             // execute step
             tutorialSteps[index].OnComplete();
-
-            workerSource.PlayOneShot(workerSource.clip);
 
             StartCoroutine(ShowSolution());
         }

@@ -11,6 +11,7 @@ public class Stage1ArrowControl : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
+		target = new GameObject("Stage1ArrowTarget").transform;
 		target.position = new Vector3(rightBar.transform.position.x - leftBar.transform.position.x, backBar.transform.position.y, forwardBar.transform.position.z - backBar.transform.position.z);		
 	}
 	
