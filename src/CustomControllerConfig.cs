@@ -28,17 +28,18 @@ public abstract class CustomControllerConfig : MonoBehaviour
         }
         listController = InteractiveJson.LoadJson<Dictionary<ControllerID, List<Pattern>>>(path);
         selectedController = PlayerPrefs.HasKey("ControllerID") ? (ControllerID)PlayerPrefs.GetInt("ControllerID") : ControllerID.PS4;
-        foreach (Pattern pattern in listController[selectedController])
-        {
-            if (pattern.isActive)
-            {
-                selectedPattern = pattern;
-            }
-        }
+        List<Pattern> patterns;
+        if (!listController.TryGetValue(selectedController, out patterns)) patterns = new List<Pattern>();
+        // The pattern chosen in the settings (PatternID), else the one the file marks active.
+        selectedPattern = (PlayerPrefs.HasKey("PatternID") ? patterns.Find(p => p.patternID == (PatternLayerID)PlayerPrefs.GetInt("PatternID")) : null)
+            ?? patterns.FindLast(p => p.isActive);
     }
 
+    /// <summary>The selected pattern's binding; the default one when the file lacks it.</summary>
     public Command GetCommand(CommandID _commandID)
     {
-        return selectedPattern.listCommand.Find(command => command.commandID == _commandID);
+        Command command = selectedPattern != null ? selectedPattern.listCommand.Find(c => c.commandID == _commandID) : null;
+        return command ?? GetDefaultConfig(selectedController, selectedPattern != null ? selectedPattern.patternID : PatternLayerID.JIS, true)
+            .listCommand.Find(c => c.commandID == _commandID);
     }
 }

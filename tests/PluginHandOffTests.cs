@@ -1,0 +1,21 @@
+using UnityEngine;
+using Xunit;
+
+public class PluginHandOffTests : GameTest
+{
+    [Fact]
+    public void ReporterDrawsInTheGuiPassAndPropagationQualityIsPassedAsFraction()
+    {
+        EngineLoop.BeginSceneLoad();
+        var logs = new GameObject("Reporter");
+        logs.AddComponent<ReporterGUI>();
+        Reporter reporter = logs.AddComponent<Reporter>();
+        new GameObject("Audio").AddComponent<ONSPPropagationSettings>().quality = 50f;
+        EngineLoop.EndSceneLoad();
+
+        Frames(1);
+        logs.SendMessage("OnGUI");    // the engine's GUI pass; the stand-in loop never runs one
+        Assert.Equal(1, reporter.drawCount);
+        Assert.Equal(0.5f, ONSPPropagation.Interface.PropagationQuality);
+    }
+}
