@@ -87,18 +87,7 @@ public class CustomControllerSetting : MonoBehaviour
     {
         PlayerPrefs.SetInt("PatternID", (int)_pattern);
         // Set color text controller
-        SetColorTabController(listPattern, _button);
-
-        // Hiển thị thông báo lỗi
-        List<Command> errorCommand = Singleton<ConfigControllerSetting>.Instance.GetDuplicateCommand();
-        if (errorCommand.Count == 0)
-        {
-            txtError.gameObject.SetActive(false);
-        }
-        else
-        {
-            txtError.gameObject.SetActive(true);
-        }        
+        SetColorTabController(this.listPattern, _button);
 
         //hiển thị điều khiển theo pattern tương ứng
         List<Pattern> listPattern = Singleton<ConfigControllerSetting>.Instance.GetListPattern();
@@ -114,6 +103,16 @@ public class CustomControllerSetting : MonoBehaviour
                 pattern.isActive = false;
             }            
         }
+        // Hiển thị thông báo lỗi
+        List<Command> errorCommand = Singleton<ConfigControllerSetting>.Instance.GetDuplicateCommand();
+        if (errorCommand.Count == 0)
+        {
+            txtError.gameObject.SetActive(false);
+        }
+        else
+        {
+            txtError.gameObject.SetActive(true);
+        }        
         // Writes back the same list object already held in the dictionary, which keeps the entry
         // set even when none existed.
         Singleton<ConfigControllerSetting>.Instance.listController[Singleton<ConfigControllerSetting>.Instance.selectedController] = listPattern;

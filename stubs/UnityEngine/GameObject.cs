@@ -75,6 +75,7 @@ namespace UnityEngine
                 return rt;
             }
             c = (Component)Activator.CreateInstance(type, true);
+            if (c is MonoBehaviour) FillSerialized(c);
             c.go = this;
             components.Add(c);
             EngineLoop.Register(c);

@@ -178,6 +178,19 @@ namespace UnityEngine
             }
         }
 
+        // Unity's serializer leaves no serialized field of a [Serializable] class null (a UnityEvent, say): AddComponent makes one.
+        internal static void FillSerialized(object target)
+        {
+            for (Type ty = target.GetType(); ty != null && ty != typeof(MonoBehaviour); ty = ty.BaseType)
+                foreach (FieldInfo f in ty.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type t = f.FieldType;
+                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsInitOnly && t.IsClass && t.IsSerializable && !t.IsAbstract && !t.IsGenericType
+                        && t.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null && f.GetValue(target) == null)
+                        f.SetValue(target, Activator.CreateInstance(t));
+                }
+        }
+
         public static T[] FindObjectsOfTypeAll<T>() where T : Object { return GameObject.all.SelectMany(g => g.components).OfType<T>().ToArray(); }
     }
 }

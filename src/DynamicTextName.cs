@@ -1,0 +1,24 @@
+public enum DynamicTextName
+{
+    Alert,
+    EvaluationUnit,
+    FinishTitle,
+    Guide,
+    InfoState,
+    NumberCollision,
+    NumberCollisonTitle,
+    NumberDrop,
+    NumberDropTitle,
+    NumberDrumTitle,
+    NumberDump,
+    NumberStepComplete,
+    NumberSuccessStepTitle,
+    NumbertimeRemain,
+    Percent,
+    Question_QuestionContent,
+    Question_Answer1,
+    Question_Answer2,
+    Question_Answer3,
+    Question_Answer4,
+    SolutionContent
+}

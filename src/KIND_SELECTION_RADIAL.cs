@@ -1,0 +1,7 @@
+public enum KIND_SELECTION_RADIAL
+{
+    Default,
+    Itself,
+    Simplest,
+    Continuous
+}
