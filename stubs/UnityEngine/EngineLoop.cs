@@ -26,7 +26,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, timer and scene: a fresh player, as at launch.</summary>
         public static void Reset()
         {
-            foreach (GameObject g in GameObject.all.ToArray()) g.destroyed = true;
+            foreach (GameObject g in GameObject.all.ToArray()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             GameObject.all.Clear();
             behaviours.Clear(); pendingDestroy.Clear(); timedDestroy.Clear(); invokes.Clear();
             fixedAccumulator = 0f;
