@@ -72,7 +72,7 @@ public class CommandButtonControl : MonoBehaviour
 
                     // Each command object must have a child named "KeyCode" holding a
                     // TextMeshProUGUI, or this throws.
-                    TextMeshProUGUI txtKeyCode = commandComponent.CommandObj.transform.Find("KeyCode").GetComponentInChildren<TextMeshProUGUI>();
+                    TextMeshProUGUI txtKeyCode = commandComponent.CommandObj.transform.Find("KeyCode").GetComponentInChildren<TextMeshProUGUI>(true);
                     txtKeyCode.text = command.buttonKeyCode;
                 }
             }
