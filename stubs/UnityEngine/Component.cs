@@ -74,6 +74,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal object waitFor;
         internal float resumeAt;
+        internal int frame;
         internal bool done;
     }
 

@@ -26,7 +26,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, timer and scene: a fresh player, as at launch.</summary>
         public static void Reset()
         {
-            foreach (GameObject g in GameObject.all.ToArray()) g.destroyed = true;
+            foreach (GameObject g in GameObject.all.ToArray()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             GameObject.all.Clear();
             behaviours.Clear(); pendingDestroy.Clear(); timedDestroy.Clear(); invokes.Clear();
             fixedAccumulator = 0f; loading = 0;
@@ -232,6 +232,7 @@ namespace UnityEngine
                 {
                     if (co.done) continue;
                     if ((co.waitFor is WaitForEndOfFrame) != endOfFrame) continue;
+                    if (!endOfFrame && co.frame == Time.frameCount) continue;
                     if (Ready(co)) Advance(co);
                 }
                 mb.coroutines.RemoveAll(c => c.done);
@@ -267,6 +268,7 @@ namespace UnityEngine
                 object y = top.Current;
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.waitFor = y;
+                co.frame = Time.frameCount;
                 if (y is WaitForSeconds ws) co.resumeAt = Time.time + ws.seconds;
                 if (y is WaitForSecondsRealtime wr) co.resumeAt = Time.realtimeSinceStartup + wr.waitTime;
                 if (y is CustomYieldInstruction c && !c.keepWaiting) { co.waitFor = null; }

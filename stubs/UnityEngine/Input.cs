@@ -19,7 +19,7 @@ namespace UnityEngine
         static readonly Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>();
         static readonly Dictionary<KeyCode, int> upFrame = new Dictionary<KeyCode, int>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static readonly HashSet<string> buttons = new HashSet<string>();
+        static readonly Dictionary<string, int> buttons = new Dictionary<string, int>();
         static readonly List<Touch> touches = new List<Touch>();
 
         static Input() { EngineLoop.OnReset += Clear; }
@@ -37,7 +37,7 @@ namespace UnityEngine
             SetKey((KeyCode)((int)KeyCode.Joystick1Button0 + n), down);
         }
         public static void SetAxis(string name, float value) { axes[name] = value; }
-        public static void SetButton(string name, bool down) { if (down) buttons.Add(name); else buttons.Remove(name); }
+        public static void SetButton(string name, bool down) { if (!down) buttons.Remove(name); else if (!buttons.ContainsKey(name)) buttons[name] = Time.frameCount + 1; }
         public static void SetTouches(params Touch[] list) { touches.Clear(); touches.AddRange(list); }
         public static void Clear() { held.Clear(); downFrame.Clear(); upFrame.Clear(); axes.Clear(); buttons.Clear(); touches.Clear(); mousePosition = Vector3.zero; }
 
@@ -56,8 +56,8 @@ namespace UnityEngine
         }
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
         public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        public static bool GetButton(string buttonName) { return buttons.Contains(buttonName); }
-        public static bool GetButtonDown(string buttonName) { return buttons.Contains(buttonName); }
+        public static bool GetButton(string buttonName) { return buttons.ContainsKey(buttonName); }
+        public static bool GetButtonDown(string buttonName) { return buttons.TryGetValue(buttonName, out int f) && f == Time.frameCount; }
         public static bool GetButtonUp(string buttonName) { return false; }
         public static bool GetMouseButton(int button) { return GetKey((KeyCode)((int)KeyCode.Mouse0 + button)); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown((KeyCode)((int)KeyCode.Mouse0 + button)); }
