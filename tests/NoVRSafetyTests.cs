@@ -89,6 +89,10 @@ public class NoVRSafetyTests : GameTest
         ex.TreadsR.AddComponent<MeshRenderer>();
         Go("Tank Thread", yumboPos, yumbo).AddComponent<BoxCollider>().isTrigger = true;
         yumbo.AddComponent<YumboColliderScript>();
+        // The on-screen sticks at rest, released: until a stick reports its pointer up, a resting stick reads
+        // as pushed every way (Vector2.Angle of a zero vector is 0), and the machine would swing by itself.
+        ex.GetJoyStickValues("Fixed JoystickLeft", Vector2.zero, true);
+        ex.GetJoyStickValues("Fixed JoystickRight", Vector2.zero, true);
         yumboCamera = Go("YumboCamera", yumbo.transform.TransformPoint(new Vector3(0, 3, 0)), yumbo, "MainCamera");
         yumboCamera.transform.rotation = Quaternion.Euler(0, yaw + 180, 0);
         yumboCamera.AddComponent<Camera>();
@@ -135,10 +139,10 @@ public class NoVRSafetyTests : GameTest
     static bool Anim(GameObject g, string param) { return g.GetComponent<Animator>().GetBool(param); }
 
     /// <summary>The stage manager with its inspector fields, woken with the scene.</summary>
-    static T Manager<T>(params object[] fields) where T : MonoBehaviour
+    static T Manager<T>(params object[] fields) where T : Component { return (T)Manager(typeof(T), fields); }
+    static Component Manager(Type type, params object[] fields)
     {
-        var go = new GameObject(typeof(T).Name);
-        T manager = go.AddComponent<T>();
+        Component manager = new GameObject(type.Name).AddComponent(type);
         for (int i = 0; i < fields.Length; i += 2) Inspector.Set(manager, (string)fields[i], fields[i + 1]);
         EngineLoop.EndSceneLoad();
         return manager;
@@ -370,5 +374,184 @@ public class NoVRSafetyTests : GameTest
         Assert.True(yumbo.transform.position.z < -195f);
         Assert.Equal(Tr("message.FinishTutorial"), Shown(DynamicTextName.FinishTitle));
         Assert.False(ex.canWorking);
+    }
+
+    // ---- stage 5: the weak board ----
+
+    [Fact]
+    public void Stage5FallFromTheBoardCheckOnFootBoardAgainAndRetryToTheFinish()
+    {
+        BuildSite(Vector3.zero, 0, new Vector3(8, 1.5f, 5), Vector3.zero);
+        GameObject board = Go("Board", new Vector3(0, 0, -5)), fake = Go("FakeBoard", new Vector3(0, 0, -5)), arrow = Go("Arrow", Vector3.zero);
+        fake.SetActive(false);
+        GameObject drop = Box("LocalDrop", new Vector3(0, 0, -5), new Vector3(3, 1, 1), true), finish = Box("Finish", new Vector3(0, 0, -15), new Vector3(3, 1, 1), true);
+        drop.AddComponent<CheckGotoGoal>();
+        finish.AddComponent<CheckGotoGoal>();
+        GameObject truck = Go("Truck", new Vector3(20, 0, 0)), tracks = yumbo.transform.Find("Tank Thread").gameObject;
+        var manager = Manager<NoVRSafety5Controller>("FadeImage", fade, "yumbo", yumbo, "broadDrop", board, "broadFake", fake, "localDrop", drop,
+            "arrowGuide", arrow, "startPoint", Vector3.zero, "humanPlayerTarget", humanTarget, "yumboCamera", yumboCamera, "yumboController", yumboController,
+            "humanPlayer", humanPlayer, "viewFocus", Go("ViewFocus", new Vector3(4, 0, -5)), "solutionButton", solutionButton, "truck", truck,
+            "goinYumboButton", goInButton, "choosePanel", choosePanel, "finishTarget", finish);
+        Frames(1);
+        Assert.Equal(Tr("ver2.stage1.message.goto_forward"), Shown(DynamicTextName.Guide));
+        Assert.False(ex.CanRotating);
+        Hold(Forward);
+        Until(() => yumbo.transform.position.z < -4.5f, 10f);
+        Physics.Touch(tracks, drop, true, "enter");
+        Frames(1);
+        Assert.True(fake.activeSelf && !board.activeSelf);
+
+        // The fake board gives way and the machine tips over (the physics' part, done here).
+        yumbo.GetComponent<Ground>().enabled = false;
+        yumbo.transform.rotation = Quaternion.Euler(70, 0, 0);
+        Frames(1);
+        Assert.True(Open(GUIName.AlertDialog));
+        Assert.Equal(Tr("message.YumboFalling"), Shown(DynamicTextName.Alert));
+        Assert.False(ex.canWorking);
+        Until(() => OnFoot, 7f);
+        yumbo.GetComponent<Ground>().enabled = true;
+        Assert.Equal(Vector3.zero, yumbo.transform.position);
+        Assert.Equal(Quaternion.identity, yumbo.transform.rotation);
+        Assert.False(Open(GUIName.AlertDialog));
+        Assert.True(arrow.activeSelf);
+        Assert.Equal(25.5f, truck.transform.position.y);
+
+        // On foot: the solution opens while the focus point is in view, and once only.
+        Seconds(2.1f);
+        Click(solutionButton);
+        Frames(1);
+        Assert.Equal(Tr("safetysim.stage5.solution"), Shown(DynamicTextName.SolutionContent));
+        Assert.False(solutionButton.activeSelf);
+        GUIManager.HideGUI(GUIName.SolutionBoard);
+        Frames(2);
+        Click(goInButton);
+        OK();
+        Until(() => !OnFoot, 2f);
+        Assert.True(board.activeSelf && !fake.activeSelf && !arrow.activeSelf);
+        Assert.True(ex.canWorking && ex.CanRotating);
+
+        Hold(Forward);
+        Until(() => yumbo.transform.position.z < -4.5f, 10f);
+        Physics.Touch(tracks, drop, true, "enter");
+        Until(() => yumbo.transform.position.z < -14.5f, 15f);
+        Assert.False(Open(GUIName.FinishDialog));
+        Physics.Touch(tracks, finish, true, "enter");
+        Frames(1);
+        Assert.True(Open(GUIName.FinishDialog));
+        Assert.Equal(Tr("message.FinishTutorial"), Shown(DynamicTextName.FinishTitle));
+    }
+
+    // ---- stages 6, 7 and 8: the swing that hits a worker ----
+
+    GameObject bucket, soil, terrain, truckSoil, dumper;
+    void LoadingSite()
+    {
+        bucket = Box("bucketBody", new Vector3(0, 1, -6), Vector3.one, true);
+        var shave = bucket.AddComponent<BucketShaveSoil>();
+        shave.bucketSoil = soil = Go("BucketSoil", bucket.transform.position, bucket);
+        shave.fallSoilParticle = Go("FallSoil", bucket.transform.position, bucket);
+        shave.fallSoilParticle.AddComponent<ParticleSystem>();
+        shave.bucketPoint1 = Go("BucketPoint1", new Vector3(0, 1, -6), bucket);
+        shave.bucketPoint2 = Go("BucketPoint2", new Vector3(0, 0.8f, -6.5f), bucket);
+        shave.fallSoilPoint = Go("FallSoilPoint", new Vector3(0, 0.5f, -6), bucket);
+        bucket.AddComponent<ChangeIsDiggingWithTerrain>().checkTriggerTerrainScript = bucket.AddComponent<CheckTriggerWithTerrain>();
+        terrain = Box("Terrain", new Vector3(-6, -1, -6), new Vector3(4, 1, 4), false, "Terrain");
+        dumper = Box("Dumper", new Vector3(8, 2, -6), new Vector3(3, 2, 4), true);
+        truckSoil = Go("TruckSoil", new Vector3(8, 2, -6), dumper);
+        truckSoil.AddComponent<ParticleSystem>();
+        truckSoil.SetActive(false);
+        dumper.AddComponent<TruckControl>().soilEffect = truckSoil;
+    }
+
+    /// <summary>Digs a bucketful in the terrain and lifts it out, curled.</summary>
+    void Dig()
+    {
+        bucket.transform.position = terrain.transform.position;
+        Physics.Touch(bucket, terrain, true, "enter");
+        Frames(2);
+        Physics.Touch(bucket, terrain, true, "exit");
+        bucket.transform.position = new Vector3(4, 3, -6);
+        Frames(2);
+        Assert.True(soil.activeSelf);
+    }
+
+    /// <summary>Swings the load over the dumper box and opens the bucket.</summary>
+    void Dump()
+    {
+        bucket.transform.position = dumper.transform.position;
+        Transform tip = bucket.transform.Find("BucketPoint2");
+        tip.position += new Vector3(0, 0.4f, 0);
+        Frames(2);
+        tip.position -= new Vector3(0, 0.4f, 0);
+    }
+
+    [Theory]
+    [InlineData(typeof(NoVRSafety6Controller), "safetysim.stage6")]
+    [InlineData(typeof(NoVRSafety7Controller), "safetysim.stage7")]
+    [InlineData(typeof(NoVRSafety8Controller), "safetysim.stage8")]
+    public void Stages678SwingAccidentSolutionTalkTheWorkerAwayAndLoadTheTruck(Type controller, string stage)
+    {
+        BuildSite(Vector3.zero, 0, new Vector3(-6, 1.5f, -14), new Vector3(2, 0, -4));
+        LoadingSite();
+        GameObject worker = Worker("Worker", new Vector3(3, 0, -8), "Worker");
+        GameObject walkTo = Go("WorkerTarget", new Vector3(1, 0, -4)), away = Go("WorkerTarget2", new Vector3(14, 0, -14));
+        Manager(controller, "yumbo", yumbo, "bucket", bucket, "dirtPile", terrain, "truck", dumper, "dumperColliderGO", dumper,
+            "worker", worker, "guide", stage + ".guide", "solutionButton", solutionButton, "fadeImage", fade, "workerTarget", walkTo.transform,
+            "solution", stage + ".solution", "goOutYumboButton", goOutButton, "choosePanel", choosePanel, "hummanPlayerTarget", humanTarget,
+            "yumboCamera", yumboCamera, "yumboController", yumboController, "humanPlayer", humanPlayer, "GoInYumboButton", goInButton,
+            "TalkButton", talkButton, "workerTarget2", away.transform);
+        Frames(1);
+        Assert.Equal(Tr(stage + ".guide"), Shown(DynamicTextName.Guide));
+        Assert.False(soil.activeSelf || ex.CanGoing);
+
+        // The worker walks into the swing area only while the machine swings.
+        Seconds(1);
+        Assert.Equal(new Vector3(3, 0, -8), worker.transform.position);
+        Hold(KeyCode.W);
+        Seconds(1);
+        Assert.True(worker.transform.position.x < 2f);
+        Input.Clear();
+        Frames(1);
+        Vector3 stood = worker.transform.position;
+        Seconds(0.5f);
+        Assert.Equal(stood, worker.transform.position);
+        Physics.Touch(yumbo, worker, true, "enter");
+        Frames(1);
+        Assert.True(Anim(worker, "IsFalling") && Open(GUIName.AlertDialog));
+        Assert.Equal(Tr("safetysim.stage6.alert_collision_worker"), Shown(DynamicTextName.Alert));
+        Until(() => Outlined(worker), 5f);
+        Assert.False(Open(GUIName.AlertDialog) || ex.canWorking);
+        Assert.Equal(new Vector3(3, 0, -8), worker.transform.position);
+        Assert.Equal(Tr("novr.stage2.guide.CheckAround"), Shown(DynamicTextName.Guide));
+        Assert.Equal(Tr(stage + ".solution"), Shown(DynamicTextName.SolutionContent));
+        Seconds(2.1f);
+        Click(solutionButton);
+        Frames(1);
+        GUIManager.HideGUI(GUIName.SolutionBoard);
+        Frames(1);
+        Assert.False(Outlined(worker) || solutionButton.activeSelf);
+
+        Click(goOutButton);
+        OK();
+        Until(() => OnFoot, 2f);
+        Assert.True(Outlined(worker));
+        Assert.Equal(Tr("choose.TalkWorkerGoOut"), Shown(DynamicTextName.Question_QuestionContent));
+        Seconds(2.1f);
+        Click(talkButton);
+        OK();
+        Seconds(2);
+        Assert.False(Outlined(worker));
+        Assert.True(worker.transform.position.x > 6f);
+        Click(goInButton);
+        OK();
+        Frames(1);
+        Assert.False(OnFoot || fade.enabled);
+        Assert.True(ex.canWorking);
+
+        Dig();
+        Assert.False(Open(GUIName.FinishDialog));
+        Dump();
+        Assert.True(truckSoil.activeSelf && Open(GUIName.FinishDialog));
+        Assert.Equal(Tr("message.FinishTutorial"), Shown(DynamicTextName.FinishTitle));
     }
 }
