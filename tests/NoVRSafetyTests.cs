@@ -129,6 +129,7 @@ public class NoVRSafetyTests : GameTest
         foreach (string p in new[] { "IsMoving", "IsFalling", "IsWorking", "IsSitWorking", "IsWaveHand" })
             anim.AddParameter(p, AnimatorControllerParameterType.Bool);
         anim.AddTransition(0, "Working", "IsWorking");
+        anim.AddTransition(0, "Idle", "IsWorking", false);
         if (instructor) w.AddComponent<InstructorManager>(); else w.AddComponent<WorkerController>();
         w.AddComponent<InteractiveOutlineEffect>();
         Go("Helmet", pos, w).AddComponent<Outline>();
@@ -553,5 +554,227 @@ public class NoVRSafetyTests : GameTest
         Dump();
         Assert.True(truckSoil.activeSelf && Open(GUIName.FinishDialog));
         Assert.Equal(Tr("message.FinishTutorial"), Shown(DynamicTextName.FinishTitle));
+    }
+
+    // ---- stage 9: reversing with the instructor ----
+
+    [Fact]
+    public void Stage9ReverseIntoWorkerAskTheInstructorAndReverseUnderTheirSignals()
+    {
+        BuildSite(new Vector3(0, 0, -185), 0, new Vector3(3, 1.5f, -200), new Vector3(3, 1.5f, -190));
+        GameObject worker = Worker("Worker", new Vector3(0, 0, -176), "Worker");
+        GameObject instructor = Worker("Instructor", new Vector3(6, 0, -190), "Instructor", true);
+        instructor.SetActive(false);
+        instructor.layer = 9;
+        var guide = instructor.GetComponent<InstructorManager>();
+        guide.instructorTarget = Go("InstructorTarget", new Vector3(4, 0, -174)).transform;
+        guide.instructorTarget2 = Go("InstructorTarget2", new Vector3(8, 0, -174)).transform;
+        guide.yumbo = yumbo.transform;
+        Manager<NoVRSafety9Manager>("worker", worker, "yumbo", yumbo, "Instructor", instructor, "yumboCamera", yumboCamera,
+            "yumboController", yumboController, "humanPlayer", humanPlayer, "GoOutYumboButton", goOutButton, "GoInYumboButton", goInButton,
+            "TalkButton", talkButton, "choosePanel", choosePanel, "humanPlayerTarget", humanTarget, "FadeImage", fade);
+        Assert.False(yumbo.GetComponent<NavMeshObstacle>().enabled);
+        Hold(Forward);
+        Until(() => Shown(DynamicTextName.Guide) == Tr("safetysim.stage9.GoBack"), 12f);
+        Assert.True(yumbo.transform.position.z < -192f);
+
+        // Backing into the worker: the alert, then the solution opens by itself after 3 s.
+        Hold(Back);
+        Until(() => yumbo.transform.position.z > -179f, 20f);
+        Physics.Touch(yumbo, worker, true, "enter");
+        Frames(1);
+        Assert.True(Anim(worker, "IsFalling") && Open(GUIName.AlertDialog));
+        Vector3 hit = yumbo.transform.position;
+        Seconds(1);
+        Assert.Equal(hit, yumbo.transform.position);
+        Input.Clear();
+        Until(() => Open(GUIName.SolutionBoard), 3f);
+        Assert.Equal(Tr("safetysim.stage9.solution"), Shown(DynamicTextName.SolutionContent));
+        GUIManager.HideGUI(GUIName.SolutionBoard);
+        Frames(1);
+        Assert.False(Open(GUIName.AlertDialog));
+        Assert.Equal(Tr("choose.GoOutExcavator"), Shown(DynamicTextName.Guide));
+        Click(goOutButton);
+        OK();
+
+        // On foot, the outlined instructor is asked to guide; they walk to their post behind the machine.
+        Until(() => OnFoot, 2f);
+        Assert.True(yumbo.GetComponent<NavMeshObstacle>().enabled);
+        Assert.True(instructor.activeSelf && !guide.enabled && Outlined(instructor));
+        Assert.Equal(new Vector3(3, 1.5f, -200), humanPlayer.transform.position);
+        Assert.Equal(Tr("choose.RequireInstructor"), Shown(DynamicTextName.Question_QuestionContent));
+        Seconds(2.1f);
+        Click(talkButton);
+        OK();
+        Frames(1);
+        Assert.True(guide.enabled);
+        Assert.False(Outlined(instructor));
+        Click(goInButton);
+        OK();
+        Frames(1);
+        Assert.False(OnFoot);
+        Until(() => !fade.enabled, 1.2f);
+        Assert.Equal(Tr("safetysim.stage4.GoStraight"), Shown(DynamicTextName.Guide));
+
+        // The safe redo: forward, then back until the instructor signals stop for 5 s, then on to the end.
+        Hold(Forward);
+        Until(() => Shown(DynamicTextName.Guide) == Tr("safetysim.stage4.GoBack"), 20f);
+        Assert.Equal(new Vector3(4, 0, -174), instructor.transform.position);
+        Hold(Back);
+        Until(() => Anim(instructor, "IsWaveHand"), 12f);
+        Assert.Equal(Tr("novr.stage9.guide.StopWaitWorker"), Shown(DynamicTextName.Guide));
+        Frames(1);
+        Vector3 stop = yumbo.transform.position;
+        Seconds(4.5f);
+        Assert.Equal(stop, yumbo.transform.position);
+        Until(() => !Anim(instructor, "IsWaveHand"), 1f);
+        Until(() => Open(GUIName.FinishDialog), 8f);
+        Assert.True(yumbo.transform.position.z > -180f);
+        Assert.Equal(Tr("message.FinishTutorial"), Shown(DynamicTextName.FinishTitle));
+        Assert.False(ex.canWorking);
+    }
+
+    // ---- stage 2: the swung load ----
+
+    static GameObject Rock(string name, Vector3 pos, Vector3 target)
+    {
+        GameObject rock = Box(name, pos, Vector3.one, true);
+        rock.AddComponent<Obi.ObiRigidbody>();
+        rock.AddComponent<RockControl>();
+        Go(name + "Target", target, rock, "Target");
+        return rock;
+    }
+
+    [Fact]
+    public void Stage2LiftLoadSwingIntoTheWorkerReplayTalkThemOutAndLoadAgain()
+    {
+        BuildSite(new Vector3(172, 10, -165), 0, new Vector3(185, 11.5f, -168), new Vector3(170, 10, -170));
+        GameObject worker = Worker("Worker", new Vector3(176, 10.29f, -172), null);
+        var touched = worker.AddComponent<WorkerCollider>();
+        GameObject rock = Rock("Rock", new Vector3(166, 10, -174), new Vector3(166, 10, -176));
+        GameObject rock2 = Rock("Rock2", new Vector3(163, 10, -170), new Vector3(163, 10, -172));
+        GameObject shovel = Box("Bucket", new Vector3(172, 11, -170), Vector3.one, true, "Shovel", yumbo);
+        GameObject area = Box("CheckArea", new Vector3(0, 13, 0), new Vector3(2, 2, 2), true);
+        area.AddComponent<CheckCollisionShovel>();
+        GameObject plane = Box("TruckBed", new Vector3(160, 11, -160), new Vector3(4, 1, 4), true, "PlaneSurface");
+        GameObject rope = Go("Rope", rock.transform.position + Vector3.up), ropeReplace = Go("RopeReplace", rock2.transform.position + Vector3.up);
+        rope.SetActive(false);
+        ropeReplace.SetActive(false);
+        Manager<NoVRSafety2Manager>("yumbo", yumbo, "shovel", shovel, "rope", rope, "ropeReplace", ropeReplace, "arrow", Go("Arrow", new Vector3(170, 14, -168)),
+            "rock", rock, "rock2", rock2, "worker", worker, "checkCollArea", area, "workerTarget", Go("WorkerTarget", new Vector3(176, 10.29f, -160)).transform,
+            "solutionButton", solutionButton, "FadeImage", fade, "yumboCamera", yumboCamera, "yumboController", yumboController, "humanPlayer", humanPlayer,
+            "TalkButton", talkButton, "GoInYumboButton", goInButton, "GoOutYumboButton", goOutButton, "choosePanel", choosePanel, "humanPlayerTarget", humanTarget);
+        Frames(1);
+        Assert.Equal(Tr("safetysim.stage2.guide.PickRockUp"), Shown(DynamicTextName.Guide));
+        Assert.False(Outlined(worker) || ex.canL || ex.canJ);
+
+        // Lift: the bucket enters the area over the rock, the worker walks to the rock and rigs it.
+        Action<GameObject> lift = hung =>
+        {
+            Assert.True(area.activeSelf);
+            Physics.Touch(shovel, area, true, "enter");
+            Frames(1);
+            Assert.False(ex.canWorking || area.activeSelf);
+            Until(() => Anim(worker, "IsWorking"), 5f);
+            Until(() => hung.activeSelf, 2f);
+        };
+        Action load = () =>
+        {
+            rock.transform.position = plane.transform.position;
+            Physics.Touch(rock, plane, true, "stay");
+            Frames(1);
+        };
+        lift(rope);
+        Assert.True(Vector3.Distance(new Vector3(166, 10.29f, -176), worker.transform.position) < 0.2f);
+        Assert.Equal(Tr("safetysim.stage2.guide.MoveRockIntoPlaneTruck"), Shown(DynamicTextName.Guide));
+        load();
+        Assert.False(rope.activeSelf);
+        Assert.Equal(Tr("safetysim.stage2.guide.PickRockUp"), Shown(DynamicTextName.Guide));
+        lift(ropeReplace);
+        Assert.True(ex.canWorking);
+
+        // The second load is swung toward the worker's spot and knocks them over.
+        Assert.Equal(Tr("safetysim.stage2.TurnLeftAndMoveRock"), Shown(DynamicTextName.Guide));
+        Until(() => worker.transform.position.x > 180f, 2f);
+        Frames(2);
+        Physics.Touch(rock2, worker, true, "enter");
+        Frames(1);
+        Assert.True(touched.isColliderShovel && Anim(worker, "IsFalling") && Open(GUIName.AlertDialog));
+        Assert.Equal(9.104f, worker.transform.position.y, 3);
+        Until(() => Outlined(worker), 7f);
+        Assert.False(rock2.activeSelf || ropeReplace.activeSelf || Open(GUIName.AlertDialog));
+        Assert.Equal(new Vector3(166, 10, -174), rock.transform.position);
+        Assert.Equal(new Vector3(176, 10.29f, -172), worker.transform.position);
+        Assert.Equal(Tr("novr.stage2.guide.LookWorker"), Shown(DynamicTextName.Guide));
+        Seconds(2.1f);
+        Click(solutionButton);
+        Frames(1);
+        Assert.Equal(Tr("safetysim.stage2.solution"), Shown(DynamicTextName.SolutionContent));
+        GUIManager.HideGUI(GUIName.SolutionBoard);
+        Frames(1);
+
+        // The replay: lift, get out, talk the worker out of the area, board again, load.
+        lift(rope);
+        Click(goOutButton);
+        OK();
+        Until(() => OnFoot, 2f);
+        Assert.True(Outlined(worker));
+        Seconds(2.1f);
+        Click(talkButton);
+        OK();
+        Frames(1);
+        Click(goInButton);
+        OK();
+        Frames(1);
+        Assert.False(OnFoot);
+        Until(() => !fade.enabled, 2.2f);
+        Assert.False(Open(GUIName.FinishDialog));
+        load();
+        Assert.True(Open(GUIName.FinishDialog));
+        Assert.Equal(Tr("message.FinishTutorial"), Shown(DynamicTextName.FinishTitle));
+        Assert.False(ex.canWorking);
+    }
+
+    // ---- the background excavator ----
+
+    [Fact]
+    public void BackgroundExcavatorSwingsDrivesForwardAndBackAndScrollsItsTracks()
+    {
+        EngineLoop.BeginSceneLoad();
+        GameObject bg = Go("BgYumbo", new Vector3(10, 0, 10));
+        var anim = bg.AddComponent<Animator>();
+        foreach (string layer in new[] { "BigArm", "SmallArm", "Shovel", "GrappleOpen" })
+            anim.AddLayer(layer, layer + "Speed", 1f, false);
+        anim.AddLayer("Rotate", "RotateSpeed", 2f, true);
+        var control = bg.AddComponent<NoVRSafetySim9.BgYumboControl>();
+        control.TreadsL = Go("TreadsL", bg.transform.position, bg);
+        control.TreadsR = Go("TreadsR", bg.transform.position, bg);
+        control.TreadsL.AddComponent<MeshRenderer>();
+        control.TreadsR.AddComponent<MeshRenderer>();
+        EngineLoop.EndSceneLoad();
+        Material treads = control.TreadsL.GetComponent<Renderer>().material;
+        Func<float> swing = () => anim.GetCurrentAnimatorStateInfo(5).normalizedTime;
+
+        Seconds(1);
+        Assert.Equal(0.5f, anim.GetFloat("RotateSpeed"));
+        Assert.Equal(1f, anim.GetCurrentAnimatorStateInfo(1).normalizedTime);
+        Assert.Equal(0.3628319f, anim.GetCurrentAnimatorStateInfo(2).normalizedTime, 4);
+        Assert.Equal(new Vector3(10, 0, 10), bg.transform.position);
+        Until(() => anim.GetFloat("RotateSpeed") == 0f, 4f);
+        Seconds(2);
+        Assert.Equal(0f, swing());
+        Assert.InRange(bg.transform.position.z, 8.4f, 8.6f);
+        Assert.NotEqual(0f, treads.mainTextureOffset.y);
+        Assert.Equal(0f, treads.mainTextureOffset.x);
+        Seconds(1);
+        Assert.InRange(bg.transform.position.z, 7.7f, 7.8f);
+        Assert.True(treads.mainTextureOffset.y > 0f);
+        Seconds(1.5f);
+        Assert.InRange(bg.transform.position.z, 8.8f, 9f);
+        Assert.True(treads.mainTextureOffset.y <= 0f);
+        Until(() => anim.GetFloat("RotateSpeed") == 0.5f, 2f);
+        Assert.Equal(10f, bg.transform.position.z, 1);
+        Seconds(1);
+        Assert.True(swing() > 0.2f);
     }
 }
