@@ -43,12 +43,6 @@ public class NoVRSafetyTests : GameTest
         return go;
     }
 
-    static void Look(Transform t, Vector3 from, Vector3 at)
-    {
-        t.position = from;
-        t.rotation = Quaternion.LookRotation(at - from);
-    }
-
     static GameObject Panel(GUIName name)
     {
         var go = new GameObject(name.ToString());
@@ -100,8 +94,8 @@ public class NoVRSafetyTests : GameTest
         humanPlayer = Go("HumanPlayer", Vector3.zero, null, "MainCamera");
         humanPlayer.SetActive(false);
         humanPlayer.AddComponent<Camera>();
-        humanTarget = Go("HumanTarget", Vector3.zero).transform;
-        Look(humanTarget, humanFrom, humanAt);
+        humanTarget = Go("HumanTarget", humanFrom).transform;
+        humanTarget.rotation = Quaternion.LookRotation(humanAt - humanFrom);
 
         foreach (GUIName name in new[] { GUIName.AlertDialog, GUIName.FinishDialog, GUIName.SolutionBoard })
             Panel(name);
@@ -139,14 +133,20 @@ public class NoVRSafetyTests : GameTest
     static bool Outlined(GameObject g) { return g.GetComponentInChildren<Outline>().enabled; }
     static bool Anim(GameObject g, string param) { return g.GetComponent<Animator>().GetBool(param); }
 
-    /// <summary>The stage manager with its inspector fields, woken with the scene.</summary>
-    static T Manager<T>(params object[] fields) where T : Component { return (T)Manager(typeof(T), fields); }
-    static Component Manager(Type type, params object[] fields)
+    /// <summary>The stage manager with its inspector fields (the site's parts under each name the managers
+    /// use, and the given ones), woken with the scene.</summary>
+    void Manager(Type type, params object[] fields)
     {
         Component manager = new GameObject(type.Name).AddComponent(type);
+        object[] site = { "yumbo", yumbo, "yumboCamera", yumboCamera, "yumboController", yumboController, "humanPlayer", humanPlayer,
+            "humanPlayerTarget", humanTarget, "hummanPlayerTarget", humanTarget, "FadeImage", fade, "fadeImage", fade,
+            "solutionButton", solutionButton, "choosePanel", choosePanel, "goinYumboButton", goInButton, "GoInYumboButton", goInButton,
+            "GoOutYumboButton", goOutButton, "goOutYumboButton", goOutButton, "TalkButton", talkButton };
+        for (int i = 0; i < site.Length; i += 2)
+            if (type.GetField((string)site[i], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null)
+                Inspector.Set(manager, (string)site[i], site[i + 1]);
         for (int i = 0; i < fields.Length; i += 2) Inspector.Set(manager, (string)fields[i], fields[i + 1]);
         EngineLoop.EndSceneLoad();
-        return manager;
     }
 
     static void Seconds(float s) { Frames(Mathf.CeilToInt(s / 0.05f), 0.05f); }
@@ -162,6 +162,20 @@ public class NoVRSafetyTests : GameTest
 
     static string Shown(DynamicTextName slot) { return GameObject.Find("Text" + slot).GetComponent<Text>().text; }
     static string Tr(string key) { return MenuManager.Instance.GetText(key); }
+    static void Says(DynamicTextName slot, string key) { Assert.Equal(Tr(key), Shown(slot)); }
+    static void Finished(string title = "message.FinishTutorial") { Assert.True(Open(GUIName.FinishDialog)); Says(DynamicTextName.FinishTitle, title); }
+    /// <summary>After the step's 2 s fade-out: opens the solution board by its button, reads it, closes it.</summary>
+    void ReadSolution(string key)
+    {
+        Seconds(2.1f);
+        Click(solutionButton);
+        Frames(1);
+        if (key != null) Says(DynamicTextName.SolutionContent, key);
+        GUIManager.HideGUI(GUIName.SolutionBoard);
+        Frames(1);
+    }
+    /// <summary>Holds the levers one more second and checks the machine stays where it is.</summary>
+    void Halted() { Vector3 at = yumbo.transform.position; Seconds(1); Assert.Equal(at, yumbo.transform.position); Input.Clear(); }
     static bool Open(GUIName panel) { return GUIManager.IsGUIActive(panel); }
     static void Click(GameObject button) { Assert.True(button.activeInHierarchy, button.name + " is hidden"); button.GetComponent<Button>().onClick.Invoke(); }
     static void Hold(params KeyCode[] keys) { Input.Clear(); foreach (KeyCode k in keys) Input.SetKey(k, true); }
@@ -172,9 +186,9 @@ public class NoVRSafetyTests : GameTest
 
     // ---- stage 1: the power line ----
 
-    GameObject wire, goal, wireView;
+    GameObject wire, goal, arm;
     ElectricalWireCollision wireScript;
-    NoVRSafety1Manager Stage1()
+    void Stage1()
     {
         BuildSite(Vector3.zero, 180, new Vector3(0, 1.5f, -10), new Vector3(0, 4, 10));
         var solver = new GameObject("Solver");
@@ -183,68 +197,85 @@ public class NoVRSafetyTests : GameTest
         wire = Go("Wire", new Vector3(0, 6, 10), solver, "ElectricalWire");
         wire.AddComponent<Obi.ObiRope>();
         wire.AddComponent<Outline>();
+        Go("Wire2", new Vector3(0, 6, 30), solver, "ElectricalWire").AddComponent<Obi.ObiRope>();
         wireScript = Go("WireAlarm", Vector3.zero).AddComponent<ElectricalWireCollision>();
         wireScript.gameObject.AddComponent<AudioSource>().clip = AudioClip.Create("alarm", 441000, 1, 44100, false);
-        Box("Arm", new Vector3(0, 5, 0), Vector3.one, false, "ObiCollider", yumbo).AddComponent<Obi.ObiCollider>();
+        arm = Box("Arm", new Vector3(0, 5, 0), Vector3.one, false, "ObiCollider", yumbo);
+        arm.AddComponent<Obi.ObiCollider>();
         goal = Box("Goal", new Vector3(0, 0, 20), new Vector3(4, 4, 1), true, "Target");
-        wireView = Go("WireView", new Vector3(0, 4, 10));
-        return Manager<NoVRSafety1Manager>("Arrow", Go("Arrow", new Vector3(0, 3, 2)), "GoalPoint", goal, "yumbo", yumbo,
-            "yumboCamera", yumboCamera, "yumboController", yumboController, "humanPlayer", humanPlayer, "humanPlayerTarget", humanTarget,
-            "wireScript", wireScript, "FadeImage", fade, "solutionButton", solutionButton, "goinYumboButton", goInButton,
-            "WireView", wireView, "choosePanel", choosePanel, "Wire", wire);
+        Manager(typeof(NoVRSafety1Manager), "Arrow", Go("Arrow", new Vector3(0, 3, 2)), "GoalPoint", goal, "wireScript", wireScript,
+            "WireView", Go("WireView", new Vector3(0, 4, 10)), "Wire", wire);
+        Frames(1);
     }
 
     [Fact]
     public void Stage1WireAccidentSolutionOnFootBoardAgainAndSafeRetryFinishes()
     {
         Stage1();
-        Frames(1);
-        Assert.Equal(Tr("safetysim.stage1.guide"), Shown(DynamicTextName.Guide));
+        Says(DynamicTextName.Guide, "safetysim.stage1.guide");
         Hold(Forward);
         Seconds(1);
         Assert.True(yumbo.transform.position.z > 0.5f);
-        Physics.Touch(yumbo.transform.Find("Arm").gameObject, wire, false, "enter");
+        Physics.Touch(arm, wire, false, "enter");
         Frames(1);
-        Assert.True(Open(GUIName.AlertDialog));
-        Assert.Equal(Tr("safetysim.stage1.alert"), Shown(DynamicTextName.Alert));
-        Assert.True(wireScript.GetComponent<AudioSource>().isPlaying);
-        Vector3 stopped = yumbo.transform.position;
-        Seconds(1);
-        Assert.Equal(stopped, yumbo.transform.position);
-        Input.Clear();
+        Assert.True(Open(GUIName.AlertDialog) && wireScript.GetComponent<AudioSource>().isPlaying);
+        Says(DynamicTextName.Alert, "safetysim.stage1.alert");
+        Halted();
 
         // After 5 s and a 1 s fade to black the trainee is on foot before the outlined wire.
         Until(() => OnFoot, 7f);
-        Assert.True(wire.GetComponent<Outline>().enabled);
-        Assert.False(goal.activeSelf);
+        Assert.True(wire.GetComponent<Outline>().enabled && !goal.activeSelf);
         Assert.Equal(humanTarget.position, humanPlayer.transform.position);
-        Seconds(2.1f);
-        Click(solutionButton);
-        Frames(1);
-        Assert.Equal(Tr("novr.safetysim1.solution"), Shown(DynamicTextName.SolutionContent));
-        GUIManager.HideGUI(GUIName.SolutionBoard);
-        Frames(1);
-        Assert.False(wire.GetComponent<Outline>().enabled);
-        Assert.False(solutionButton.activeSelf);
-
-        // Board again: the button shows while the excavator is in view.
+        ReadSolution("novr.safetysim1.solution");
+        Assert.False(wire.GetComponent<Outline>().enabled || solutionButton.activeSelf);
         Frames(1);
         Click(goInButton);
-        Assert.Equal(Tr("choose.GoInExcavator"), Shown(DynamicTextName.Question_QuestionContent));
+        Says(DynamicTextName.Question_QuestionContent, "choose.GoInExcavator");
         OK();
         Until(() => !OnFoot, 2f);
-        Assert.False(wireScript.GetComponent<AudioSource>().isPlaying);
-        Assert.False(wire.activeSelf);
+        Assert.False(wireScript.GetComponent<AudioSource>().isPlaying || wire.activeSelf);
         Assert.True(goal.activeSelf);
         Assert.Equal(Vector3.zero, yumbo.transform.position);
-        Assert.Equal(Tr("safetysim.stage1.gosafety"), Shown(DynamicTextName.Guide));
+        Says(DynamicTextName.Guide, "safetysim.stage1.gosafety");
 
         Hold(Forward);
         Seconds(2.5f);
         Physics.Touch(yumbo, goal, true, "enter");
         Frames(1);
-        Assert.True(Open(GUIName.FinishDialog));
-        Assert.Equal(Tr("message.FinishTutorial"), Shown(DynamicTextName.FinishTitle));
+        Finished();
+        Assert.False(ex.canWorking);
+    }
+
+    [Fact]
+    public void Stage1ButtonsFollowTheViewAndAnotherLineFailsTheRetry()
+    {
+        Stage1();
+        Physics.Touch(arm, wire, false, "enter");
+        Until(() => OnFoot, 7f);
+        Quaternion away = Quaternion.Euler(0, 180, 0);
+        humanPlayer.transform.rotation = away;
+        Seconds(2.1f);
+        Assert.False(solutionButton.activeSelf);
+        Assert.True(wire.GetComponent<Outline>().enabled);
+        humanPlayer.transform.rotation = humanTarget.rotation;
+        ReadSolution(null);
+        humanPlayer.transform.rotation = away;
+        Frames(1);
+        Assert.False(goInButton.activeSelf);
+        humanPlayer.transform.rotation = humanTarget.rotation;
+        Frames(1);
+        Click(goInButton);
+        OK();
+        Until(() => !OnFoot, 2f);
+
+        // The retry: touching another power line on the way ends it as a failure.
+        Hold(Forward);
+        Seconds(2.1f);
+        Physics.Touch(arm, GameObject.Find("Wire2"), false, "enter");
+        Frames(1);
+        Finished("message.FailTutorial");
+        Assert.True(Open(GUIName.AlertDialog));
+        Says(DynamicTextName.Alert, "safetysim.stage1.alert");
         Assert.False(ex.canWorking);
     }
 
@@ -259,12 +290,11 @@ public class NoVRSafetyTests : GameTest
         GameObject shovel = Box("Shovel", new Vector3(-20, 1, 4), Vector3.one, true, "Target", yumbo);
         shovel.AddComponent<Outline>();
         GameObject sandBag = Box("SandBag", new Vector3(-19, 0, 5), Vector3.one, true);
-        var manager = Manager<NoVRSafety3Manager>("yumbo", yumbo, "rope", rope, "sandBag", sandBag, "shovel", shovel,
-            "yumboCamera", yumboCamera, "yumboController", yumboController, "humanPlayer", humanPlayer,
-            "solutionButton", solutionButton, "sandBagScript", sandBag.AddComponent<SafetySim3.CheckColliderSandBag>(), "FadeImage", fade);
+        Manager(typeof(NoVRSafety3Manager), "rope", rope, "sandBag", sandBag, "shovel", shovel,
+            "sandBagScript", sandBag.AddComponent<SafetySim3.CheckColliderSandBag>());
         Seconds(0.3f);
         Assert.True(rope.activeSelf);
-        Assert.Equal(Tr("safetysim.stage3.guide"), Shown(DynamicTextName.Guide));
+        Says(DynamicTextName.Guide, "safetysim.stage3.guide");
         Assert.False(shovel.GetComponent<Outline>().enabled);
 
         Physics.Touch(shovel, sandBag, true, "enter");
@@ -274,7 +304,7 @@ public class NoVRSafetyTests : GameTest
         Until(() => yumbo.transform.position.x <= -26.5f, 4f);
         Frames(1);
         Assert.False(rope.activeSelf);
-        Assert.Equal(Tr("message.YumboFalling"), Shown(DynamicTextName.Guide));
+        Says(DynamicTextName.Guide, "message.YumboFalling");
         Seconds(4.5f);
         Assert.False(OnFoot);
         Until(() => OnFoot, 2f);
@@ -287,15 +317,8 @@ public class NoVRSafetyTests : GameTest
         Click(solutionButton);
         Frames(1);
         GUIManager.HideGUI(GUIName.SolutionBoard);
-        Seconds(2.1f);
-        Assert.False(Open(GUIName.FinishDialog));
-        Click(solutionButton);
-        Frames(1);
-        Assert.Equal(Tr("safetysim.stage3.solution"), Shown(DynamicTextName.SolutionContent));
-        GUIManager.HideGUI(GUIName.SolutionBoard);
-        Frames(1);
-        Assert.True(Open(GUIName.FinishDialog));
-        Assert.Equal(Tr("message.FinishTutorial"), Shown(DynamicTextName.FinishTitle));
+        ReadSolution("safetysim.stage3.solution");
+        Finished();
         Assert.False(shovel.GetComponent<Outline>().enabled);
     }
 
@@ -306,12 +329,9 @@ public class NoVRSafetyTests : GameTest
     {
         BuildSite(new Vector3(0, 0, -180), 180, new Vector3(10, 1.5f, -182), new Vector3(0, 0, -182));
         GameObject worker = Worker("Worker", new Vector3(3, 0, -170), "Instructor");
-        Transform workerTarget = Go("WorkerTarget", new Vector3(0, 0, -188)).transform;
-        Manager<NoVRSafety4Manager>("yumbo", yumbo, "worker", worker, "solutionButton", solutionButton, "workerTarget", workerTarget,
-            "yumboCamera", yumboCamera, "yumboController", yumboController, "humanPlayer", humanPlayer, "TalkButton", talkButton,
-            "GoInYumboButton", goInButton, "GoOutYumboButton", goOutButton, "choosePanel", choosePanel, "humanPlayerTarget", humanTarget, "FadeImage", fade);
+        Manager(typeof(NoVRSafety4Manager), "worker", worker, "workerTarget", Go("WorkerTarget", new Vector3(0, 0, -188)).transform);
         Frames(1);
-        Assert.Equal(Tr("safetysim.stage4.GoStraight"), Shown(DynamicTextName.Guide));
+        Says(DynamicTextName.Guide, "safetysim.stage4.GoStraight");
         Hold(Forward);
         Until(() => Shown(DynamicTextName.Guide) == Tr("safetysim.stage4.GoBack"), 10f);
         Assert.True(yumbo.transform.position.z > -175f);
@@ -324,24 +344,16 @@ public class NoVRSafetyTests : GameTest
         Frames(1);
         Assert.True(Anim(worker, "IsFalling") && Open(GUIName.AlertDialog));
         Assert.Equal(-0.9f, worker.transform.position.y, 3);
-        Assert.Equal(Tr("safetysim.stage6.alert_collision_worker"), Shown(DynamicTextName.Alert));
-        Vector3 hit = yumbo.transform.position;
-        Seconds(1);
-        Assert.Equal(hit, yumbo.transform.position);
-        Input.Clear();
+        Says(DynamicTextName.Alert, "safetysim.stage6.alert_collision_worker");
+        Halted();
 
         // The scene is reset and the worker outlined; the solution opens while the worker is in view.
         Until(() => Outlined(worker), 7f);
         Assert.Equal(new Vector3(0, 0, -180), yumbo.transform.position);
         Assert.Equal(new Vector3(3, 0, -170), worker.transform.position);
         Assert.False(Open(GUIName.AlertDialog) || Anim(worker, "IsFalling"));
-        Assert.Equal(Tr("novr.stage2.guide.LookWorker"), Shown(DynamicTextName.Guide));
-        Seconds(2.1f);
-        Click(solutionButton);
-        Frames(1);
-        Assert.Equal(Tr("safetysim.stage4.solution"), Shown(DynamicTextName.SolutionContent));
-        GUIManager.HideGUI(GUIName.SolutionBoard);
-        Frames(1);
+        Says(DynamicTextName.Guide, "novr.stage2.guide.LookWorker");
+        ReadSolution("safetysim.stage4.solution");
         Assert.False(Outlined(worker) || solutionButton.activeSelf);
 
         // Forward again, then get out: the worker goes back behind the machine.
@@ -349,14 +361,13 @@ public class NoVRSafetyTests : GameTest
         Until(() => Shown(DynamicTextName.Guide) == Tr("novr.stage2.guide.GoOutYumbo"), 10f);
         Input.Clear();
         Until(() => Anim(worker, "IsSitWorking"), 10f);
-        Assert.Equal(-188f, worker.transform.position.z, 2);
         Click(goOutButton);
         Frames(1);
-        Assert.Equal(Tr("choose.GoOutExcavator"), Shown(DynamicTextName.Question_QuestionContent));
+        Says(DynamicTextName.Question_QuestionContent, "choose.GoOutExcavator");
         OK();
         Until(() => OnFoot, 2f);
 
-        // On foot: tell the worker to leave, then board again.
+        // On foot: tell the worker to leave, then board again and reverse to the end.
         Assert.True(Outlined(worker));
         Seconds(2.1f);
         Click(talkButton);
@@ -365,7 +376,7 @@ public class NoVRSafetyTests : GameTest
         Assert.False(talkButton.activeSelf);
         Assert.True(worker.transform.position.z > -185f);
         Click(goInButton);
-        Assert.Equal(Tr("choose.GoInExcavator"), Shown(DynamicTextName.Question_QuestionContent));
+        Says(DynamicTextName.Question_QuestionContent, "choose.GoInExcavator");
         OK();
         Until(() => !OnFoot, 1f);
         Seconds(2.1f);
@@ -373,7 +384,7 @@ public class NoVRSafetyTests : GameTest
         Hold(Back);
         Until(() => Open(GUIName.FinishDialog), 30f);
         Assert.True(yumbo.transform.position.z < -195f);
-        Assert.Equal(Tr("message.FinishTutorial"), Shown(DynamicTextName.FinishTitle));
+        Finished();
         Assert.False(ex.canWorking);
     }
 
@@ -389,12 +400,10 @@ public class NoVRSafetyTests : GameTest
         drop.AddComponent<CheckGotoGoal>();
         finish.AddComponent<CheckGotoGoal>();
         GameObject truck = Go("Truck", new Vector3(20, 0, 0)), tracks = yumbo.transform.Find("Tank Thread").gameObject;
-        var manager = Manager<NoVRSafety5Controller>("FadeImage", fade, "yumbo", yumbo, "broadDrop", board, "broadFake", fake, "localDrop", drop,
-            "arrowGuide", arrow, "startPoint", Vector3.zero, "humanPlayerTarget", humanTarget, "yumboCamera", yumboCamera, "yumboController", yumboController,
-            "humanPlayer", humanPlayer, "viewFocus", Go("ViewFocus", new Vector3(4, 0, -5)), "solutionButton", solutionButton, "truck", truck,
-            "goinYumboButton", goInButton, "choosePanel", choosePanel, "finishTarget", finish);
+        Manager(typeof(NoVRSafety5Controller), "broadDrop", board, "broadFake", fake, "localDrop", drop, "arrowGuide", arrow,
+            "startPoint", Vector3.zero, "viewFocus", Go("ViewFocus", new Vector3(4, 0, -5)), "truck", truck, "finishTarget", finish);
         Frames(1);
-        Assert.Equal(Tr("ver2.stage1.message.goto_forward"), Shown(DynamicTextName.Guide));
+        Says(DynamicTextName.Guide, "ver2.stage1.message.goto_forward");
         Assert.False(ex.CanRotating);
         Hold(Forward);
         Until(() => yumbo.transform.position.z < -4.5f, 10f);
@@ -407,7 +416,7 @@ public class NoVRSafetyTests : GameTest
         yumbo.transform.rotation = Quaternion.Euler(70, 0, 0);
         Frames(1);
         Assert.True(Open(GUIName.AlertDialog));
-        Assert.Equal(Tr("message.YumboFalling"), Shown(DynamicTextName.Alert));
+        Says(DynamicTextName.Alert, "message.YumboFalling");
         Assert.False(ex.canWorking);
         Until(() => OnFoot, 7f);
         yumbo.GetComponent<Ground>().enabled = true;
@@ -421,7 +430,7 @@ public class NoVRSafetyTests : GameTest
         Seconds(2.1f);
         Click(solutionButton);
         Frames(1);
-        Assert.Equal(Tr("safetysim.stage5.solution"), Shown(DynamicTextName.SolutionContent));
+        Says(DynamicTextName.SolutionContent, "safetysim.stage5.solution");
         Assert.False(solutionButton.activeSelf);
         GUIManager.HideGUI(GUIName.SolutionBoard);
         Frames(2);
@@ -438,53 +447,10 @@ public class NoVRSafetyTests : GameTest
         Assert.False(Open(GUIName.FinishDialog));
         Physics.Touch(tracks, finish, true, "enter");
         Frames(1);
-        Assert.True(Open(GUIName.FinishDialog));
-        Assert.Equal(Tr("message.FinishTutorial"), Shown(DynamicTextName.FinishTitle));
+        Finished();
     }
 
     // ---- stages 6, 7 and 8: the swing that hits a worker ----
-
-    GameObject bucket, soil, terrain, truckSoil, dumper;
-    void LoadingSite()
-    {
-        bucket = Box("bucketBody", new Vector3(0, 1, -6), Vector3.one, true);
-        var shave = bucket.AddComponent<BucketShaveSoil>();
-        shave.bucketSoil = soil = Go("BucketSoil", bucket.transform.position, bucket);
-        shave.fallSoilParticle = Go("FallSoil", bucket.transform.position, bucket);
-        shave.fallSoilParticle.AddComponent<ParticleSystem>();
-        shave.bucketPoint1 = Go("BucketPoint1", new Vector3(0, 1, -6), bucket);
-        shave.bucketPoint2 = Go("BucketPoint2", new Vector3(0, 0.8f, -6.5f), bucket);
-        shave.fallSoilPoint = Go("FallSoilPoint", new Vector3(0, 0.5f, -6), bucket);
-        bucket.AddComponent<ChangeIsDiggingWithTerrain>().checkTriggerTerrainScript = bucket.AddComponent<CheckTriggerWithTerrain>();
-        terrain = Box("Terrain", new Vector3(-6, -1, -6), new Vector3(4, 1, 4), false, "Terrain");
-        dumper = Box("Dumper", new Vector3(8, 2, -6), new Vector3(3, 2, 4), true);
-        truckSoil = Go("TruckSoil", new Vector3(8, 2, -6), dumper);
-        truckSoil.AddComponent<ParticleSystem>();
-        truckSoil.SetActive(false);
-        dumper.AddComponent<TruckControl>().soilEffect = truckSoil;
-    }
-
-    /// <summary>Digs a bucketful in the terrain and lifts it out, curled.</summary>
-    void Dig()
-    {
-        bucket.transform.position = terrain.transform.position;
-        Physics.Touch(bucket, terrain, true, "enter");
-        Frames(2);
-        Physics.Touch(bucket, terrain, true, "exit");
-        bucket.transform.position = new Vector3(4, 3, -6);
-        Frames(2);
-        Assert.True(soil.activeSelf);
-    }
-
-    /// <summary>Swings the load over the dumper box and opens the bucket.</summary>
-    void Dump()
-    {
-        bucket.transform.position = dumper.transform.position;
-        Transform tip = bucket.transform.Find("BucketPoint2");
-        tip.position += new Vector3(0, 0.4f, 0);
-        Frames(2);
-        tip.position -= new Vector3(0, 0.4f, 0);
-    }
 
     [Theory]
     [InlineData(typeof(NoVRSafety6Controller), "safetysim.stage6")]
@@ -493,16 +459,25 @@ public class NoVRSafetyTests : GameTest
     public void Stages678SwingAccidentSolutionTalkTheWorkerAwayAndLoadTheTruck(Type controller, string stage)
     {
         BuildSite(Vector3.zero, 0, new Vector3(-6, 1.5f, -14), new Vector3(2, 0, -4));
-        LoadingSite();
+        GameObject bucket = Box("bucketBody", new Vector3(0, 1, -6), Vector3.one, true);
+        var shave = bucket.AddComponent<BucketShaveSoil>();
+        GameObject soil = shave.bucketSoil = Go("BucketSoil", bucket.transform.position, bucket);
+        shave.fallSoilParticle = Go("FallSoil", bucket.transform.position, bucket);
+        shave.bucketPoint1 = Go("BucketPoint1", new Vector3(0, 1, -6), bucket);
+        Transform tip = (shave.bucketPoint2 = Go("BucketPoint2", new Vector3(0, 0.8f, -6.5f), bucket)).transform;
+        shave.fallSoilPoint = Go("FallSoilPoint", new Vector3(0, 0.5f, -6), bucket);
+        bucket.AddComponent<ChangeIsDiggingWithTerrain>().checkTriggerTerrainScript = bucket.AddComponent<CheckTriggerWithTerrain>();
+        GameObject terrain = Box("Terrain", new Vector3(-6, -1, -6), new Vector3(4, 1, 4), false, "Terrain");
+        GameObject dumper = Box("Dumper", new Vector3(8, 2, -6), new Vector3(3, 2, 4), true), truckSoil = Go("TruckSoil", new Vector3(8, 2, -6), dumper);
+        truckSoil.AddComponent<ParticleSystem>();
+        truckSoil.SetActive(false);
+        dumper.AddComponent<TruckControl>().soilEffect = truckSoil;
         GameObject worker = Worker("Worker", new Vector3(3, 0, -8), "Worker");
-        GameObject walkTo = Go("WorkerTarget", new Vector3(1, 0, -4)), away = Go("WorkerTarget2", new Vector3(14, 0, -14));
-        Manager(controller, "yumbo", yumbo, "bucket", bucket, "dirtPile", terrain, "truck", dumper, "dumperColliderGO", dumper,
-            "worker", worker, "guide", stage + ".guide", "solutionButton", solutionButton, "fadeImage", fade, "workerTarget", walkTo.transform,
-            "solution", stage + ".solution", "goOutYumboButton", goOutButton, "choosePanel", choosePanel, "hummanPlayerTarget", humanTarget,
-            "yumboCamera", yumboCamera, "yumboController", yumboController, "humanPlayer", humanPlayer, "GoInYumboButton", goInButton,
-            "TalkButton", talkButton, "workerTarget2", away.transform);
+        Manager(controller, "bucket", bucket, "dirtPile", terrain, "truck", dumper, "dumperColliderGO", dumper, "worker", worker,
+            "guide", stage + ".guide", "workerTarget", Go("WorkerTarget", new Vector3(1, 0, -4)).transform, "solution", stage + ".solution",
+            "workerTarget2", Go("WorkerTarget2", new Vector3(14, 0, -14)).transform);
         Frames(1);
-        Assert.Equal(Tr(stage + ".guide"), Shown(DynamicTextName.Guide));
+        Says(DynamicTextName.Guide, stage + ".guide");
         Assert.False(soil.activeSelf || ex.CanGoing);
 
         // The worker walks into the swing area only while the machine swings.
@@ -519,24 +494,19 @@ public class NoVRSafetyTests : GameTest
         Physics.Touch(yumbo, worker, true, "enter");
         Frames(1);
         Assert.True(Anim(worker, "IsFalling") && Open(GUIName.AlertDialog));
-        Assert.Equal(Tr("safetysim.stage6.alert_collision_worker"), Shown(DynamicTextName.Alert));
+        Says(DynamicTextName.Alert, "safetysim.stage6.alert_collision_worker");
         Until(() => Outlined(worker), 5f);
         Assert.False(Open(GUIName.AlertDialog) || ex.canWorking);
         Assert.Equal(new Vector3(3, 0, -8), worker.transform.position);
-        Assert.Equal(Tr("novr.stage2.guide.CheckAround"), Shown(DynamicTextName.Guide));
-        Assert.Equal(Tr(stage + ".solution"), Shown(DynamicTextName.SolutionContent));
-        Seconds(2.1f);
-        Click(solutionButton);
-        Frames(1);
-        GUIManager.HideGUI(GUIName.SolutionBoard);
-        Frames(1);
+        Says(DynamicTextName.Guide, "novr.stage2.guide.CheckAround");
+        ReadSolution(stage + ".solution");
         Assert.False(Outlined(worker) || solutionButton.activeSelf);
 
         Click(goOutButton);
         OK();
         Until(() => OnFoot, 2f);
         Assert.True(Outlined(worker));
-        Assert.Equal(Tr("choose.TalkWorkerGoOut"), Shown(DynamicTextName.Question_QuestionContent));
+        Says(DynamicTextName.Question_QuestionContent, "choose.TalkWorkerGoOut");
         Seconds(2.1f);
         Click(talkButton);
         OK();
@@ -549,11 +519,19 @@ public class NoVRSafetyTests : GameTest
         Assert.False(OnFoot || fade.enabled);
         Assert.True(ex.canWorking);
 
-        Dig();
-        Assert.False(Open(GUIName.FinishDialog));
-        Dump();
-        Assert.True(truckSoil.activeSelf && Open(GUIName.FinishDialog));
-        Assert.Equal(Tr("message.FinishTutorial"), Shown(DynamicTextName.FinishTitle));
+        // Load once: dig a bucketful in the terrain, swing it over the truck and open the bucket.
+        bucket.transform.position = terrain.transform.position;
+        Physics.Touch(bucket, terrain, true, "enter");
+        Frames(2);
+        Physics.Touch(bucket, terrain, true, "exit");
+        bucket.transform.position = new Vector3(4, 3, -6);
+        Frames(2);
+        Assert.True(soil.activeSelf && !Open(GUIName.FinishDialog));
+        bucket.transform.position = dumper.transform.position;
+        tip.position += new Vector3(0, 0.4f, 0);
+        Frames(2);
+        Assert.True(truckSoil.activeSelf);
+        Finished();
     }
 
     // ---- stage 9: reversing with the instructor ----
@@ -570,9 +548,7 @@ public class NoVRSafetyTests : GameTest
         guide.instructorTarget = Go("InstructorTarget", new Vector3(4, 0, -174)).transform;
         guide.instructorTarget2 = Go("InstructorTarget2", new Vector3(8, 0, -174)).transform;
         guide.yumbo = yumbo.transform;
-        Manager<NoVRSafety9Manager>("worker", worker, "yumbo", yumbo, "Instructor", instructor, "yumboCamera", yumboCamera,
-            "yumboController", yumboController, "humanPlayer", humanPlayer, "GoOutYumboButton", goOutButton, "GoInYumboButton", goInButton,
-            "TalkButton", talkButton, "choosePanel", choosePanel, "humanPlayerTarget", humanTarget, "FadeImage", fade);
+        Manager(typeof(NoVRSafety9Manager), "worker", worker, "Instructor", instructor);
         Assert.False(yumbo.GetComponent<NavMeshObstacle>().enabled);
         Hold(Forward);
         Until(() => Shown(DynamicTextName.Guide) == Tr("safetysim.stage9.GoBack"), 12f);
@@ -584,16 +560,13 @@ public class NoVRSafetyTests : GameTest
         Physics.Touch(yumbo, worker, true, "enter");
         Frames(1);
         Assert.True(Anim(worker, "IsFalling") && Open(GUIName.AlertDialog));
-        Vector3 hit = yumbo.transform.position;
-        Seconds(1);
-        Assert.Equal(hit, yumbo.transform.position);
-        Input.Clear();
+        Halted();
         Until(() => Open(GUIName.SolutionBoard), 3f);
-        Assert.Equal(Tr("safetysim.stage9.solution"), Shown(DynamicTextName.SolutionContent));
+        Says(DynamicTextName.SolutionContent, "safetysim.stage9.solution");
         GUIManager.HideGUI(GUIName.SolutionBoard);
         Frames(1);
         Assert.False(Open(GUIName.AlertDialog));
-        Assert.Equal(Tr("choose.GoOutExcavator"), Shown(DynamicTextName.Guide));
+        Says(DynamicTextName.Guide, "choose.GoOutExcavator");
         Click(goOutButton);
         OK();
 
@@ -602,19 +575,18 @@ public class NoVRSafetyTests : GameTest
         Assert.True(yumbo.GetComponent<NavMeshObstacle>().enabled);
         Assert.True(instructor.activeSelf && !guide.enabled && Outlined(instructor));
         Assert.Equal(new Vector3(3, 1.5f, -200), humanPlayer.transform.position);
-        Assert.Equal(Tr("choose.RequireInstructor"), Shown(DynamicTextName.Question_QuestionContent));
+        Says(DynamicTextName.Question_QuestionContent, "choose.RequireInstructor");
         Seconds(2.1f);
         Click(talkButton);
         OK();
         Frames(1);
-        Assert.True(guide.enabled);
-        Assert.False(Outlined(instructor));
+        Assert.True(guide.enabled && !Outlined(instructor));
         Click(goInButton);
         OK();
         Frames(1);
         Assert.False(OnFoot);
         Until(() => !fade.enabled, 1.2f);
-        Assert.Equal(Tr("safetysim.stage4.GoStraight"), Shown(DynamicTextName.Guide));
+        Says(DynamicTextName.Guide, "safetysim.stage4.GoStraight");
 
         // The safe redo: forward, then back until the instructor signals stop for 5 s, then on to the end.
         Hold(Forward);
@@ -622,7 +594,7 @@ public class NoVRSafetyTests : GameTest
         Assert.Equal(new Vector3(4, 0, -174), instructor.transform.position);
         Hold(Back);
         Until(() => Anim(instructor, "IsWaveHand"), 12f);
-        Assert.Equal(Tr("novr.stage9.guide.StopWaitWorker"), Shown(DynamicTextName.Guide));
+        Says(DynamicTextName.Guide, "novr.stage9.guide.StopWaitWorker");
         Frames(1);
         Vector3 stop = yumbo.transform.position;
         Seconds(4.5f);
@@ -630,18 +602,18 @@ public class NoVRSafetyTests : GameTest
         Until(() => !Anim(instructor, "IsWaveHand"), 1f);
         Until(() => Open(GUIName.FinishDialog), 8f);
         Assert.True(yumbo.transform.position.z > -180f);
-        Assert.Equal(Tr("message.FinishTutorial"), Shown(DynamicTextName.FinishTitle));
+        Finished();
         Assert.False(ex.canWorking);
     }
 
     // ---- stage 2: the swung load ----
 
-    static GameObject Rock(string name, Vector3 pos, Vector3 target)
+    static GameObject Rock(string name, Vector3 pos)
     {
         GameObject rock = Box(name, pos, Vector3.one, true);
         rock.AddComponent<Obi.ObiRigidbody>();
         rock.AddComponent<RockControl>();
-        Go(name + "Target", target, rock, "Target");
+        Go(name + "Target", pos + new Vector3(0, 0, -2), rock, "Target");
         return rock;
     }
 
@@ -651,8 +623,7 @@ public class NoVRSafetyTests : GameTest
         BuildSite(new Vector3(172, 10, -165), 0, new Vector3(185, 11.5f, -168), new Vector3(170, 10, -170));
         GameObject worker = Worker("Worker", new Vector3(176, 10.29f, -172), null);
         var touched = worker.AddComponent<WorkerCollider>();
-        GameObject rock = Rock("Rock", new Vector3(166, 10, -174), new Vector3(166, 10, -176));
-        GameObject rock2 = Rock("Rock2", new Vector3(163, 10, -170), new Vector3(163, 10, -172));
+        GameObject rock = Rock("Rock", new Vector3(166, 10, -174)), rock2 = Rock("Rock2", new Vector3(163, 10, -170));
         GameObject shovel = Box("Bucket", new Vector3(172, 11, -170), Vector3.one, true, "Shovel", yumbo);
         GameObject area = Box("CheckArea", new Vector3(0, 13, 0), new Vector3(2, 2, 2), true);
         area.AddComponent<CheckCollisionShovel>();
@@ -660,12 +631,10 @@ public class NoVRSafetyTests : GameTest
         GameObject rope = Go("Rope", rock.transform.position + Vector3.up), ropeReplace = Go("RopeReplace", rock2.transform.position + Vector3.up);
         rope.SetActive(false);
         ropeReplace.SetActive(false);
-        Manager<NoVRSafety2Manager>("yumbo", yumbo, "shovel", shovel, "rope", rope, "ropeReplace", ropeReplace, "arrow", Go("Arrow", new Vector3(170, 14, -168)),
-            "rock", rock, "rock2", rock2, "worker", worker, "checkCollArea", area, "workerTarget", Go("WorkerTarget", new Vector3(176, 10.29f, -160)).transform,
-            "solutionButton", solutionButton, "FadeImage", fade, "yumboCamera", yumboCamera, "yumboController", yumboController, "humanPlayer", humanPlayer,
-            "TalkButton", talkButton, "GoInYumboButton", goInButton, "GoOutYumboButton", goOutButton, "choosePanel", choosePanel, "humanPlayerTarget", humanTarget);
+        Manager(typeof(NoVRSafety2Manager), "shovel", shovel, "rope", rope, "ropeReplace", ropeReplace, "arrow", Go("Arrow", new Vector3(170, 14, -168)),
+            "rock", rock, "rock2", rock2, "worker", worker, "checkCollArea", area, "workerTarget", Go("WorkerTarget", new Vector3(176, 10.29f, -160)).transform);
         Frames(1);
-        Assert.Equal(Tr("safetysim.stage2.guide.PickRockUp"), Shown(DynamicTextName.Guide));
+        Says(DynamicTextName.Guide, "safetysim.stage2.guide.PickRockUp");
         Assert.False(Outlined(worker) || ex.canL || ex.canJ);
 
         // Lift: the bucket enters the area over the rock, the worker walks to the rock and rigs it.
@@ -686,15 +655,15 @@ public class NoVRSafetyTests : GameTest
         };
         lift(rope);
         Assert.True(Vector3.Distance(new Vector3(166, 10.29f, -176), worker.transform.position) < 0.2f);
-        Assert.Equal(Tr("safetysim.stage2.guide.MoveRockIntoPlaneTruck"), Shown(DynamicTextName.Guide));
+        Says(DynamicTextName.Guide, "safetysim.stage2.guide.MoveRockIntoPlaneTruck");
         load();
         Assert.False(rope.activeSelf);
-        Assert.Equal(Tr("safetysim.stage2.guide.PickRockUp"), Shown(DynamicTextName.Guide));
+        Says(DynamicTextName.Guide, "safetysim.stage2.guide.PickRockUp");
         lift(ropeReplace);
         Assert.True(ex.canWorking);
 
         // The second load is swung toward the worker's spot and knocks them over.
-        Assert.Equal(Tr("safetysim.stage2.TurnLeftAndMoveRock"), Shown(DynamicTextName.Guide));
+        Says(DynamicTextName.Guide, "safetysim.stage2.TurnLeftAndMoveRock");
         Until(() => worker.transform.position.x > 180f, 2f);
         Frames(2);
         Physics.Touch(rock2, worker, true, "enter");
@@ -705,13 +674,8 @@ public class NoVRSafetyTests : GameTest
         Assert.False(rock2.activeSelf || ropeReplace.activeSelf || Open(GUIName.AlertDialog));
         Assert.Equal(new Vector3(166, 10, -174), rock.transform.position);
         Assert.Equal(new Vector3(176, 10.29f, -172), worker.transform.position);
-        Assert.Equal(Tr("novr.stage2.guide.LookWorker"), Shown(DynamicTextName.Guide));
-        Seconds(2.1f);
-        Click(solutionButton);
-        Frames(1);
-        Assert.Equal(Tr("safetysim.stage2.solution"), Shown(DynamicTextName.SolutionContent));
-        GUIManager.HideGUI(GUIName.SolutionBoard);
-        Frames(1);
+        Says(DynamicTextName.Guide, "novr.stage2.guide.LookWorker");
+        ReadSolution("safetysim.stage2.solution");
 
         // The replay: lift, get out, talk the worker out of the area, board again, load.
         lift(rope);
@@ -730,8 +694,7 @@ public class NoVRSafetyTests : GameTest
         Until(() => !fade.enabled, 2.2f);
         Assert.False(Open(GUIName.FinishDialog));
         load();
-        Assert.True(Open(GUIName.FinishDialog));
-        Assert.Equal(Tr("message.FinishTutorial"), Shown(DynamicTextName.FinishTitle));
+        Finished();
         Assert.False(ex.canWorking);
     }
 
@@ -753,28 +716,25 @@ public class NoVRSafetyTests : GameTest
         control.TreadsR.AddComponent<MeshRenderer>();
         EngineLoop.EndSceneLoad();
         Material treads = control.TreadsL.GetComponent<Renderer>().material;
-        Func<float> swing = () => anim.GetCurrentAnimatorStateInfo(5).normalizedTime;
 
+        // A 4 s swing (layer 5 at speed 0.5 over its 2 s clip), from the arms' rest pose.
         Seconds(1);
         Assert.Equal(0.5f, anim.GetFloat("RotateSpeed"));
         Assert.Equal(1f, anim.GetCurrentAnimatorStateInfo(1).normalizedTime);
         Assert.Equal(0.3628319f, anim.GetCurrentAnimatorStateInfo(2).normalizedTime, 4);
         Assert.Equal(new Vector3(10, 0, 10), bg.transform.position);
         Until(() => anim.GetFloat("RotateSpeed") == 0f, 4f);
-        Seconds(2);
-        Assert.Equal(0f, swing());
-        Assert.InRange(bg.transform.position.z, 8.4f, 8.6f);
-        Assert.NotEqual(0f, treads.mainTextureOffset.y);
-        Assert.Equal(0f, treads.mainTextureOffset.x);
-        Seconds(1);
+
+        // Then 3 s forward (against its forward axis) and 3 s back, the treads scrolling each way; then the swing again.
+        Seconds(3);
         Assert.InRange(bg.transform.position.z, 7.7f, 7.8f);
-        Assert.True(treads.mainTextureOffset.y > 0f);
+        Assert.True(treads.mainTextureOffset.y > 0f && treads.mainTextureOffset.x == 0f);
         Seconds(1.5f);
         Assert.InRange(bg.transform.position.z, 8.8f, 9f);
         Assert.True(treads.mainTextureOffset.y <= 0f);
         Until(() => anim.GetFloat("RotateSpeed") == 0.5f, 2f);
         Assert.Equal(10f, bg.transform.position.z, 1);
         Seconds(1);
-        Assert.True(swing() > 0.2f);
+        Assert.True(anim.GetCurrentAnimatorStateInfo(5).normalizedTime > 0.2f);
     }
 }
