@@ -2,8 +2,8 @@ using UnityEngine;
 namespace NoVR.GUI
 {
     /// <summary>
-    /// curPattern is the pattern previewed in the panel, and pattern is the one read at Awake.
-    /// SubmitPattern applies curPattern to the machine and stores it.
+    /// curPattern is the pattern previewed in the panel, and pattern is the one stored (read at
+    /// Awake). SubmitPattern applies curPattern to the machine and stores it.
     /// </summary>
     public class SettingPatternLayer : MonoBehaviour
     {
@@ -53,7 +53,7 @@ namespace NoVR.GUI
         }
         public void CancelPattern()
         {
-            // Reverts the preview to the pattern read in Awake.
+            // Reverts the preview to the stored pattern.
             SetPattern(pattern);
         }
         public void SubmitPattern()
@@ -65,6 +65,7 @@ namespace NoVR.GUI
             }
             // Awake reads this key back on the next load.
             PlayerPrefs.SetString("Pattern", curPattern);
+            pattern = curPattern;
         }
         /// <summary>
         /// Change pattern on Setting Panel
