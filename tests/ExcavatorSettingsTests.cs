@@ -50,7 +50,7 @@ public class ExcavatorSettingsTests : ExcavatorScene
         Assert.Equal(0.75f * 2f * 0.6f, DriveOneSecond(), 2);
         Hold(true, KeyCode.I);
         Frames(1);
-        Assert.Equal(-0.3f * 6f * 0.5f, anim.GetFloat("BigArmSpeed"), 3);
+        Assert.Equal(-0.3f * 6f * 0.5f, Speed("BigArmSpeed"), 3);
 
         // Shown again, the tab takes back steps that were not applied.
         move.gameObject.SetActive(false);
@@ -126,8 +126,8 @@ public class ExcavatorSettingsTests : ExcavatorScene
         // Under JIS the left stick pushed up opens the small arm instead of swinging.
         leftStick.OnPointerDown(At(100, 180));
         Frames(1);
-        Assert.Equal(0f, anim.GetFloat("RotateSpeed"));
-        Assert.Equal(0.6f, anim.GetFloat("SmallArmSpeed"), 3);
+        Assert.Equal(0f, Speed("RotateSpeed"));
+        Assert.Equal(0.6f, Speed("SmallArmSpeed"), 3);
 
         // A later cancel goes back to what was submitted.
         layer.ChangePattern();
@@ -152,12 +152,12 @@ public class ExcavatorSettingsTests : ExcavatorScene
         EngineLoop.EndSceneLoad();
         Hold(true, KeyCode.W);
         Frames(5);
-        Assert.Equal(0f, anim.GetFloat("RotateSpeed"));
+        Assert.Equal(0f, Speed("RotateSpeed"));
 
         EventSystem.current.SetSelectedGameObject(resume);
         panel.GetComponent<SettingPanelAtStage>().BackContinueStage();
         Frames(1);
-        Assert.Equal(-0.168f, anim.GetFloat("RotateSpeed"), 3);
+        Assert.Equal(-0.168f, Speed("RotateSpeed"), 3);
         Assert.False(settings.GetComponent<Animator>().GetBool("isActive"));
         Assert.True(panel.activeSelf);
         Frames(15);

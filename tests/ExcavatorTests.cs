@@ -29,15 +29,19 @@ public abstract class ExcavatorScene : GameTest
         return go;
     }
 
-    protected static FixedJoystick Stick(string name)
+    /// <summary>An on-screen stick 200 wide, centred at (100, 100) on the screen.</summary>
+    protected static T Rig<T>(T stick) where T : Joystick
     {
-        var go = new GameObject(name);
-        FixedJoystick stick = go.AddComponent<YumboJoystick>().GetComponent<FixedJoystick>();
-        stick.background = new GameObject("Background").AddComponent<RectTransform>();
+        stick.background = new GameObject(stick.name + "Background").AddComponent<RectTransform>();
         stick.background.sizeDelta = new Vector2(200, 200);
         stick.background.position = new Vector3(100, 100, 0);
-        stick.handle = new GameObject("Handle").AddComponent<RectTransform>();
+        stick.handle = new GameObject(stick.name + "Handle").AddComponent<RectTransform>();
         return stick;
+    }
+
+    static FixedJoystick Stick(string name)
+    {
+        return Rig(new GameObject(name).AddComponent<YumboJoystick>().GetComponent<FixedJoystick>());
     }
 
     protected static PointerEventData At(float x, float y)
@@ -69,7 +73,8 @@ public abstract class ExcavatorScene : GameTest
         anim.AddLayer("GrappleRotate", "GrappleRotateSpeed", 4f, true);
         foreach (string lever in Levers) anim.AddLayer(lever, lever + "Speed", 0.25f, false);
         source = go.AddComponent<AudioSource>();
-        go.AddComponent<Rigidbody>();
+        // The stand-in resolves no contacts: the body rests on the ground without gravity.
+        go.AddComponent<Rigidbody>().useGravity = false;
         ex = go.AddComponent<Excavator>();
         ex.clip = Enumerable.Range(0, 8).Select(i => AudioClip.Create("clip" + i, 44100, 1, 44100, false)).ToArray();
         ex.TreadsL = Part(go, "TreadsL", -1f, 0f, 0f);
@@ -98,13 +103,13 @@ public abstract class ExcavatorScene : GameTest
         foreach (KeyCode k in keys) Input.SetKey(k, down);
     }
 
+    protected float Speed(string parameter) { return anim.GetFloat(parameter); }
+
     protected float Time(string layer) { return anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex(layer)).normalizedTime; }
 }
 
 public class ExcavatorTests : ExcavatorScene
 {
-    float Speed(string parameter) { return anim.GetFloat(parameter); }
-
     [Fact]
     public void BothTrackLeversDriveAlongForwardAxisAndOneLeverPivotsOnTheOtherTrack()
     {

@@ -1,23 +1,8 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
-public class WalkingWorkerTests : GameTest
+public class WalkingWorkerTests : ExcavatorScene
 {
-    static PointerEventData At(float x, float y)
-    {
-        return new PointerEventData(EventSystem.current) { position = new Vector2(x, y) };
-    }
-
-    static T Stick<T>(T stick) where T : Joystick
-    {
-        stick.background = new GameObject(stick.name + "Background").AddComponent<RectTransform>();
-        stick.background.sizeDelta = new Vector2(200, 200);
-        stick.background.position = new Vector3(100, 100, 0);
-        stick.handle = new GameObject(stick.name + "Handle").AddComponent<RectTransform>();
-        return stick;
-    }
-
     [Fact]
     public void StickWalksTheWorkerTheWayTheCameraFacesUntilAnObstacle()
     {
@@ -33,7 +18,7 @@ public class WalkingWorkerTests : GameTest
         var wall = new GameObject("Wall") { layer = 9 };
         wall.AddComponent<BoxCollider>();
         wall.transform.position = new Vector3(4f, 1f, 0f);
-        FixedJoystick stick = Stick(new GameObject("WalkStick").AddComponent<HumanPlayerJoystick>().GetComponent<FixedJoystick>());
+        FixedJoystick stick = Rig(new GameObject("WalkStick").AddComponent<HumanPlayerJoystick>().GetComponent<FixedJoystick>());
         EngineLoop.EndSceneLoad();
         Frames(1);
 
@@ -56,7 +41,7 @@ public class WalkingWorkerTests : GameTest
     [Fact]
     public void FloatingStickAppearsUnderTheFingerAndHidesOnRelease()
     {
-        FloatingJoystick stick = Stick(Add<FloatingJoystick>("FloatingStick"));
+        FloatingJoystick stick = Rig(Add<FloatingJoystick>("FloatingStick"));
         Frames(1);
         Assert.False(stick.background.gameObject.activeSelf);
         stick.OnPointerDown(At(600, 400));
