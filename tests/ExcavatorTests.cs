@@ -9,7 +9,7 @@ using Xunit;
 /// </summary>
 public abstract class ExcavatorScene : GameTest
 {
-    protected static readonly string[] Levers =
+    static readonly string[] Levers =
     {
         "RightMoveLeverForward", "RightMoveLeverBack", "LeftMoveLeverForward", "LeftMoveLeverBack",
         "RightLeverForward", "RightLeverBack", "RightLeverLeft", "RightLeverRight",
@@ -65,6 +65,7 @@ public abstract class ExcavatorScene : GameTest
         cam.AddComponent<RotateCameraByTouchYOnly>();
         var go = new GameObject("Yumbo");
         anim = go.AddComponent<Animator>();
+        // Layers 1 to 3 are the ones Start poses by index: big arm raised, small arm part open, bucket half way.
         anim.AddLayer("BigArm", "BigArmSpeed", 2f, false);
         anim.AddLayer("SmallArm", "SmallArmSpeed", 2f, false);
         anim.AddLayer("Shovel", "ShovelSpeed", 1f, false);
