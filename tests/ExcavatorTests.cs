@@ -65,7 +65,7 @@ public abstract class ExcavatorScene : GameTest
         cam.AddComponent<RotateCameraByTouchYOnly>();
         var go = new GameObject("Yumbo");
         anim = go.AddComponent<Animator>();
-        // Layers 1 to 3 are the ones Start poses by index: big arm raised, small arm part open, bucket half way.
+        // By index: Start poses the arms on layers 1 and 2; SetDefaultAnimationShovel centres layer 3.
         anim.AddLayer("BigArm", "BigArmSpeed", 2f, false);
         anim.AddLayer("SmallArm", "SmallArmSpeed", 2f, false);
         anim.AddLayer("Shovel", "ShovelSpeed", 1f, false);
