@@ -796,8 +796,8 @@ public class Excavator : MonoBehaviour
 
     Vector2 joystickleftVector;
     Vector2 joystickrightVector;
-    bool isPointerUpLeft;
-    bool isPointerUpRight;
+    bool isPointerUpLeft = true;
+    bool isPointerUpRight = true;
 
     public void GetJoyStickValues(string local, Vector2 _value, bool _isPointerUp)
     {
@@ -840,7 +840,7 @@ public class Excavator : MonoBehaviour
     bool virtualA()
     {
 		// A zero vector gives Vector2.Angle 0 with every axis, so these checks depend on the
-		// pointer-up flag to ignore a stick that is resting.
+		// pointer-up flag, true until a stick is pressed, to ignore a stick that is resting.
 		if(Vector2.Angle(joystickleftVector, Vector2.left) < ANGLE_JOYSTICK && !isPointerUpLeft){
             currentInput = KIND_INPUT.VirtualKeyBoard;
             return true;

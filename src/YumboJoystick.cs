@@ -11,10 +11,9 @@ public class YumboJoystick : MonoBehaviour
     [HideInInspector]public bool a,d,s,w,i,l,k,j;
     private const float ANGLE_JOYSTICK = 60;
     /// <summary>
-    /// Starts false, so before the first touch the machine is told the pointer is down, with zero
-    /// input.
+    /// Starts true: until the first touch the machine is told the stick is released.
     /// </summary>
-    private bool isPointerUp;
+    private bool isPointerUp = true;
     private string name;
     private void Awake()
     {

@@ -49,7 +49,7 @@ public abstract class ExcavatorScene : GameTest
         return new PointerEventData(EventSystem.current) { position = new Vector2(x, y) };
     }
 
-    /// <summary>The machine stands on ground groundDepth below its probes; the sticks start released.</summary>
+    /// <summary>The machine stands on ground groundDepth below its probes; the sticks are untouched.</summary>
     protected Excavator Machine(float groundDepth = 0.5f)
     {
         SettingConfig.Instance.Init();
@@ -91,10 +91,6 @@ public abstract class ExcavatorScene : GameTest
         ground.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
         ground.transform.position = new Vector3(0f, -groundDepth - 0.5f, 0f);
         EngineLoop.EndSceneLoad();
-        // A YumboJoystick starts as if pressed, and a pressed stick at rest reads every direction
-        // (the angle to a zero vector is 0): the stage starts with both sticks let go.
-        leftStick.OnPointerUp(At(100, 100));
-        rightStick.OnPointerUp(At(100, 100));
         Frames(1);
         return ex;
     }
