@@ -120,6 +120,7 @@ public class DrumCourseTests : GameTest
         LoadStage3();
         Assert.Equal("Go to the start point.", Guide);
         Assert.True(goal.activeSelf && rope.activeSelf);
+        Assert.False(stage.colliderBucket.activeSelf || stage.bucket.GetComponent<BoxCollider>().enabled);
         AssertAt(new Vector3(151.79f, -47.049f, -23.45f), goal.transform.position);
 
         // Step 1: drive along the road with the drum hanging at a good height, stop at the start point, set it down.
@@ -130,6 +131,8 @@ public class DrumCourseTests : GameTest
         Frames(1);
         Assert.False(Drives());
         Assert.Equal("Put the drum down before driving.", Alert);
+        Frames(30);
+        Assert.True(stage.colliderBucket.activeSelf && stage.bucket.GetComponent<BoxCollider>().enabled);
         Touch(drum, downArea, "enter");
         Frames(1);
         Assert.Equal("Put the drum down.", Guide);
