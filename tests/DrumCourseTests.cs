@@ -75,7 +75,6 @@ public class DrumCourseTests : GameTest
 
     class Listener : MonoBehaviour { }
 
-    DrumControl DrumState { get { return drum.GetComponent<DrumControl>(); } }
     Vector3 YumboAt { get { return rig.ex.transform.position; } }
     string Guide { get { return rig.Text(DynamicTextName.Guide); } }
     string Alert { get { return rig.alert.gameObject.activeSelf ? rig.Text(DynamicTextName.Alert) : null; } }
