@@ -47,9 +47,6 @@ public class DrumGrappleRig
         ex.pointHigh2 = Part(body, "PointHigh2", new Vector3(-1.5f, -1f, -2f));
         ex.pointHigh3 = Part(body, "PointHigh3", new Vector3(1.5f, -1f, -2f));
         body.AddComponent<YumboColliderScript>();
-        // The on-screen sticks at rest, as their YumboJoystick reports them once released.
-        ex.GetJoyStickValues("Fixed JoystickLeft", Vector2.zero, true);
-        ex.GetJoyStickValues("Fixed JoystickRight", Vector2.zero, true);
     }
 
     public string Text(DynamicTextName name) { return texts[name].text; }
