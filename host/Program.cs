@@ -16,7 +16,6 @@ static class Program
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     static readonly Dictionary<string, GameObject> paths = new Dictionary<string, GameObject>();
-    static readonly Dictionary<string, int> layers = new Dictionary<string, int>();
     static List<Type> componentTypes;
     static string baseDir, where = "";
     static int building, errors;
@@ -79,15 +78,7 @@ static class Program
                 if (building > 0) throw new HostError("load: not while a scene is being built");
                 SceneManager.LoadNow(Unquote(a[0]));
                 break;
-            case "layer":
-            {
-                Need(a, 2, "layer NAME N");
-                string name = Unquote(a[0]);
-                layers[name] = (int)Num(a[1]);
-                typeof(GameObject).Assembly.GetType("UnityEngine.LayerMask")?.GetMethod("SetLayer", BindingFlags.Static | BindingFlags.Public, null, new[] { typeof(string), typeof(int) }, null)
-                    ?.Invoke(null, new object[] { name, layers[name] });
-                break;
-            }
+            case "layer": Need(a, 2, "layer NAME N"); LayerMask.SetLayer(Unquote(a[0]), (int)Num(a[1])); break;
             case "go": Need(a, 1, "go PATH [inactive]"); MakeObject(Unquote(a[0]), a.Count > 1 && a[1] == "inactive"); break;
             case "tag": Need(a, 2, "tag PATH TAG"); Find(a[0]).tag = Unquote(a[1]); break;
             case "pos": Need(a, 2, "pos PATH x y z"); Find(a[0]).transform.position = Xyz(a); break;
@@ -119,7 +110,7 @@ static class Program
                 Need(a, 4, "touch PATH OTHER trigger|collision enter|stay|exit");
                 if (a[2] != "trigger" && a[2] != "collision") throw new HostError("touch: expected trigger or collision, got " + a[2]);
                 if (a[3] != "enter" && a[3] != "stay" && a[3] != "exit") throw new HostError("touch: expected enter, stay or exit, got " + a[3]);
-                CallStatic("UnityEngine.Physics", "Touch", "touch: physics stand-in missing", Find(a[0]), Find(a[1]), a[2] == "trigger", a[3]);
+                Physics.Touch(Find(a[0]), Find(a[1]), a[2] == "trigger", a[3]);
                 break;
             }
             case "frames": Need(a, 1, "frames N [DT]"); Frames((int)Num(a[0]), a.Count > 1 ? (float)Num(a[1]) : 0.02f); break;
@@ -132,8 +123,8 @@ static class Program
                 break;
             }
             case "quit": Application.Quit(); break;
-            case "pad": Need(a, 1, "pad NAME"); CallStatic("InControl.InputManager", "AttachDevice", "pad: InControl stand-in missing", Unquote(a[0])); break;
-            case "unpad": CallStatic("InControl.InputManager", "DetachAll", "unpad: InControl stand-in missing"); break;
+            case "pad": Need(a, 1, "pad NAME"); InControl.InputManager.AttachDevice(Unquote(a[0])); break;
+            case "unpad": InControl.InputManager.DetachAll(); break;
             default: throw new HostError("unknown command " + cmd);
         }
     }
@@ -144,14 +135,6 @@ static class Program
     {
         if (building > 0) throw new HostError("frames: not while a scene is being built");
         for (int i = 0; i < n && !quit; i++) EngineLoop.RunFrame(dt);
-    }
-
-    static void CallStatic(string typeName, string method, string missing, params object[] args)
-    {
-        Type t = AppDomain.CurrentDomain.GetAssemblies().Select(x => x.GetType(typeName)).FirstOrDefault(x => x != null);
-        MethodInfo m = t?.GetMethod(method, BindingFlags.Static | BindingFlags.Public, null, args.Select(x => x.GetType()).ToArray(), null);
-        if (m == null) Console.WriteLine(missing);
-        else m.Invoke(null, args);
     }
 
     // ---- objects ----
