@@ -83,10 +83,6 @@ public class NoVRSafetyTests : GameTest
         ex.TreadsR.AddComponent<MeshRenderer>();
         Go("Tank Thread", yumboPos, yumbo).AddComponent<BoxCollider>().isTrigger = true;
         yumbo.AddComponent<YumboColliderScript>();
-        // The on-screen sticks at rest, released: until a stick reports its pointer up, a resting stick reads
-        // as pushed every way (Vector2.Angle of a zero vector is 0), and the machine would swing by itself.
-        ex.GetJoyStickValues("Fixed JoystickLeft", Vector2.zero, true);
-        ex.GetJoyStickValues("Fixed JoystickRight", Vector2.zero, true);
         yumboCamera = Go("YumboCamera", yumbo.transform.TransformPoint(new Vector3(0, 3, 0)), yumbo, "MainCamera");
         yumboCamera.transform.rotation = Quaternion.Euler(0, yaw + 180, 0);
         yumboCamera.AddComponent<Camera>();
