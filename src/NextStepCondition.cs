@@ -9,6 +9,7 @@ using UnityEngine.UI;
 public class NextStepCondition : MonoBehaviour
 {
 	protected float fadedTime;
+	float fadedInTime;
 	float localTime;
 
 
@@ -24,17 +25,16 @@ public class NextStepCondition : MonoBehaviour
 
 
 	/// <summary>
-	/// fadedTime is shared with WasFadedOut and never reset here, so a fade-out started right after
-	/// a fade-in finishes at once.
+	/// Keeps its own time, so a fade-in after WasFadedOut in the same step still fades.
 	/// </summary>
 	public bool WasFadedIn(Image FadeImage, float duration)
 	{
 		FadeImage.enabled = true;
 
-		if(fadedTime <= duration)
+		if(fadedInTime <= duration)
 		{
-			FadeImage.color = Color.Lerp(new Color(0, 0, 0, 0), Color.black, fadedTime / duration);
-			fadedTime += Time.deltaTime;
+			FadeImage.color = Color.Lerp(new Color(0, 0, 0, 0), Color.black, fadedInTime / duration);
+			fadedInTime += Time.deltaTime;
 			return false;
 		}
 		else

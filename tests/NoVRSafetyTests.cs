@@ -374,7 +374,7 @@ public class NoVRSafetyTests : GameTest
         Click(goInButton);
         Says(DynamicTextName.Question_QuestionContent, "choose.GoInExcavator");
         OK();
-        Until(() => !OnFoot, 1f);
+        Until(() => !OnFoot, 1.2f);
         Seconds(2.1f);
         Assert.False(fade.enabled);
         Hold(Back);
@@ -511,8 +511,8 @@ public class NoVRSafetyTests : GameTest
         Assert.True(worker.transform.position.x > 6f);
         Click(goInButton);
         OK();
-        Frames(1);
-        Assert.False(OnFoot || fade.enabled);
+        Until(() => !OnFoot, 1.2f);
+        Assert.False(fade.enabled);
         Assert.True(ex.canWorking);
 
         // Load once: dig a bucketful in the terrain, swing it over the truck and open the bucket.
@@ -579,8 +579,10 @@ public class NoVRSafetyTests : GameTest
         Assert.True(guide.enabled && !Outlined(instructor));
         Click(goInButton);
         OK();
-        Frames(1);
-        Assert.False(OnFoot);
+        // The screen fades to black before the player is back in the cab.
+        Seconds(0.5f);
+        Assert.True(OnFoot && fade.enabled);
+        Until(() => !OnFoot, 0.7f);
         Until(() => !fade.enabled, 1.2f);
         Says(DynamicTextName.Guide, "safetysim.stage4.GoStraight");
 
@@ -685,8 +687,7 @@ public class NoVRSafetyTests : GameTest
         Frames(1);
         Click(goInButton);
         OK();
-        Frames(1);
-        Assert.False(OnFoot);
+        Until(() => !OnFoot, 1.2f);
         Until(() => !fade.enabled, 2.2f);
         Assert.False(Open(GUIName.FinishDialog));
         load();
