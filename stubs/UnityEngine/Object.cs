@@ -178,15 +178,16 @@ namespace UnityEngine
             }
         }
 
-        // Unity's serializer leaves no serialized field of a [Serializable] class null (a UnityEvent, say): AddComponent makes one.
+        // Unity's serializer leaves no serialized field of a [Serializable] class (a UnityEvent, say) or a List null: AddComponent makes one.
         internal static void FillSerialized(object target)
         {
             for (Type ty = target.GetType(); ty != null && ty != typeof(MonoBehaviour); ty = ty.BaseType)
                 foreach (FieldInfo f in ty.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     Type t = f.FieldType;
-                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsInitOnly && t.IsClass && t.IsSerializable && !t.IsAbstract && !t.IsGenericType
-                        && t.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null && f.GetValue(target) == null)
+                    bool list = t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsInitOnly && f.GetValue(target) == null && (list || t.IsClass && t.IsSerializable && !t.IsAbstract
+                        && !t.IsGenericType && t.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null))
                         f.SetValue(target, Activator.CreateInstance(t));
                 }
         }
