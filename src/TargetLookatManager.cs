@@ -10,7 +10,7 @@ public class TargetLookatManager : MonoBehaviour
     [HideInInspector]
     public DOTweenPath dOTween;
 
-    void Start()
+    void Awake()
     {
         dOTween = GetComponent<DOTweenPath>();
     }

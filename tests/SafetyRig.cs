@@ -95,6 +95,19 @@ public static class SafetyRig
         return go;
     }
 
+    /// <summary>Runs frames until done says so, at most max of them; false if it never did.</summary>
+    public static bool Until(Func<bool> done, int max)
+    {
+        for (int i = 0; i < max; i++)
+        {
+            if (done()) return true;
+            EngineLoop.RunFrame(0.02f);
+        }
+        return done();
+    }
+
+    public static bool Near(Vector3 a, Vector3 b, float tolerance = 0.01f) { return Vector3.Distance(a, b) < tolerance; }
+
     /// <summary>Holds the keys down (or lets them go).</summary>
     public static void Keys(bool down, params KeyCode[] keys)
     {
