@@ -1,5 +1,8 @@
 using Obi;
+using SafetySim3;
+using SafetySim4;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static SafetyRig;
 
@@ -131,5 +134,156 @@ public class SafetyStageTests : GameTest
         Assert.True(Showing(GUIName.SolutionBoard) && Shows(DynamicTextName.SolutionContent, "safetysim.stage2.solution"));
         Assert.False(Showing(GUIName.AlertDialog) || worker.activeSelf || stage.rock2.activeSelf || stage.ropeReplace.activeSelf);
         Assert.Empty(warnings);
+    }
+
+    static Image FadeImage()
+    {
+        var image = new GameObject("Fade").AddComponent<Image>();
+        image.enabled = false;
+        return image;
+    }
+
+    [Fact]
+    public void Stage3SandBagSlidesTheMachineToTheEdgeThenFadesRestoresAndSolves()
+    {
+        EngineLoop.BeginSceneLoad();
+        Hud();
+        Excavator ex = Yumbo(new Vector3(-20f, 0f, 0f));
+        GameObject shovel = Box("Shovel", new Vector3(-20f, 1f, -4f), 1f, true, "Target");
+        shovel.transform.SetParent(ex.transform);
+        var stage = new GameObject("Stage").AddComponent<Safety3Control>();
+        stage.yumbo = ex.gameObject;
+        stage.rope = new GameObject("Rope");
+        stage.rope.SetActive(false);
+        stage.sandBagScript = Box("SandBag", new Vector3(-20f, 0f, -6f), 1f, true).AddComponent<CheckColliderSandBag>();
+        Image fade = FadeImage();
+        Inspector.Set(stage, "m_FadeImage", fade);
+        Inspector.Set(stage, "m_FadeColor", Color.white);
+        EngineLoop.EndSceneLoad();
+
+        Frames(1);
+        Assert.True(Shows(DynamicTextName.Guide, "safetysim.stage3.guide"));
+        Assert.False(stage.rope.activeSelf);
+        Keys(true, KeyCode.R, KeyCode.Y);
+        Frames(20);
+        Assert.True(stage.rope.activeSelf);
+        Assert.Equal(new Vector3(-20f, 0f, 0f), ex.transform.position);
+
+        Physics.Touch(shovel, stage.sandBagScript.gameObject, true, "enter");
+        Frames(100);
+        Assert.InRange(ex.transform.position.x, -22.1f, -21.9f);
+        Assert.True(Until(() => !stage.rope.activeSelf, 300));
+        Assert.True(ex.transform.position.x <= -26.5f && !ex.canWorking);
+        Assert.True(Shows(DynamicTextName.Guide, "message.YumboFalling"));
+        Frames(190);
+        Assert.False(fade.enabled);
+        Frames(125);
+        Assert.True(fade.enabled && fade.color.a > 0.9f && fade.color.r == 1f);
+        Frames(100);
+        Assert.False(Showing(GUIName.SolutionBoard));
+        Assert.True(Until(() => Showing(GUIName.SolutionBoard), 20));
+        Assert.True(Shows(DynamicTextName.SolutionContent, "safetysim.stage3.solution"));
+        Assert.True(fade.color.a < 0.05f);
+        Assert.Equal(new Vector3(-20f, 0f, 0f), ex.transform.position);
+    }
+
+    [Fact]
+    public void Stage4ForwardThenReverseIntoTheSittingWorker()
+    {
+        EngineLoop.BeginSceneLoad();
+        Hud();
+        Excavator ex = Yumbo(new Vector3(0f, 0f, -176f), 180f);
+        ex.gameObject.AddComponent<YumboColliderScript>();
+        GameObject worker = Worker("Worker", new Vector3(6f, 0f, -176f), typeof(WorkerController));
+        worker.tag = "Instructor";
+        var stage = new GameObject("Stage").AddComponent<SafetyScene4Control>();
+        stage.yumbo = ex.gameObject;
+        stage.worker = worker;
+        stage.workerTarget = new GameObject("Spot").transform;
+        stage.workerTarget.position = new Vector3(0f, 0f, -186f);
+        EngineLoop.EndSceneLoad();
+
+        Frames(1);
+        Assert.True(Shows(DynamicTextName.Guide, "safetysim.stage4.GoStraight"));
+        Keys(true, KeyCode.F, KeyCode.H);
+        Frames(20);
+        Assert.Equal(-176f, ex.transform.position.z);
+        Keys(false, KeyCode.F, KeyCode.H);
+        Keys(true, KeyCode.R, KeyCode.Y);
+        Assert.True(Until(() => ex.transform.position.z > -175f, 200));
+        Assert.NotEqual(Quaternion.Euler(0f, 180f, 0f), ex.transform.rotation);
+        Keys(false, KeyCode.R, KeyCode.Y);
+
+        // Reversing: the worker goes behind the machine and sits down to work; with the glass board up there is no shaking.
+        Frames(1);
+        Assert.True(Shows(DynamicTextName.Guide, "safetysim.stage4.GoBack"));
+        Assert.True(Until(() => worker.GetComponent<Animator>().GetBool("IsSitWorking"), 200));
+        LargeBoardControl.Instance.OnShow();
+        Quaternion pose = ex.transform.rotation;
+        float z = ex.transform.position.z;
+        Keys(true, KeyCode.F, KeyCode.H);
+        Frames(20);
+        Assert.True(ex.transform.position.z < z - 0.2f);
+        Assert.Equal(pose, ex.transform.rotation);
+
+        Physics.Touch(ex.gameObject, worker, true, "enter");
+        Frames(1);
+        var wc = worker.GetComponent<WorkerController>();
+        Assert.True(wc.isFall && worker.GetComponent<AudioSource>().isPlaying && worker.transform.position.y == -0.9f);
+        Assert.True(Showing(GUIName.AlertDialog) && Shows(DynamicTextName.Alert, "safetysim.stage6.alert_collision_worker"));
+        z = ex.transform.position.z;
+        Frames(240);
+        Assert.Equal(z, ex.transform.position.z);
+        Assert.False(Showing(GUIName.SolutionBoard));
+        Frames(10);
+        Assert.True(Showing(GUIName.SolutionBoard) && Shows(DynamicTextName.SolutionContent, "safetysim.stage4.solution"));
+    }
+
+    [Fact]
+    public void Stage5TheBoardGivesWayTheMachineTipsThenFadeResetAndSolution()
+    {
+        EngineLoop.BeginSceneLoad();
+        Hud();
+        Excavator ex = Yumbo(new Vector3(130f, 30f, -140f));
+        GameObject thread = Box("Tank Thread", new Vector3(130f, 30f, -141f), 1f);
+        thread.transform.SetParent(ex.transform);
+        var stage = new GameObject("Stage").AddComponent<Safety5Controller>();
+        stage.Yumbo = ex.gameObject;
+        stage.exScript = ex;
+        stage.broadDrop = new GameObject("Board");
+        stage.broadFake = new GameObject("BrokenBoard");
+        stage.broadFake.SetActive(false);
+        stage.checkGotoScript = Box("Goal", new Vector3(130f, 30f, -150f), 2f, true).AddComponent<CheckGotoGoal>();
+        Image fade = FadeImage();
+        Inspector.Set(stage, "m_FadeImage", fade);
+        Inspector.Set(stage, "m_FadeColor", Color.black);
+        EngineLoop.EndSceneLoad();
+
+        Frames(1);
+        Assert.True(Shows(DynamicTextName.Guide, "ver2.stage1.message.goto_forward"));
+        Keys(true, KeyCode.R, KeyCode.Y);
+        Frames(50);
+        Assert.True(ex.transform.position.z < -140.5f);
+        Physics.Touch(thread, stage.checkGotoScript.gameObject, true, "enter");
+        Frames(1);
+        Assert.True(stage.broadFake.activeSelf && !stage.broadDrop.activeSelf);
+
+        // Over the broken board the machine tips, as the physics would turn it; it can no longer be driven.
+        ex.transform.rotation = Quaternion.Euler(0f, 0f, 80f);
+        Vector3 tipped = ex.transform.position;
+        Frames(1);
+        Assert.True(Shows(DynamicTextName.Guide, "message.YumboFalling"));
+        Frames(95);
+        Assert.Equal(tipped, ex.transform.position);
+        Assert.False(fade.enabled);
+        Frames(120);
+        Assert.True(fade.enabled && fade.color.a > 0.9f);
+        Assert.False(Showing(GUIName.SolutionBoard));
+        Assert.True(Until(() => Showing(GUIName.SolutionBoard), 20));
+        Assert.Equal(new Vector3(138.11f, 30.33f, -149.14f), ex.transform.position);
+        Assert.Equal(Quaternion.identity, ex.transform.rotation);
+        Assert.True(Showing(GUIName.SolutionBoard) && Shows(DynamicTextName.SolutionContent, "safetysim.stage5.solution"));
+        Frames(110);
+        Assert.True(fade.color.a < 0.05f);
     }
 }
