@@ -286,4 +286,137 @@ public class SafetyStageTests : GameTest
         Frames(110);
         Assert.True(fade.color.a < 0.05f);
     }
+
+    static GameObject Child(GameObject parent, string name, Vector3 local)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        go.transform.localPosition = local;
+        return go;
+    }
+
+    /// <summary>A worker who walks from where he stands to the given point while the stage lets him move.</summary>
+    static GameObject RouteWorker(Vector3 from, Vector3 to)
+    {
+        GameObject worker = Worker("Worker", from, typeof(WorkerSetMove));
+        worker.GetComponent<WorkerSetMove>().targets = new System.Collections.Generic.List<Transform> { new GameObject("RouteEnd").transform };
+        worker.GetComponent<WorkerSetMove>().targets[0].position = to;
+        return worker;
+    }
+
+    [Theory]
+    [InlineData(typeof(Safety6Controller), 6, 5f)]
+    [InlineData(typeof(Safety7Controller), 7, 3f)]
+    [InlineData(typeof(Safety8Controller), 8, 3f)]
+    public void Stages6To8LoadTheTruckWhileTheWorkerMovesWithTheSwingAndTheHitWorkerFalls(System.Type controller, int n, float delay)
+    {
+        EngineLoop.BeginSceneLoad();
+        Hud();
+        Excavator ex = Yumbo(Vector3.zero);
+        ex.gameObject.AddComponent<YumboColliderScript>();
+        GameObject bucket = Box("Bucket", new Vector3(0f, 2f, -5f), 1f);
+        bucket.transform.SetParent(ex.transform);
+        var soil = bucket.AddComponent<BucketShaveSoil>();
+        soil.bucketSoil = Child(bucket, "Soil", Vector3.zero);
+        soil.fallSoilParticle = Child(bucket, "FallSoil", Vector3.zero);
+        soil.fallSoilPoint = Child(bucket, "FallPoint", Vector3.zero);
+        soil.bucketPoint1 = Child(bucket, "Hinge", Vector3.zero);
+        soil.bucketPoint2 = Child(bucket, "Lip", new Vector3(0f, 0f, 1f));
+        GameObject truck = new GameObject("Truck");
+        var truckControl = truck.AddComponent<TruckControl>();
+        truckControl.soilEffect = Child(truck, "SoilEffect", Vector3.zero);
+        truckControl.soilEffect.AddComponent<ParticleSystem>();
+        truckControl.soilEffect.SetActive(false);
+        GameObject worker = RouteWorker(new Vector3(4f, 0f, -4f), new Vector3(4f, 0f, -20f));
+        var stage = (MonoBehaviour)new GameObject("Stage").AddComponent(controller);
+        Inspector.Set(stage, "yumbo", ex.gameObject);
+        Inspector.Set(stage, "bucket", bucket);
+        Inspector.Set(stage, "dirtPile", Box("DirtPile", new Vector3(-6f, 0f, -6f), 2f));
+        Inspector.Set(stage, "truck", truck);
+        Inspector.Set(stage, "dumperColliderGO", Box("Dumper", new Vector3(0f, 2f, -5f), 3f, true));
+        Inspector.Set(stage, "worker", worker);
+        EngineLoop.EndSceneLoad();
+
+        Frames(1);
+        Assert.True(Shows(DynamicTextName.Guide, "safetysim.stage" + n + ".guide"));
+        Keys(true, KeyCode.R, KeyCode.Y);
+        Frames(20);
+        Assert.Equal(Vector3.zero, ex.transform.position);
+        Assert.Equal(new Vector3(4f, 0f, -4f), worker.transform.position);
+        Keys(false, KeyCode.R, KeyCode.Y);
+
+        // The worker walks only while the machine swings.
+        Keys(true, KeyCode.W);
+        Frames(20);
+        Keys(false, KeyCode.W);
+        Frames(1);
+        float z = worker.transform.position.z;
+        Assert.True(z < -5f);
+        Frames(20);
+        Assert.Equal(z, worker.transform.position.z);
+
+        // The loaded bucket opens over the truck bed: soil pours onto the truck (stage 8 also ends the digging).
+        soil.isDigging = true;
+        soil.bucketPoint2.transform.localPosition = new Vector3(0f, 0.5f, 1f);
+        Frames(2);
+        Assert.True(truckControl.soilEffect.activeSelf && truckControl.soilEffect.GetComponent<ParticleSystem>().isPlaying);
+        Assert.Equal(n != 8, soil.isDigging);
+
+        // The swing strikes the walking worker: he stays down, whatever the machine does.
+        Keys(true, KeyCode.W);
+        Frames(5);
+        Physics.Touch(ex.gameObject, worker, true, "enter");
+        z = worker.transform.position.z;
+        Frames(1);
+        Assert.True(worker.GetComponent<WorkerController>().isFall);
+        Assert.True(Showing(GUIName.AlertDialog) && Shows(DynamicTextName.Alert, "safetysim.stage6.alert_collision_worker"));
+        Keys(false, KeyCode.W);
+        Frames((int)(delay * 50) - 5);
+        Assert.True(worker.GetComponent<WorkerController>().isFall);
+        Assert.Equal(z, worker.transform.position.z);
+        Assert.False(Showing(GUIName.SolutionBoard));
+        Frames(10);
+        Assert.True(Showing(GUIName.SolutionBoard) && Shows(DynamicTextName.SolutionContent, "safetysim.stage" + n + ".solution"));
+    }
+
+    [Fact]
+    public void Stage9ForwardThenReverseWhileTheWorkerMovesWithTheMachineUntilHit()
+    {
+        EngineLoop.BeginSceneLoad();
+        Hud();
+        Excavator ex = Yumbo(new Vector3(0f, 0f, -191.5f));
+        ex.gameObject.AddComponent<YumboColliderScript>();
+        GameObject worker = RouteWorker(new Vector3(5f, 0f, -190f), new Vector3(5f, 0f, -210f));
+        var stage = new GameObject("Stage").AddComponent<Safety9Controller>();
+        stage.yumbo = ex.gameObject;
+        stage.worker = worker;
+        EngineLoop.EndSceneLoad();
+
+        Frames(1);
+        Assert.True(Shows(DynamicTextName.Guide, "safetysim.stage4.GoStraight"));
+        Frames(20);
+        Assert.Equal(-190f, worker.transform.position.z);
+        Keys(true, KeyCode.R, KeyCode.Y);
+        Assert.True(Until(() => ex.transform.position.z < -192f, 100));
+        Assert.True(worker.transform.position.z < -191f);
+        Frames(1);
+        Assert.True(Shows(DynamicTextName.Guide, "safetysim.stage9.GoBack"));
+        float z = ex.transform.position.z;
+        Frames(20);
+        Assert.Equal(z, ex.transform.position.z);
+        Keys(false, KeyCode.R, KeyCode.Y);
+        Keys(true, KeyCode.F, KeyCode.H);
+        Frames(20);
+        Assert.True(ex.transform.position.z > z);
+
+        Physics.Touch(ex.gameObject, worker, true, "enter");
+        Frames(1);
+        Assert.True(Showing(GUIName.AlertDialog) && Shows(DynamicTextName.Alert, "safetysim.stage6.alert_collision_worker"));
+        z = ex.transform.position.z;
+        Frames(145);
+        Assert.Equal(z, ex.transform.position.z);
+        Assert.False(Showing(GUIName.SolutionBoard));
+        Frames(10);
+        Assert.True(Showing(GUIName.SolutionBoard) && Shows(DynamicTextName.SolutionContent, "safetysim.stage9.solution"));
+    }
 }
