@@ -8,6 +8,13 @@ using UnityEngine.UI;
 /// </summary>
 public static class SafetyRig
 {
+    /// <summary>The settings and pad layouts, as the menu leaves them (the stage controllers make them when missing).</summary>
+    public static void Settings()
+    {
+        SettingConfig.Instance.Init();
+        ConfigControllerSetting.Instance.Init();
+    }
+
     public static void Hud()
     {
         foreach (GUIName name in new[] { GUIName.AlertDialog, GUIName.SolutionBoard })

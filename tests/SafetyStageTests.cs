@@ -419,4 +419,44 @@ public class SafetyStageTests : GameTest
         Frames(10);
         Assert.True(Showing(GUIName.SolutionBoard) && Shows(DynamicTextName.SolutionContent, "safetysim.stage9.solution"));
     }
+
+    [Fact]
+    public void ReplayStepPutsTheSceneBackAndOffersTheSolutionWhileTheWorkerIsInView()
+    {
+        EngineLoop.BeginSceneLoad();
+        Settings();
+        Hud();
+        Excavator ex = Yumbo(new Vector3(0f, 0f, 20f));
+        GameObject worker = Worker("Worker", new Vector3(2f, 0f, 8f), typeof(WorkerController));
+        Child(worker, "Vest", Vector3.zero).AddComponent<cakeslice.Outline>().enabled = false;
+        GameObject rock = Box("Rock", new Vector3(-2f, 0f, 8f)), button = new GameObject("SolutionButton");
+        var head = new GameObject("Head");
+        head.tag = "MainCamera";
+        head.AddComponent<Camera>();
+        button.SetActive(false);
+        EngineLoop.EndSceneLoad();
+        var step = new SafetySim2.LookWorkerShowSolution(ex.gameObject, ex.transform.position, worker, worker.transform.position, rock, rock.transform.position, button, FadeImage());
+        Frames(1);
+        ex.canWorking = false;
+        worker.GetComponent<WorkerController>().Falling();
+        worker.transform.position = rock.transform.position = ex.transform.position = Vector3.one;
+
+        step.OnStart();
+        Assert.Equal(new Vector3(2f, 0f, 8f), worker.transform.position);
+        Assert.Equal(new Vector3(-2f, 0f, 8f), rock.transform.position);
+        Assert.True(ex.canWorking && !ex.canL && worker.GetComponentInChildren<cakeslice.Outline>().enabled);
+        Assert.False(worker.GetComponent<Animator>().GetBool("IsFalling"));
+        Assert.True(Shows(DynamicTextName.Guide, "novr.stage2.guide.LookWorker") && Shows(DynamicTextName.SolutionContent, "safetysim.stage2.solution"));
+
+        // After the fade the solution button is there while the worker is in view; the step ends once the board was opened and closed.
+        Assert.True(Until(() => { step.CheckSuccess(); return button.activeSelf; }, 150));
+        head.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        Assert.False(step.CheckSuccess() || button.activeSelf);
+        GUIManager.HideGUI(GUIName.SolutionBoard);
+        Assert.False(step.CheckSuccess());
+        GUIManager.ShowGUI(GUIName.SolutionBoard);
+        Assert.False(step.CheckSuccess());
+        GUIManager.HideGUI(GUIName.SolutionBoard);
+        Assert.True(step.CheckSuccess());
+    }
 }

@@ -143,8 +143,7 @@ public class WorkerTests : GameTest
     {
         LayerMask.SetLayer("Worker", 9);
         LayerMask.SetLayer("Yumbo", 10);
-        SettingConfig.Instance.Init();
-        ConfigControllerSetting.Instance.Init();
+        Settings();
         head = new GameObject("Head");
         head.tag = "MainCamera";
         head.transform.position = new Vector3(0f, 1.6f, 0f);
