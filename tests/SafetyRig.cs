@@ -38,6 +38,19 @@ public static class SafetyRig
     }
 
     public static bool Showing(GUIName panel) { return GUIManager.IsGUIActive(panel); }
+    public static bool Alerted(string key) { return Showing(GUIName.AlertDialog) && Shows(DynamicTextName.Alert, key); }
+    public static bool Solved(string key) { return Showing(GUIName.SolutionBoard) && Shows(DynamicTextName.SolutionContent, key); }
+    public const string WorkerHit = "safetysim.stage6.alert_collision_worker";
+
+    /// <summary>A plain object at pos (local to parent when one is given).</summary>
+    public static GameObject Go(string name, Vector3 pos = default, bool active = true, GameObject parent = null)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent.transform);
+        go.transform.localPosition = pos;
+        go.SetActive(active);
+        return go;
+    }
 
     public static GameObject Box(string name, Vector3 pos, float size = 1f, bool trigger = false, string tag = null)
     {
@@ -65,24 +78,17 @@ public static class SafetyRig
         var ex = go.AddComponent<Excavator>();
         ex.clip = new AudioClip[8];
         for (int i = 0; i < 8; i++) ex.clip[i] = Clip("yumbo" + i);
-        ex.TreadsL = ex.leftTread = Part(go, "TreadsL", new Vector3(-1f, 0f, 0f));
-        ex.TreadsR = ex.rightTread = Part(go, "TreadsR", new Vector3(1f, 0f, 0f));
+        ex.TreadsL = ex.leftTread = Go("TreadsL", new Vector3(-1f, 0f, 0f), true, go);
+        ex.TreadsR = ex.rightTread = Go("TreadsR", new Vector3(1f, 0f, 0f), true, go);
+        ex.TreadsL.AddComponent<MeshRenderer>();
+        ex.TreadsR.AddComponent<MeshRenderer>();
         // The on-screen sticks at rest, released.
         ex.GetJoyStickValues("Fixed JoystickLeft", Vector2.zero, true);
         ex.GetJoyStickValues("Fixed JoystickRight", Vector2.zero, true);
-        ex.pointHigh1 = ex.pointHigh2 = ex.pointHigh3 = Part(go, "PointHigh", new Vector3(0f, 0.05f, 0f));
+        ex.pointHigh1 = ex.pointHigh2 = ex.pointHigh3 = Go("PointHigh", new Vector3(0f, 0.05f, 0f), true, go);
         LayerMask.SetLayer("Terrain", 8);
         Box("Ground", pos + new Vector3(0f, -50f, 0f), 100f).layer = 8;
         return ex;
-    }
-
-    static GameObject Part(GameObject parent, string name, Vector3 local)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        go.transform.localPosition = local;
-        go.AddComponent<MeshRenderer>();
-        return go;
     }
 
     /// <summary>A worker as the stages hold him: tagged Worker, a trigger body, a fall sound and the animator's four bools;

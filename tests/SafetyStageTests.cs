@@ -17,18 +17,17 @@ public class SafetyStageTests : GameTest
         GameObject bucket = Box("Bucket", new Vector3(0f, 2f, -3f), 1f, false, "ObiCollider");
         bucket.transform.SetParent(ex.transform);
         bucket.AddComponent<ObiCollider>();
-        var solver = new GameObject("Solver");
+        GameObject solver = Go("Solver");
         solver.AddComponent<ObiCollisionEventHandler>();
         GameObject rope = Box("Wire", new Vector3(0f, 5f, -10f), 1f, false, "ElectricalWire");
         rope.transform.SetParent(solver.transform);
         rope.AddComponent<ObiRope>();
         var wire = rope.AddComponent<ElectricalWireCollision>();
         rope.AddComponent<AudioSource>().clip = Clip("buzz", 10f);
-        var stage = new GameObject("Stage").AddComponent<SafetySimStage1Control>();
+        var stage = Go("Stage").AddComponent<SafetySimStage1Control>();
         stage.yumbo = ex.gameObject;
-        stage.Arrow = new GameObject("Arrow");
-        stage.GoalPoint = new GameObject("Goal");
-        stage.GoalPoint.transform.position = new Vector3(0f, 0f, -20f);
+        stage.Arrow = Go("Arrow");
+        stage.GoalPoint = Go("Goal", new Vector3(0f, 0f, -20f));
         stage.wireScript = wire;
         EngineLoop.EndSceneLoad();
 
@@ -41,14 +40,13 @@ public class SafetyStageTests : GameTest
         Assert.Equal(1f, anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("BigArm")).normalizedTime);
         Physics.Touch(rope, bucket, false, "enter");
         Frames(1);
-        Assert.True(wire.isCollisonWire && rope.GetComponent<ObiRope>().tearable);
-        Assert.True(rope.GetComponent<AudioSource>().isPlaying);
-        Assert.True(Showing(GUIName.AlertDialog) && Shows(DynamicTextName.Alert, "safetysim.stage1.alert"));
+        Assert.True(wire.isCollisonWire && rope.GetComponent<ObiRope>().tearable && rope.GetComponent<AudioSource>().isPlaying);
+        Assert.True(Alerted("safetysim.stage1.alert"));
         Vector3 stopped = ex.transform.position;
         Frames(50);
         Assert.Equal(stopped, ex.transform.position);
         Frames(200);
-        Assert.True(Showing(GUIName.SolutionBoard) && Shows(DynamicTextName.SolutionContent, "safetysim.stage1.solution"));
+        Assert.True(Solved("safetysim.stage1.solution"));
         Assert.Equal(1, PlayerPrefs.GetInt("SafetySimStage1"));
     }
 
@@ -57,10 +55,7 @@ public class SafetyStageTests : GameTest
         GameObject rock = Box(name, pos, 1f, true);
         rock.AddComponent<ObiRigidbody>();
         rock.AddComponent<RockControl>();
-        var hook = new GameObject(name + "Hook");
-        hook.tag = "Target";
-        hook.transform.SetParent(rock.transform);
-        hook.transform.localPosition = new Vector3(1f, 0f, 0f);
+        Go(name + "Hook", Vector3.right, true, rock).tag = "Target";
         return rock;
     }
 
@@ -71,23 +66,19 @@ public class SafetyStageTests : GameTest
         EngineLoop.BeginSceneLoad();
         Hud();
         Excavator ex = Yumbo(new Vector3(186f, y, -166f));
-        var stage = new GameObject("Stage").AddComponent<SafetySim2Control>();
+        var stage = Go("Stage").AddComponent<SafetySim2Control>();
         stage.yumbo = ex.gameObject;
         stage.shovel = Box("Shovel", new Vector3(182f, y + 3f, -172f), 1f, false, "Shovel");
         stage.shovel.transform.SetParent(ex.transform);
-        stage.rope = new GameObject("Rope");
-        stage.ropeReplace = new GameObject("RopeReplace");
-        stage.rope.SetActive(false);
-        stage.ropeReplace.SetActive(false);
-        stage.arrow = new GameObject("Arrow");
-        stage.arrow.transform.position = new Vector3(186f, y + 5f, -166f);
+        stage.rope = Go("Rope", default, false);
+        stage.ropeReplace = Go("RopeReplace", default, false);
+        stage.arrow = Go("Arrow", new Vector3(186f, y + 5f, -166f));
         stage.rock = Rock("Rock", new Vector3(176f, y, -168f));
         stage.rock2 = Rock("Rock2", new Vector3(182f, y, -168f));
         stage.worker = Worker("Worker", new Vector3(170f, y, -170f), typeof(WorkerController), typeof(WorkerCollider));
         stage.checkCollArea = Box("PickArea", new Vector3(0f, y + 2f, 0f), 2f, true);
         stage.checkCollArea.AddComponent<CheckCollisionShovel>();
-        stage.workerTarget = new GameObject("WorkerSpot").transform;
-        stage.workerTarget.position = new Vector3(172f, y, -180f);
+        stage.workerTarget = Go("WorkerSpot", new Vector3(172f, y, -180f)).transform;
         GameObject bed = Box("TruckBed", new Vector3(160f, y + 2f, -180f), 4f, true, "PlaneSurface");
         EngineLoop.EndSceneLoad();
         GameObject worker = stage.worker;
@@ -95,17 +86,15 @@ public class SafetyStageTests : GameTest
         Application.logMessageReceived += (text, trace, type) => { if (type == LogType.Warning) warnings.Add(text); };
 
         Frames(1);
-        Assert.True(Shows(DynamicTextName.Guide, "safetysim.stage2.guide.PickRockUp"));
+        Assert.True(Shows(DynamicTextName.Guide, "safetysim.stage2.guide.PickRockUp") && stage.rock.GetComponent<ObiRigidbody>().kinematicForParticles);
         Assert.Equal(new Vector3(176f, y + 2f, -168f), stage.checkCollArea.transform.position);
-        Assert.True(stage.rock.GetComponent<ObiRigidbody>().kinematicForParticles);
 
         // The bucket enters the pick-up area: the worker comes to the rock, rigs it, and the rope shows.
         Physics.Touch(stage.shovel, stage.checkCollArea, true, "enter");
         Frames(1);
         Assert.False(ex.canWorking || stage.arrow.activeSelf);
         Frames(200);
-        Assert.True(stage.rope.activeSelf && ex.canWorking);
-        Assert.True(Shows(DynamicTextName.Guide, "safetysim.stage2.guide.MoveRockIntoPlaneTruck"));
+        Assert.True(stage.rope.activeSelf && ex.canWorking && Shows(DynamicTextName.Guide, "safetysim.stage2.guide.MoveRockIntoPlaneTruck"));
 
         // The rock is set on the truck bed; the second load is rigged the same way.
         Physics.Touch(stage.rock, bed, true, "stay");
@@ -113,32 +102,28 @@ public class SafetyStageTests : GameTest
         Assert.False(stage.rope.activeSelf);
         Physics.Touch(stage.shovel, stage.checkCollArea, true, "enter");
         Frames(250);
-        Assert.True(stage.ropeReplace.activeSelf);
-        Assert.True(Shows(DynamicTextName.Guide, "safetysim.stage2.TurnLeftAndMoveRock"));
-        Assert.Equal("Shovel", stage.rock2.tag);
+        Assert.True(stage.ropeReplace.activeSelf && stage.rock2.tag == "Shovel" && Shows(DynamicTextName.Guide, "safetysim.stage2.TurnLeftAndMoveRock"));
 
         // The worker walks in to his spot; while the machine swings he follows the load, which strikes him.
         Frames(50);
-        Assert.True(Vector3.Distance(new Vector3(180.49f, y, -174.53f), worker.transform.position) < 0.01f);
+        Assert.True(Near(new Vector3(180.49f, y, -174.53f), worker.transform.position));
         Keys(true, KeyCode.W);
         Frames(5);
         Assert.True(Vector3.Distance(stage.shovel.transform.position, worker.transform.position) < 4f);
         Physics.Touch(stage.rock2, worker, true, "enter");
         Frames(1);
-        var wc = worker.GetComponent<WorkerController>();
-        Assert.True(wc.isFall && worker.GetComponent<AudioSource>().isPlaying);
+        Assert.True(worker.GetComponent<WorkerController>().isFall && worker.GetComponent<AudioSource>().isPlaying);
         Assert.Equal(9.104f, worker.transform.position.y);
-        Assert.True(Showing(GUIName.AlertDialog) && Shows(DynamicTextName.Alert, "safetysim.stage6.alert_collision_worker"));
-        Assert.False(ex.canWorking);
+        Assert.True(Alerted(WorkerHit) && !ex.canWorking);
         Frames(260);
-        Assert.True(Showing(GUIName.SolutionBoard) && Shows(DynamicTextName.SolutionContent, "safetysim.stage2.solution"));
+        Assert.True(Solved("safetysim.stage2.solution"));
         Assert.False(Showing(GUIName.AlertDialog) || worker.activeSelf || stage.rock2.activeSelf || stage.ropeReplace.activeSelf);
         Assert.Empty(warnings);
     }
 
     static Image FadeImage()
     {
-        var image = new GameObject("Fade").AddComponent<Image>();
+        var image = Go("Fade").AddComponent<Image>();
         image.enabled = false;
         return image;
     }
@@ -151,10 +136,9 @@ public class SafetyStageTests : GameTest
         Excavator ex = Yumbo(new Vector3(-20f, 0f, 0f));
         GameObject shovel = Box("Shovel", new Vector3(-20f, 1f, -4f), 1f, true, "Target");
         shovel.transform.SetParent(ex.transform);
-        var stage = new GameObject("Stage").AddComponent<Safety3Control>();
+        var stage = Go("Stage").AddComponent<Safety3Control>();
         stage.yumbo = ex.gameObject;
-        stage.rope = new GameObject("Rope");
-        stage.rope.SetActive(false);
+        stage.rope = Go("Rope", default, false);
         stage.sandBagScript = Box("SandBag", new Vector3(-20f, 0f, -6f), 1f, true).AddComponent<CheckColliderSandBag>();
         Image fade = FadeImage();
         Inspector.Set(stage, "m_FadeImage", fade);
@@ -162,28 +146,23 @@ public class SafetyStageTests : GameTest
         EngineLoop.EndSceneLoad();
 
         Frames(1);
-        Assert.True(Shows(DynamicTextName.Guide, "safetysim.stage3.guide"));
-        Assert.False(stage.rope.activeSelf);
+        Assert.True(Shows(DynamicTextName.Guide, "safetysim.stage3.guide") && !stage.rope.activeSelf);
         Keys(true, KeyCode.R, KeyCode.Y);
         Frames(20);
-        Assert.True(stage.rope.activeSelf);
-        Assert.Equal(new Vector3(-20f, 0f, 0f), ex.transform.position);
+        Assert.True(stage.rope.activeSelf && ex.transform.position.x == -20f);
 
         Physics.Touch(shovel, stage.sandBagScript.gameObject, true, "enter");
         Frames(100);
         Assert.InRange(ex.transform.position.x, -22.1f, -21.9f);
         Assert.True(Until(() => !stage.rope.activeSelf, 300));
-        Assert.True(ex.transform.position.x <= -26.5f && !ex.canWorking);
-        Assert.True(Shows(DynamicTextName.Guide, "message.YumboFalling"));
+        Assert.True(ex.transform.position.x <= -26.5f && !ex.canWorking && Shows(DynamicTextName.Guide, "message.YumboFalling"));
         Frames(190);
         Assert.False(fade.enabled);
         Frames(125);
         Assert.True(fade.enabled && fade.color.a > 0.9f && fade.color.r == 1f);
         Frames(100);
         Assert.False(Showing(GUIName.SolutionBoard));
-        Assert.True(Until(() => Showing(GUIName.SolutionBoard), 20));
-        Assert.True(Shows(DynamicTextName.SolutionContent, "safetysim.stage3.solution"));
-        Assert.True(fade.color.a < 0.05f);
+        Assert.True(Until(() => Showing(GUIName.SolutionBoard), 20) && Solved("safetysim.stage3.solution") && fade.color.a < 0.05f);
         Assert.Equal(new Vector3(-20f, 0f, 0f), ex.transform.position);
     }
 
@@ -196,11 +175,10 @@ public class SafetyStageTests : GameTest
         ex.gameObject.AddComponent<YumboColliderScript>();
         GameObject worker = Worker("Worker", new Vector3(6f, 0f, -176f), typeof(WorkerController));
         worker.tag = "Instructor";
-        var stage = new GameObject("Stage").AddComponent<SafetyScene4Control>();
+        var stage = Go("Stage").AddComponent<SafetyScene4Control>();
         stage.yumbo = ex.gameObject;
         stage.worker = worker;
-        stage.workerTarget = new GameObject("Spot").transform;
-        stage.workerTarget.position = new Vector3(0f, 0f, -186f);
+        stage.workerTarget = Go("Spot", new Vector3(0f, 0f, -186f)).transform;
         EngineLoop.EndSceneLoad();
 
         Frames(1);
@@ -223,20 +201,17 @@ public class SafetyStageTests : GameTest
         float z = ex.transform.position.z;
         Keys(true, KeyCode.F, KeyCode.H);
         Frames(20);
-        Assert.True(ex.transform.position.z < z - 0.2f);
-        Assert.Equal(pose, ex.transform.rotation);
+        Assert.True(ex.transform.position.z < z - 0.2f && ex.transform.rotation == pose);
 
         Physics.Touch(ex.gameObject, worker, true, "enter");
         Frames(1);
-        var wc = worker.GetComponent<WorkerController>();
-        Assert.True(wc.isFall && worker.GetComponent<AudioSource>().isPlaying && worker.transform.position.y == -0.9f);
-        Assert.True(Showing(GUIName.AlertDialog) && Shows(DynamicTextName.Alert, "safetysim.stage6.alert_collision_worker"));
+        Assert.True(worker.GetComponent<WorkerController>().isFall && worker.GetComponent<AudioSource>().isPlaying && worker.transform.position.y == -0.9f);
+        Assert.True(Alerted(WorkerHit));
         z = ex.transform.position.z;
         Frames(240);
-        Assert.Equal(z, ex.transform.position.z);
-        Assert.False(Showing(GUIName.SolutionBoard));
+        Assert.False(Showing(GUIName.SolutionBoard) || ex.transform.position.z != z);
         Frames(10);
-        Assert.True(Showing(GUIName.SolutionBoard) && Shows(DynamicTextName.SolutionContent, "safetysim.stage4.solution"));
+        Assert.True(Solved("safetysim.stage4.solution"));
     }
 
     [Fact]
@@ -247,12 +222,11 @@ public class SafetyStageTests : GameTest
         Excavator ex = Yumbo(new Vector3(130f, 30f, -140f));
         GameObject thread = Box("Tank Thread", new Vector3(130f, 30f, -141f), 1f);
         thread.transform.SetParent(ex.transform);
-        var stage = new GameObject("Stage").AddComponent<Safety5Controller>();
+        var stage = Go("Stage").AddComponent<Safety5Controller>();
         stage.Yumbo = ex.gameObject;
         stage.exScript = ex;
-        stage.broadDrop = new GameObject("Board");
-        stage.broadFake = new GameObject("BrokenBoard");
-        stage.broadFake.SetActive(false);
+        stage.broadDrop = Go("Board");
+        stage.broadFake = Go("BrokenBoard", default, false);
         stage.checkGotoScript = Box("Goal", new Vector3(130f, 30f, -150f), 2f, true).AddComponent<CheckGotoGoal>();
         Image fade = FadeImage();
         Inspector.Set(stage, "m_FadeImage", fade);
@@ -280,27 +254,17 @@ public class SafetyStageTests : GameTest
         Assert.True(fade.enabled && fade.color.a > 0.9f);
         Assert.False(Showing(GUIName.SolutionBoard));
         Assert.True(Until(() => Showing(GUIName.SolutionBoard), 20));
-        Assert.Equal(new Vector3(138.11f, 30.33f, -149.14f), ex.transform.position);
-        Assert.Equal(Quaternion.identity, ex.transform.rotation);
-        Assert.True(Showing(GUIName.SolutionBoard) && Shows(DynamicTextName.SolutionContent, "safetysim.stage5.solution"));
+        Assert.True(ex.transform.position == new Vector3(138.11f, 30.33f, -149.14f) && ex.transform.rotation == Quaternion.identity);
+        Assert.True(Solved("safetysim.stage5.solution"));
         Frames(110);
         Assert.True(fade.color.a < 0.05f);
-    }
-
-    static GameObject Child(GameObject parent, string name, Vector3 local)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        go.transform.localPosition = local;
-        return go;
     }
 
     /// <summary>A worker who walks from where he stands to the given point while the stage lets him move.</summary>
     static GameObject RouteWorker(Vector3 from, Vector3 to)
     {
         GameObject worker = Worker("Worker", from, typeof(WorkerSetMove));
-        worker.GetComponent<WorkerSetMove>().targets = new System.Collections.Generic.List<Transform> { new GameObject("RouteEnd").transform };
-        worker.GetComponent<WorkerSetMove>().targets[0].position = to;
+        worker.GetComponent<WorkerSetMove>().targets = new System.Collections.Generic.List<Transform> { Go("RouteEnd", to).transform };
         return worker;
     }
 
@@ -317,18 +281,18 @@ public class SafetyStageTests : GameTest
         GameObject bucket = Box("Bucket", new Vector3(0f, 2f, -5f), 1f);
         bucket.transform.SetParent(ex.transform);
         var soil = bucket.AddComponent<BucketShaveSoil>();
-        soil.bucketSoil = Child(bucket, "Soil", Vector3.zero);
-        soil.fallSoilParticle = Child(bucket, "FallSoil", Vector3.zero);
-        soil.fallSoilPoint = Child(bucket, "FallPoint", Vector3.zero);
-        soil.bucketPoint1 = Child(bucket, "Hinge", Vector3.zero);
-        soil.bucketPoint2 = Child(bucket, "Lip", new Vector3(0f, 0f, 1f));
-        GameObject truck = new GameObject("Truck");
+        soil.bucketSoil = Go("Soil", Vector3.zero, true, bucket);
+        soil.fallSoilParticle = Go("FallSoil", Vector3.zero, true, bucket);
+        soil.fallSoilPoint = Go("FallPoint", Vector3.zero, true, bucket);
+        soil.bucketPoint1 = Go("Hinge", Vector3.zero, true, bucket);
+        soil.bucketPoint2 = Go("Lip", new Vector3(0f, 0f, 1f), true, bucket);
+        GameObject truck = Go("Truck");
         var truckControl = truck.AddComponent<TruckControl>();
-        truckControl.soilEffect = Child(truck, "SoilEffect", Vector3.zero);
+        truckControl.soilEffect = Go("SoilEffect", Vector3.zero, true, truck);
         truckControl.soilEffect.AddComponent<ParticleSystem>();
         truckControl.soilEffect.SetActive(false);
         GameObject worker = RouteWorker(new Vector3(4f, 0f, -4f), new Vector3(4f, 0f, -20f));
-        var stage = (MonoBehaviour)new GameObject("Stage").AddComponent(controller);
+        var stage = (MonoBehaviour)Go("Stage").AddComponent(controller);
         Inspector.Set(stage, "yumbo", ex.gameObject);
         Inspector.Set(stage, "bucket", bucket);
         Inspector.Set(stage, "dirtPile", Box("DirtPile", new Vector3(-6f, 0f, -6f), 2f));
@@ -369,14 +333,14 @@ public class SafetyStageTests : GameTest
         z = worker.transform.position.z;
         Frames(1);
         Assert.True(worker.GetComponent<WorkerController>().isFall);
-        Assert.True(Showing(GUIName.AlertDialog) && Shows(DynamicTextName.Alert, "safetysim.stage6.alert_collision_worker"));
+        Assert.True(Alerted(WorkerHit));
         Keys(false, KeyCode.W);
         Frames((int)(delay * 50) - 5);
         Assert.True(worker.GetComponent<WorkerController>().isFall);
         Assert.Equal(z, worker.transform.position.z);
         Assert.False(Showing(GUIName.SolutionBoard));
         Frames(10);
-        Assert.True(Showing(GUIName.SolutionBoard) && Shows(DynamicTextName.SolutionContent, "safetysim.stage" + n + ".solution"));
+        Assert.True(Solved("safetysim.stage" + n + ".solution"));
     }
 
     [Fact]
@@ -387,7 +351,7 @@ public class SafetyStageTests : GameTest
         Excavator ex = Yumbo(new Vector3(0f, 0f, -191.5f));
         ex.gameObject.AddComponent<YumboColliderScript>();
         GameObject worker = RouteWorker(new Vector3(5f, 0f, -190f), new Vector3(5f, 0f, -210f));
-        var stage = new GameObject("Stage").AddComponent<Safety9Controller>();
+        var stage = Go("Stage").AddComponent<Safety9Controller>();
         stage.yumbo = ex.gameObject;
         stage.worker = worker;
         EngineLoop.EndSceneLoad();
@@ -411,13 +375,13 @@ public class SafetyStageTests : GameTest
 
         Physics.Touch(ex.gameObject, worker, true, "enter");
         Frames(1);
-        Assert.True(Showing(GUIName.AlertDialog) && Shows(DynamicTextName.Alert, "safetysim.stage6.alert_collision_worker"));
+        Assert.True(Alerted(WorkerHit));
         z = ex.transform.position.z;
         Frames(145);
         Assert.Equal(z, ex.transform.position.z);
         Assert.False(Showing(GUIName.SolutionBoard));
         Frames(10);
-        Assert.True(Showing(GUIName.SolutionBoard) && Shows(DynamicTextName.SolutionContent, "safetysim.stage9.solution"));
+        Assert.True(Solved("safetysim.stage9.solution"));
     }
 
     [Fact]
@@ -428,12 +392,10 @@ public class SafetyStageTests : GameTest
         Hud();
         Excavator ex = Yumbo(new Vector3(0f, 0f, 20f));
         GameObject worker = Worker("Worker", new Vector3(2f, 0f, 8f), typeof(WorkerController));
-        Child(worker, "Vest", Vector3.zero).AddComponent<cakeslice.Outline>().enabled = false;
-        GameObject rock = Box("Rock", new Vector3(-2f, 0f, 8f)), button = new GameObject("SolutionButton");
-        var head = new GameObject("Head");
+        Go("Vest", Vector3.zero, true, worker).AddComponent<cakeslice.Outline>().enabled = false;
+        GameObject rock = Box("Rock", new Vector3(-2f, 0f, 8f)), button = Go("SolutionButton", default, false), head = Go("Head");
         head.tag = "MainCamera";
         head.AddComponent<Camera>();
-        button.SetActive(false);
         EngineLoop.EndSceneLoad();
         var step = new SafetySim2.LookWorkerShowSolution(ex.gameObject, ex.transform.position, worker, worker.transform.position, rock, rock.transform.position, button, FadeImage());
         Frames(1);

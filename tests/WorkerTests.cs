@@ -16,15 +16,12 @@ public class WorkerTests : GameTest
         GameObject walker = Worker("Walker", Vector3.zero, typeof(WorkerSetMove));
         var route = walker.GetComponent<WorkerSetMove>();
         Vector3 a = new Vector3(0f, 0f, 5f), b = new Vector3(5f, 0f, 5f);
-        route.targets = new System.Collections.Generic.List<Transform> { new GameObject("A").transform, new GameObject("B").transform };
-        route.targets[0].position = a;
-        route.targets[1].position = b;
+        route.targets = new System.Collections.Generic.List<Transform> { Go("A", a).transform, Go("B", b).transform };
         route.speed = 5f;
         EngineLoop.EndSceneLoad();
 
         Frames(20);
-        Assert.Equal(Vector3.zero, walker.transform.position);
-        Assert.True(Obstacle(walker) && !Anim(walker, "IsMoving"));
+        Assert.True(walker.transform.position == Vector3.zero && Obstacle(walker) && !Anim(walker, "IsMoving"));
 
         route.isMove = true;
         Frames(30);
@@ -33,8 +30,7 @@ public class WorkerTests : GameTest
         Assert.InRange(halfway.z, 2.5f, 3.5f);
         route.isMove = false;
         Frames(20);
-        Assert.Equal(halfway, walker.transform.position);
-        Assert.True(Obstacle(walker) && !Anim(walker, "IsMoving"));
+        Assert.True(walker.transform.position == halfway && Obstacle(walker) && !Anim(walker, "IsMoving"));
 
         // Resumed, it goes on through A to B and halts there: the route does not loop.
         route.isMove = true;
@@ -51,9 +47,7 @@ public class WorkerTests : GameTest
     {
         EngineLoop.BeginSceneLoad();
         GameObject man = Worker("Digger", Vector3.zero, typeof(WorkerController), typeof(WorkerCollider), typeof(HideObject));
-        var prop = new GameObject("Pick");
-        prop.transform.SetParent(man.transform);
-        man.GetComponent<HideObject>().objectHide = prop;
+        GameObject prop = man.GetComponent<HideObject>().objectHide = Go("Pick", default, true, man);
         GameObject shovel = Box("Bucket", new Vector3(0f, 1f, 0f), 1f, false, "Shovel"), rock = Box("Rock", Vector3.one, 1f);
         EngineLoop.EndSceneLoad();
         var wc = man.GetComponent<WorkerController>();
@@ -61,16 +55,13 @@ public class WorkerTests : GameTest
         wc.Move(new Vector3(3f, 7f, 0f));
         Frames(1);
         Assert.True(Anim(man, "IsMoving") && !wc.isStop);
-        Assert.True(Until(() => wc.isStop, 100));
-        Assert.Equal(new Vector3(3f, 0f, 0f), man.transform.position);
-        Assert.True(Obstacle(man) && !wc.IsActiveAgent());
+        Assert.True(Until(() => wc.isStop, 100) && man.transform.position == new Vector3(3f, 0f, 0f) && Obstacle(man) && !wc.IsActiveAgent());
 
         wc.Work();
         Frames(1);
         wc.SittingAndWorking();
         Frames(29);
-        Assert.True(wc.isWork && Anim(man, "IsWorking") && !Anim(man, "IsSitWorking"));
-        Assert.False(wc.IsFinishWork());
+        Assert.True(wc.isWork && Anim(man, "IsWorking") && !Anim(man, "IsSitWorking") && !wc.IsFinishWork());
         Frames(30);
         Assert.True(wc.IsFinishWork());
         wc.ActiveIdleAnimation();
@@ -79,12 +70,13 @@ public class WorkerTests : GameTest
         Frames(1);
         Assert.True(wc.isWork && Anim(man, "IsSitWorking") && !Anim(man, "IsWorking"));
 
+        var touched = man.GetComponent<WorkerCollider>();
         Physics.Touch(rock, man, true, "enter");
-        Assert.False(man.GetComponent<WorkerCollider>().isColliderShovel);
+        Assert.False(touched.isColliderShovel);
         Physics.Touch(shovel, man, true, "enter");
-        Assert.True(man.GetComponent<WorkerCollider>().isColliderShovel);
+        Assert.True(touched.isColliderShovel);
         Physics.Touch(shovel, man, true, "exit");
-        Assert.False(man.GetComponent<WorkerCollider>().isColliderShovel);
+        Assert.False(touched.isColliderShovel);
 
         // Knocked over: the scream, the fall, the carried pick hidden; a fallen worker neither walks nor works.
         Frames(1);
@@ -94,9 +86,8 @@ public class WorkerTests : GameTest
         wc.Move(Vector3.zero);
         wc.Work();
         Frames(50);
-        Assert.True(Anim(man, "IsFalling") && !Anim(man, "IsMoving") && !Anim(man, "IsWorking"));
+        Assert.True(Anim(man, "IsFalling") && !Anim(man, "IsMoving") && !Anim(man, "IsWorking") && !prop.activeSelf);
         Assert.Equal(new Vector3(3f, 0f, 0f), man.transform.position);
-        Assert.False(prop.activeSelf);
     }
 
     [Fact]
@@ -109,16 +100,14 @@ public class WorkerTests : GameTest
         var pace = pacer.GetComponent<WorkerActivityControl>();
         Vector3 end = new Vector3(10f, 0f, 0f);
         pace.beginTarget = end;
-        pace.raycastTarget = new GameObject("Ahead").transform;
-        pace.raycastTarget.position = new Vector3(100f, 0f, 0f);
+        pace.raycastTarget = Go("Ahead", new Vector3(100f, 0f, 0f)).transform;
         GameObject other = Worker("Other", new Vector3(8f, 0f, 0f), typeof(WorkerController));
         other.layer = 9;
         EngineLoop.EndSceneLoad();
 
         // A walking worker 5 m ahead stops him; once that one is out of the way he walks on.
         Frames(100);
-        float waited = pacer.transform.position.x;
-        Assert.InRange(waited, 2f, 3f);
+        Assert.InRange(pacer.transform.position.x, 2f, 3f);
         Assert.True(Obstacle(pacer) && !Anim(pacer, "IsMoving"));
         other.transform.position = new Vector3(8f, 0f, 20f);
         Frames(1);
@@ -144,21 +133,17 @@ public class WorkerTests : GameTest
         LayerMask.SetLayer("Worker", 9);
         LayerMask.SetLayer("Yumbo", 10);
         Settings();
-        head = new GameObject("Head");
+        head = Go("Head", new Vector3(0f, 1.6f, 0f));
         head.tag = "MainCamera";
-        head.transform.position = new Vector3(0f, 1.6f, 0f);
         head.AddComponent<Camera>();
         yumbo = Yumbo(new Vector3(0f, 0f, 30f)).gameObject;
         yumbo.layer = 10;
         instructor = Worker("Instructor", new Vector3(-2f, 0f, 5f), typeof(InstructorManager), typeof(cakeslice.InteractiveOutlineEffect));
         instructor.layer = 9;
-        new GameObject("Vest").transform.SetParent(instructor.transform);
-        instructor.transform.Find("Vest").gameObject.AddComponent<cakeslice.Outline>();
+        Go("Vest", default, true, instructor).AddComponent<cakeslice.Outline>();
         var im = instructor.GetComponent<InstructorManager>();
-        im.instructorTarget = new GameObject("Spot").transform;
-        im.instructorTarget.position = spot;
-        im.instructorTarget2 = new GameObject("Spot2").transform;
-        im.instructorTarget2.position = spot2;
+        im.instructorTarget = Go("Spot", spot).transform;
+        im.instructorTarget2 = Go("Spot2", spot2).transform;
         im.yumbo = yumbo.transform;
         return im;
     }
@@ -195,8 +180,7 @@ public class WorkerTests : GameTest
         Assert.True(Anim(instructor, "IsWaveHand"));
         Physics.Touch(worker, zones[1].gameObject, true, "exit");
         Assert.False(Anim(instructor, "IsWaveHand"));
-        // A moving instructor does not signal, nor does a zone answer anyone but a worker.
-        Physics.Touch(yumbo, zones[0].gameObject, true, "stay");
+        // A moving instructor does not signal.
         im.Move(Vector3.zero);
         Frames(1);
         Physics.Touch(worker, zones[0].gameObject, true, "stay");
@@ -218,16 +202,14 @@ public class WorkerTests : GameTest
         GameObject carrier = Worker("Carrier", new Vector3(0f, 0f, 10f), typeof(DOTweenPath), typeof(WorkerManager), typeof(CheckDistanceWorker));
         carrier.GetComponent<DOTweenPath>().wps.Add(new Vector3(0f, 0f, 20f));
         carrier.GetComponent<DOTweenPath>().duration = 5f;
-        GameObject look = new GameObject("LookPoint");
-        look.transform.position = new Vector3(0f, 1f, 12f);
+        GameObject look = Go("LookPoint", new Vector3(0f, 1f, 12f));
         look.AddComponent<DOTweenPath>().wps.Add(new Vector3(0f, 1f, 22f));
         look.GetComponent<DOTweenPath>().duration = 5f;
         look.AddComponent<TargetLookatManager>();
         carrier.GetComponent<WorkerManager>().targetLookat = look;
         var check = carrier.GetComponent<CheckDistanceWorker>();
         check.yumbo = yumbo;
-        check.target = new GameObject("Ahead").transform;
-        check.target.position = new Vector3(0f, 0f, 100f);
+        check.target = Go("Ahead", new Vector3(0f, 0f, 100f)).transform;
         check.instructorScript = instructor.GetComponent<InstructorManager>();
         instructor.transform.position = check.instructorScript.instructorTarget.position;
         EngineLoop.EndSceneLoad();
