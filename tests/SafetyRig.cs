@@ -82,9 +82,6 @@ public static class SafetyRig
         ex.TreadsR = ex.rightTread = Go("TreadsR", new Vector3(1f, 0f, 0f), true, go);
         ex.TreadsL.AddComponent<MeshRenderer>();
         ex.TreadsR.AddComponent<MeshRenderer>();
-        // The on-screen sticks at rest, released.
-        ex.GetJoyStickValues("Fixed JoystickLeft", Vector2.zero, true);
-        ex.GetJoyStickValues("Fixed JoystickRight", Vector2.zero, true);
         ex.pointHigh1 = ex.pointHigh2 = ex.pointHigh3 = Go("PointHigh", new Vector3(0f, 0.05f, 0f), true, go);
         LayerMask.SetLayer("Terrain", 8);
         Box("Ground", pos + new Vector3(0f, -50f, 0f), 100f).layer = 8;
