@@ -15,6 +15,8 @@ public class GUIComponent : GUIControl
 
     public override void Init()
     {
-
+        // The stages post FinishedNotify when they end (true: finished, false: the machine fell).
+        if (nameGUI == GUIName.FinishDialog)
+            this.RegisterListener(EventID.FinishedNotify, param => OnShow());
     }
 }

@@ -1,0 +1,305 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The training stages (Ver1 1–2, Ver2 1–2) played through their managers, with the machine, bucket,
+/// terrain and incident scripts as a stage scene holds them.
+/// </summary>
+public class TrainingStageTests : GameTest
+{
+    readonly Dictionary<GUIName, GameObject> panels = new Dictionary<GUIName, GameObject>();
+    GameObject yumbo, tank, bucket, tip, bucketSoil, fallSoil, teeth, ground;
+    Excavator ex;
+    YumboColliderScript incidents;
+    BucketShaveSoil shave;
+
+    static GameObject Go(string name, GameObject parent = null, float x = 0f, float y = 0f, float z = 0f, string tag = null)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent.transform, false);
+        go.transform.localPosition = new Vector3(x, y, z);
+        if (tag != null) go.tag = tag;
+        return go;
+    }
+
+    static GameObject Box(string name, GameObject parent, float x, float y, float z, float size, string tag = null, bool trigger = false)
+    {
+        GameObject go = Go(name, parent, x, y, z, tag);
+        var box = go.AddComponent<BoxCollider>();
+        box.size = Vector3.one * size;
+        box.isTrigger = trigger;
+        return go;
+    }
+
+    static void Touch(GameObject a, GameObject b, string phase = "enter", bool trigger = true) { Physics.Touch(a, b, trigger, phase); }
+
+    static string Says(string key) { return MenuManager.Instance.GetText(key) ?? key; }
+
+    static string Shown(DynamicTextName slot) { return GameObject.Find("Text" + slot).GetComponent<Text>().text; }
+
+    bool Up(GUIName name) { return panels[name].activeSelf; }
+
+    /// <summary>The stage's canvas: the dialogs (hidden) and a text slot for every name.</summary>
+    void Hud()
+    {
+        foreach (GUIName name in new[] { GUIName.AlertDialog, GUIName.CompleteStepDialog, GUIName.FinishDialog, GUIName.GuideDialog })
+        {
+            GameObject panel = Go(name.ToString());
+            panel.SetActive(false);
+            panel.AddComponent<GUIComponent>().nameGUI = name;
+            panels[name] = panel;
+        }
+        foreach (DynamicTextName slot in Enum.GetValues(typeof(DynamicTextName)))
+        {
+            GameObject text = Go("Text" + slot);
+            text.AddComponent<Text>();
+            text.AddComponent<DynamicText>().nameText = slot;
+        }
+    }
+
+    /// <summary>
+    /// The machine named Yumbo: its animator layers, sound, treads and probes, the track named "Tank
+    /// Thread", and the bucket named bucketBody 5 ahead, whose tip sets the bucket angle; under the
+    /// bucket its soil, the falling-soil effect and the digging teeth.
+    /// </summary>
+    void Machine(float x = 0f, float z = 0f)
+    {
+        yumbo = Box("Yumbo", null, x, 0f, z, 2f);
+        var anim = yumbo.AddComponent<Animator>();
+        foreach (string layer in new[] { "Base", "BigArm", "SmallArm", "Shovel", "GrappleOpen" })
+            anim.AddLayer(layer, layer + "Speed", 1f, false);
+        yumbo.AddComponent<AudioSource>();
+        yumbo.AddComponent<Rigidbody>().useGravity = false;
+        ex = yumbo.AddComponent<Excavator>();
+        ex.clip = new AudioClip[8];
+        for (int i = 0; i < 8; i++) ex.clip[i] = AudioClip.Create("clip" + i, 100, 1, 100, false);
+        ex.TreadsL = Go("TreadsL", yumbo);
+        ex.TreadsL.AddComponent<MeshRenderer>();
+        ex.TreadsR = Go("TreadsR", yumbo);
+        ex.TreadsR.AddComponent<MeshRenderer>();
+        ex.pointHigh1 = Go("High1", yumbo);
+        ex.pointHigh2 = Go("High2", yumbo);
+        ex.pointHigh3 = Go("High3", yumbo);
+        incidents = yumbo.AddComponent<YumboColliderScript>();
+        tank = Box("Tank Thread", yumbo, 0f, -1f, 0f, 1f, "TankThread");
+
+        bucket = Box("bucketBody", yumbo, 0f, 0f, 5f, 1f, "Shovel");
+        Box("Lip", bucket, 0f, 0f, 0f, 0.5f);
+        GameObject heel = Go("Heel", bucket);
+        tip = Go("Tip", bucket, 0f, 0f, 0.5f);
+        bucketSoil = Go("BucketSoil", bucket);
+        bucketSoil.SetActive(false);
+        fallSoil = Go("FallSoil", bucket);
+        Go("Dust", fallSoil).AddComponent<ParticleSystem>();
+        shave = bucket.AddComponent<BucketShaveSoil>();
+        shave.bucketSoil = bucketSoil;
+        shave.fallSoilParticle = fallSoil;
+        shave.bucketPoint1 = heel;
+        shave.bucketPoint2 = tip;
+        shave.fallSoilPoint = Go("FallPoint", bucket, 0f, -1f, 0f);
+        bucket.AddComponent<SetColliderBucket>();
+        teeth = Box("Teeth", bucket, 0f, -0.5f, 0f, 0.3f, null, true);
+        var terrainCheck = teeth.AddComponent<CheckTriggerWithTerrain>();
+        teeth.AddComponent<ChangeIsDiggingWithTerrain>().checkTriggerTerrainScript = terrainCheck;
+        ground = Box("Ground", null, 0f, -3f, 0f, 1f, "Terrain");
+    }
+
+    /// <summary>The bucket angle is the tip's height over the heel: below -0.3 closed, above 0.1 open.</summary>
+    void Curl(float angle) { tip.transform.localPosition = new Vector3(0f, angle, 0.5f); }
+
+    /// <summary>Drives the machine to (x, z) over n frames.</summary>
+    void Drive(float x, float z, int n = 10)
+    {
+        Vector3 from = yumbo.transform.position, to = new Vector3(x, from.y, z);
+        for (int i = 1; i <= n; i++)
+        {
+            yumbo.transform.position = Vector3.Lerp(from, to, (float)i / n);
+            Frames(1);
+        }
+    }
+
+    // ---- the step runner ----
+
+    class FadeIn : NextStepCondition
+    {
+        readonly Image fade;
+        public FadeIn(Image _fade) { fade = _fade; }
+        public override bool CheckSuccess() { return WasFadedIn(fade, 1f); }
+    }
+
+    class Pause : NextStepCondition
+    {
+        public int checks;
+        public override bool CheckSuccess() { checks++; return WaitForSeconds(0.5f); }
+    }
+
+    class Lesson : StageManager
+    {
+        public readonly List<string> said = new List<string>();
+        public Image fade;
+        public Pause pause = new Pause();
+
+        void Start()
+        {
+            tutorialSteps.Add(new FadeIn(fade));
+            tutorialSteps.Add(pause);
+            tutorialSteps.Add(new SafetySim2.FadedOut(fade));
+            OnFinish += () => said.Add("finish at " + Time.time.ToString("0.0"));
+        }
+    }
+
+    [Fact]
+    public void StepRunnerFadesInWaitsFadesOutThenFinishesOnce()
+    {
+        Image fade = Go("Fade").AddComponent<Image>();
+        fade.enabled = false;
+        var lesson = Add<Lesson>("Lesson", false);
+        lesson.fade = fade;
+        lesson.gameObject.SetActive(true);
+        Assert.NotNull(SettingConfig.Instance.listSetting);
+
+        Frames(26);
+        Assert.True(fade.enabled);
+        Assert.Equal(0.5f, fade.color.a, 2);
+        Frames(26);
+        Assert.Equal(1f, fade.color.a, 2);
+        Assert.Equal(0, lesson.pause.checks);
+        Frames(26);
+        Assert.InRange(lesson.pause.checks, 25, 26);
+        Frames(50);
+        Assert.Equal(0.5f, fade.color.a, 1);
+        Assert.Empty(lesson.said);
+        Frames(60);
+        Assert.False(fade.enabled);
+        Assert.Single(lesson.said);
+        Frames(50);
+        Assert.Single(lesson.said);
+    }
+
+    // ---- Ver1 stage 1: dig and dump, then move the stones ----
+
+    GameObject arrow, truck, truckSoil, stone, circle;
+
+    Ver1Stage1Manager Stage1(int digs, int stones)
+    {
+        EngineLoop.BeginSceneLoad();
+        Hud();
+        Machine();
+        arrow = Go("Arrow", yumbo, 0f, 3f, 0f);
+        GameObject area = Box("DiggingArea", null, 0f, 0f, 30f, 8f, null, true);
+        area.AddComponent<CheckDiggingArea>();
+        truck = Go("Truck", null, 30f, 0f, 0f);
+        GameObject pour = Go("Pour", truck);
+        pour.AddComponent<ParticleSystem>();
+        pour.SetActive(false);
+        truck.AddComponent<TruckControl>().soilEffect = pour;
+        GameObject dumper = Box("DumperCollider", truck, 0f, 2f, 0f, 4f, null, true);
+        truckSoil = Go("TruckSoil", truck);
+        truckSoil.SetActive(false);
+        GameObject centre = Go("BucketCenter", bucket);
+        centre.AddComponent<CapsuleCollider>().height = 1f;
+        GameObject stoneArea = Go("StoneArea", null, -30f, 0f, 0f);
+        GameObject moveArea = Go("MoveStoneArea", null, -30f, 0f, 40f);
+        circle = Box("Circle", moveArea, 0f, 0f, 0f, 2f, null, true);
+        stone = Box("Stone", null, -30f, 0f, 0f, 0.3f, "Stone");
+        stone.AddComponent<Rigidbody>().useGravity = false;
+        stone.AddComponent<StoneManage>();
+        var stage = Go("Stage").AddComponent<Ver1Stage1Manager>();
+        stage.arrow = arrow;
+        stage.bucket = bucket;
+        stage.bucketCenter = centre;
+        stage.yumbo = yumbo;
+        stage.dumperColliderGO = dumper;
+        stage.truckSoil = truckSoil;
+        stage.truck = truck;
+        stage.diggingArea = area;
+        stage.stoneArea = stoneArea;
+        stage.stones = new[] { stone };
+        stage.cricles = new[] { circle };
+        stage.moveStoneArea = moveArea;
+        stage.MAX_DUMPING_SOIL = digs;
+        stage.MAX_MOVE_SOLID = stones;
+        EngineLoop.EndSceneLoad();
+        Frames(1);
+        return stage;
+    }
+
+    /// <summary>Drives to the digging area, digs a bucketful there, drives to the truck and opens the bucket over it.</summary>
+    void DigAndDump()
+    {
+        Drive(0f, 22f);
+        Assert.False(arrow.activeSelf);
+        Assert.Equal(Says("stage1.pour_soil_10_times"), Shown(DynamicTextName.Guide));
+        Curl(-0.4f);
+        Touch(teeth, ground);
+        Touch(bucket, GameObject.Find("DiggingArea"), "stay");
+        Frames(2);
+        Assert.True(bucketSoil.activeSelf);
+        Assert.Equal(Says("stage1.dumping_soil"), Shown(DynamicTextName.Guide));
+        Touch(teeth, ground, "exit");
+        Drive(30f, -5f);
+        Assert.False(arrow.activeSelf);
+        Curl(0.2f);
+        Frames(1);
+        Assert.False(bucketSoil.activeSelf);
+        Assert.True(truck.GetComponent<TruckControl>().soilEffect.activeSelf);
+        Curl(-0.4f);
+    }
+
+    [Fact]
+    public void Ver1Stage1DigsAndDumpsIntoTheTruckThenLaysTheStoneInItsCircle()
+    {
+        Ver1Stage1Manager stage = Stage1(2, 1);
+        Assert.Equal(-1f, ex.MAX__HIGH_YUMBO);
+        Assert.Equal(Says("stage1.go_forward"), Shown(DynamicTextName.Guide));
+        Assert.True(arrow.activeSelf);
+        Assert.Equal(Quaternion.LookRotation(Vector3.forward) * Quaternion.Euler(90f, 0f, 180f), arrow.transform.rotation);
+
+        DigAndDump();
+        Assert.Equal(1.08f, truckSoil.transform.localScale.y, 3);
+        Frames(31, 0.1f);
+        Assert.True(Up(GUIName.CompleteStepDialog));
+        Assert.Equal("1", Shown(DynamicTextName.NumberStepComplete));
+        Assert.Equal("1", Shown(DynamicTextName.NumbertimeRemain));
+        Frames(31, 0.1f);
+        Assert.False(Up(GUIName.CompleteStepDialog));
+        Assert.False(truck.GetComponent<TruckControl>().soilEffect.activeSelf);
+        Assert.Equal(Says("stage1.go_forward"), Shown(DynamicTextName.Guide));
+
+        DigAndDump();
+        Assert.Equal(1.16f, truckSoil.transform.localScale.y, 3);
+        Frames(62, 0.1f);
+        Assert.Equal("2", Shown(DynamicTextName.NumberStepComplete));
+        Assert.Equal(0, stage.numberSuccessStep);
+        Assert.False(truck.activeSelf);
+        Assert.Equal(Says("stage1.go_to_stone"), Shown(DynamicTextName.Guide));
+
+        // The stone: shovel it up beside the stone area, carry it to the circle and open the bucket.
+        Drive(-30f, -5f);
+        Assert.Equal(Says("stage1.move_stone_goto_blue_area"), Shown(DynamicTextName.Guide));
+        Frames(1);
+        Assert.True(arrow.activeSelf);
+        Drive(-30f, 35f, 200);
+        Assert.Equal(new Vector3(-30f, 0f, 40f), stone.transform.position);
+        Assert.Equal(50f, stone.GetComponent<Rigidbody>().drag);
+        Assert.False(arrow.activeSelf);
+        Curl(0.2f);
+        stone.transform.position = new Vector3(-30f, -0.5f, 40f);
+        Touch(stone, ground, "enter", false);
+        Frames(31, 0.1f);
+        Assert.Equal(Says("stage1.number_move_stone_success"), Shown(DynamicTextName.NumberSuccessStepTitle));
+        Assert.Equal("1", Shown(DynamicTextName.NumberStepComplete));
+        Assert.Equal("0", Shown(DynamicTextName.NumbertimeRemain));
+        Assert.False(Up(GUIName.FinishDialog));
+        Frames(31, 0.1f);
+        Assert.False(Up(GUIName.CompleteStepDialog));
+        Assert.True(Up(GUIName.FinishDialog));
+        Assert.Equal(Says("message.FinishTutorial"), Shown(DynamicTextName.Guide));
+        Assert.Equal(Says("notify.NumberDumps"), Shown(DynamicTextName.NumberDropTitle));
+        Assert.Equal("0", Shown(DynamicTextName.NumberCollision));
+        Assert.False(ex.canWorking);
+    }
+}
