@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using GardeLin;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -301,5 +303,235 @@ public class TrainingStageTests : GameTest
         Assert.Equal(Says("notify.NumberDumps"), Shown(DynamicTextName.NumberDropTitle));
         Assert.Equal("0", Shown(DynamicTextName.NumberCollision));
         Assert.False(ex.canWorking);
+    }
+
+    [Fact]
+    public void Ver1Stage1AlertsDiggingOutsideTheAreaAndStoneDroppedOnTheWayOrOutsideTheCircle()
+    {
+        Stage1(1, 1);
+        Drive(0f, 10f);
+        Touch(teeth, ground);
+        Frames(2);
+        Assert.True(Up(GUIName.AlertDialog));
+        Assert.Equal(Says("stage1.alert_digging"), Shown(DynamicTextName.Alert));
+        Frames(20);
+        Assert.True(Up(GUIName.AlertDialog));
+        Touch(teeth, ground, "exit");
+        Frames(2);
+        Assert.False(Up(GUIName.AlertDialog));
+        Assert.Equal("", Shown(DynamicTextName.Alert));
+        Assert.Equal(Says("stage1.go_forward"), Shown(DynamicTextName.Guide));
+
+        DigAndDump();
+        Frames(62, 0.1f);
+        Drive(-30f, -5f);
+        Frames(1);
+        Drive(-30f, 10f, 80);
+        Curl(0.2f);
+        Touch(stone, ground, "enter", false);
+        Frames(1);
+        Assert.True(Up(GUIName.AlertDialog));
+        Assert.Equal(Says("stage1.alert_stone_fall"), Shown(DynamicTextName.Alert));
+        Curl(-0.4f);
+        Touch(stone, ground, "exit", false);
+        Frames(1);
+        Assert.False(Up(GUIName.AlertDialog));
+
+        Drive(-30f, 35f, 130);
+        Curl(0.2f);
+        stone.transform.position = new Vector3(-30f, -0.5f, 43f);
+        Touch(stone, ground, "enter", false);
+        Frames(40, 0.1f);
+        Assert.Equal(Says("stage1.stone_fall_out_cricle"), Shown(DynamicTextName.Alert));
+        Assert.False(Up(GUIName.CompleteStepDialog));
+        stone.transform.position = new Vector3(-30f, -0.5f, 40f);
+        Frames(31, 0.1f);
+        Assert.False(Up(GUIName.AlertDialog));
+        Assert.True(Up(GUIName.CompleteStepDialog));
+    }
+
+    // ---- Ver1 stage 2: flatten the terrain ----
+
+    GameObject heap, selectOption;
+
+    Ver1Stage2Manager Stage2()
+    {
+        LayerMask.SetLayer("Terrain", 8);
+        EngineLoop.BeginSceneLoad();
+        Hud();
+        Machine();
+        arrow = Go("Arrow", yumbo, 0f, 3f, 0f);
+        GameObject target = Go("Target", null, 0f, 0f, 40f);
+        var plane = Go("FlattenPlane", null, 0f, 0f, 40f).AddComponent<GeneratePlaneMesh>();
+        plane.size = 4f;
+        plane.gridSize = 4;
+        heap = Box("Heap", null, 1.5f, 1f, 41.5f, 1.2f, "Terrain");
+        heap.layer = 8;
+        selectOption = Go("CheckSelectOption");
+        var stage = Go("Stage").AddComponent<Ver1Stage2Manager>();
+        stage.yumbo = yumbo;
+        stage.target = target;
+        stage.arrow = arrow;
+        stage.planeMeshScript = plane;
+        EngineLoop.EndSceneLoad();
+        Frames(1);
+        return stage;
+    }
+
+    [Fact]
+    public void Ver1Stage2GuidesToTheTargetThenFinishesWhenNoSoilLiesUnderThePlane()
+    {
+        Stage2();
+        Assert.Equal(Says("stage1.go_forward"), Shown(DynamicTextName.Guide));
+        Assert.Equal(Says("stage2.infodetail.flatten_terrain"), Shown(DynamicTextName.InfoState));
+        Assert.True(arrow.activeSelf);
+        Drive(0f, 38f);
+        Assert.False(arrow.activeSelf);
+        Assert.Equal(Says("stage2.flatten_terrain"), Shown(DynamicTextName.Guide));
+
+        // With a grid of 4 the plane's rays point up. The heap lies over 4 of its 25 vertices: 84 %, shown raised to 87 %, once 10 s have passed.
+        Frames(39, 0.1f);
+        Assert.Equal("", Shown(DynamicTextName.Percent));
+        Frames(100, 0.1f);
+        Assert.Equal("87%", Shown(DynamicTextName.Percent));
+        Assert.False(Up(GUIName.FinishDialog));
+        Assert.True(selectOption.activeSelf);
+
+        // The blade pushes the heap off the plane.
+        heap.transform.position = new Vector3(10f, 1f, 10f);
+        Frames(50, 0.1f);
+        Assert.Equal("100%", Shown(DynamicTextName.Percent));
+        Assert.True(Up(GUIName.FinishDialog));
+        Assert.Equal(Says("message.FinishTutorial"), Shown(DynamicTextName.Guide));
+        Assert.Equal(Says("notify.NumberDumps"), Shown(DynamicTextName.NumberCollisonTitle));
+        Assert.False(selectOption.activeSelf);
+        Assert.False(ex.canWorking);
+    }
+
+    // ---- Ver2 stage 1: the travel course and the quiz ----
+
+    QuestionManager quiz;
+    GameObject rightAnswer, wrongAnswer;
+
+    /// <summary>The question board (hidden) 10 ahead of the head: two answers, submit and done, gazeable on layer Question.</summary>
+    GameObject Board()
+    {
+        LayerMask.SetLayer("Question", 9);
+        GameObject board = Go("QuestionBoard");
+        board.SetActive(false);
+        quiz = board.AddComponent<QuestionManager>();
+        quiz.questionContent = "ver2.stage2.question";
+        GameObject report = Go("Report", board);
+        report.AddComponent<TextMeshProUGUI>();
+        report.AddComponent<DFTGames.Localization.LocalizeTM>();
+        quiz.reportTxt = report;
+        var answers = new List<AnswerButton>();
+        foreach (string name in new[] { "submit", "done", "right", "wrong" })
+        {
+            GameObject button = Box(name, Go(name + "Row", board), answers.Count * 2f - 2f, 0f, 10f, 1f);
+            button.layer = 9;
+            button.AddComponent<Image>();
+            Go("Label", button).AddComponent<TextMeshProUGUI>();
+            if (name == "submit") quiz.submitButton = button;
+            else if (name == "done") quiz.doneButton = button;
+            else answers.Add(new AnswerButton { answerName = DynamicTextName.Question_Answer1 + answers.Count, button = button, answerContent = name, isCorrectAnswer = name == "right" });
+        }
+        quiz.ListAnswer = answers.ToArray();
+        rightAnswer = answers[0].button;
+        wrongAnswer = answers[1].button;
+        return board;
+    }
+
+    VrRig rig;
+    GameObject[] goals;
+
+    Ver2Stage1Manager Ver2Stage1()
+    {
+        EngineLoop.BeginSceneLoad();
+        Hud();
+        rig = new VrRig();
+        Machine();
+        GameObject front = Box("ForwardTankThread", yumbo, 0f, -1f, 1f, 1f);
+        goals = new GameObject[6];
+        for (int i = 0; i < goals.Length; i++)
+        {
+            goals[i] = Box("Goal" + i, null, 0f, 0f, 10f * i, 2f, null, true);
+            if (i < 2) goals[i].AddComponent<CheckGotoGoal1>();
+            else if (i < 5) goals[i].AddComponent<CheckDownBucket>();
+            else goals[i].AddComponent<CheckGotoTarget>();
+        }
+        var stage = Go("Stage").AddComponent<Ver2Stage1Manager>();
+        stage.yumbo = yumbo;
+        stage.goal1 = goals[0];
+        stage.goal12 = goals[1];
+        stage.goal2 = goals[2];
+        stage.goal3 = goals[3];
+        stage.goal5 = goals[4];
+        stage.target = goals[5];
+        stage.questionBoard = Board();
+        EngineLoop.EndSceneLoad();
+        Frames(1);
+        return stage;
+    }
+
+    ActiveWarningCircle WarningCircle()
+    {
+        GameObject go = Go("WarningCircle");
+        go.SetActive(false);
+        var circle = go.AddComponent<ActiveWarningCircle>();
+        circle.fillFullImg = Go("Full", go).AddComponent<Image>();
+        circle.fillFullImg.gameObject.SetActive(false);
+        go.SetActive(true);
+        return circle;
+    }
+
+    void Step(GameObject a, GameObject b, string percent, bool canGo, string nextGuide)
+    {
+        Touch(a, b);
+        Frames(2);
+        Assert.Equal(percent, Shown(DynamicTextName.Percent));
+        Assert.Equal(canGo, ex.CanGoing);
+        Assert.Equal(Says(nextGuide), Shown(DynamicTextName.Guide));
+    }
+
+    [Fact]
+    public void Ver2Stage1RunsTheCourseStepByStepThenTheQuizAndAddsUpThePercentage()
+    {
+        Ver2Stage1();
+        Assert.Equal("0 %", Shown(DynamicTextName.Percent));
+        Assert.Equal(Says("ver2.stage1.message.goto_forward"), Shown(DynamicTextName.Guide));
+        Step(tank, goals[0], "8 %", false, "ver2.stage1.message.down_bucket");
+        Step(bucket, goals[2], "16 %", true, "ver2.stage1.message.goto_forward");
+        Step(tank, goals[1], "24 %", false, "ver2.stage1.message.pull_up_bucket");
+        Step(tank, goals[2], "24 %", false, "ver2.stage1.message.turn_toward_truck");
+        Step(bucket, goals[3], "32 %", true, "ver2.stage1.message.goto_down");
+        Step(tank, goals[4], "32 %", false, "ver2.stage1.message.goto_down");
+        Step(GameObject.Find("ForwardTankThread"), goals[2], "40 %", true, "ver2.stage1.message.move_to_target");
+        Step(tank, goals[5], "48 %", true, "ver2.stage1.message.goto_down");
+        Assert.True(quiz.gameObject.activeSelf);
+
+        // Each warning circle looked at adds 4, once.
+        ActiveWarningCircle first = WarningCircle(), second = WarningCircle();
+        first.CompleteFillWarningCircle();
+        first.CompleteFillWarningCircle();
+        second.CompleteFillWarningCircle();
+        Frames(1);
+        Assert.Equal("56 %", Shown(DynamicTextName.Percent));
+
+        quiz.setChooseAnswer(rightAnswer);
+        quiz.SubmitAnswer();
+        Assert.Equal(Color.green, rightAnswer.GetComponent<Image>().color);
+        Frames(1);
+        Assert.False(Up(GUIName.FinishDialog));
+        quiz.SubmitDone();
+        Frames(2);
+        Assert.False(quiz.gameObject.activeSelf);
+        Assert.True(Up(GUIName.FinishDialog));
+        Assert.Equal("72 %", Shown(DynamicTextName.Percent));
+        Assert.Equal("72", Shown(DynamicTextName.NumberDump));
+        Assert.Equal(Says("ver2.stage2.workevaluation"), Shown(DynamicTextName.NumberDrumTitle));
+        Assert.Equal(Says("message.FinishTutorial"), Shown(DynamicTextName.Guide));
+        Frames(5);
+        Assert.Equal("72 %", Shown(DynamicTextName.Percent));
     }
 }
