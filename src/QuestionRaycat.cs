@@ -85,6 +85,7 @@ public class QuestionRaycat : MonoBehaviour
 				else if(nameHit == "done")
 				{
 					isSuccess = true;
+					scriptQuestionMana.SubmitDone();
 				}
 				else if(!isSubmit)
 				{

@@ -426,9 +426,10 @@ public class TrainingStageTests : GameTest
         report.AddComponent<DFTGames.Localization.LocalizeTM>();
         quiz.reportTxt = report;
         var answers = new List<AnswerButton>();
+        float x = -3f;
         foreach (string name in new[] { "submit", "done", "right", "wrong" })
         {
-            GameObject button = Box(name, Go(name + "Row", board), answers.Count * 2f - 2f, 0f, 10f, 1f);
+            GameObject button = Box(name, Go(name + "Row", board), x += 2f, 0f, 10f, 1f);
             button.layer = 9;
             button.AddComponent<Image>();
             Go("Label", button).AddComponent<TextMeshProUGUI>();
@@ -533,5 +534,129 @@ public class TrainingStageTests : GameTest
         Assert.Equal(Says("message.FinishTutorial"), Shown(DynamicTextName.Guide));
         Frames(5);
         Assert.Equal("72 %", Shown(DynamicTextName.Percent));
+    }
+
+    // ---- Ver2 stage 2: dig from the pile, dump three times, the gazed question and the evaluation ----
+
+    GameObject pile, head;
+
+    /// <summary>A bystander walking its path, who falls when the machine hits it.</summary>
+    static HumanManage Bystander(string name, float x)
+    {
+        GameObject man = Box(name, null, x, 0f, 0f, 1f, "Worker");
+        man.SetActive(false);
+        man.AddComponent<AudioSource>();
+        man.AddComponent<Animator>().AddParameter("isFall", AnimatorControllerParameterType.Bool);
+        man.AddComponent<DG.Tweening.DOTweenPath>().wps.Add(new Vector3(x, 0f, 10f));
+        var human = man.AddComponent<HumanManage>();
+        human.scream = AudioClip.Create("scream", 100, 1, 100, false);
+        man.SetActive(true);
+        return human;
+    }
+
+    Ver2Stage2Manager Ver2Stage2()
+    {
+        EngineLoop.BeginSceneLoad();
+        Hud();
+        rig = new VrRig();
+        head = rig.camera.gameObject;
+        var gaze = head.AddComponent<QuestionRaycat>();
+        gaze.questionSelectionBar = Go("Bar", head).AddComponent<Image>();
+        Machine();
+        bucket.AddComponent<DiggingDirPile>().scriptCheckCollisonDirPile = bucket.AddComponent<CheckCollisonDirPile>();
+        pile = Box("DirtPile", null, 0f, 0f, 20f, 3f, "DirtPile", true);
+        var shrink = pile.AddComponent<SetEffectDirtPile>();
+        shrink.bucketScript = shave;
+        shrink.ratio_scale = 0.1f;
+        shrink.ratio_pos = 0.05f;
+        truck = Go("Truck", null, 30f, 0f, 0f);
+        GameObject pour = Go("Pour", truck);
+        pour.AddComponent<ParticleSystem>();
+        truck.AddComponent<TruckControl>().soilEffect = pour;
+        truckSoil = Go("TruckSoil", truck);
+        Go("Warning", truck, 0f, 3f, 0f, "FullFillWarningArea");
+        var stage = Go("Stage").AddComponent<Ver2Stage2Manager>();
+        stage.yumbo = yumbo;
+        stage.dirtPile = pile;
+        stage.truck = truck;
+        stage.truckSoil = truckSoil;
+        stage.dumperColliderGO = Box("DumperCollider", truck, 0f, 2f, 0f, 4f, null, true);
+        stage.bucket = bucket;
+        stage.questionBoard = Board();
+        EngineLoop.EndSceneLoad();
+        Frames(1);
+        return stage;
+    }
+
+    /// <summary>Scoops a bucketful from the pile with the bucket open, curls it, and opens it over the truck.</summary>
+    void ScoopAndDump()
+    {
+        Drive(0f, 15f);
+        Curl(0.2f);
+        Touch(bucket, pile);
+        Touch(bucket, pile, "stay");
+        Frames(2);
+        Assert.True(bucketSoil.activeSelf);
+        Assert.True(bucket.transform.Find("Lip").GetComponent<Collider>().isTrigger);
+        Assert.Equal(Says("ver2.stage2.dumping_soil"), Shown(DynamicTextName.Guide));
+        Curl(-0.4f);
+        Touch(bucket, pile, "exit");
+        Drive(30f, -5f);
+        Assert.False(bucket.transform.Find("Lip").GetComponent<Collider>().isTrigger);
+        Curl(0.2f);
+        Frames(1);
+        Assert.True(truckSoil.activeSelf);
+        Curl(-0.4f);
+    }
+
+    void Gaze(GameObject item, int frames = 60)
+    {
+        head.transform.LookAt(item.transform.position);
+        Frames(frames);
+    }
+
+    [Fact]
+    public void Ver2Stage2DumpsThreeScoopsThenTakesTheGazedAnswerAndScoresTheWork()
+    {
+        Ver2Stage2();
+        Assert.Equal(Says("ver2.stage2.digging_soil"), Shown(DynamicTextName.Guide));
+        HumanManage worker = Bystander("Worker", 5f);
+        for (int i = 0; i < 10; i++) WarningCircle().CompleteFillWarningCircle();
+
+        for (int round = 1; round <= 3; round++)
+        {
+            ScoopAndDump();
+            Assert.Equal(1f - 0.1f * round, pile.transform.localScale.z, 3);
+            if (round == 1)
+            {
+                Touch(yumbo, worker.gameObject);
+                Frames(1);
+                Assert.True(worker.isFalling);
+                Assert.Equal(Says("message.detect_collision"), Shown(DynamicTextName.Alert));
+            }
+            Frames(31, 0.1f);
+            Assert.True(Up(GUIName.CompleteStepDialog));
+            Assert.Equal(round.ToString(), Shown(DynamicTextName.NumberStepComplete));
+            Assert.Equal((3 - round).ToString(), Shown(DynamicTextName.NumbertimeRemain));
+            Frames(30, 0.1f);
+            Assert.False(Up(GUIName.CompleteStepDialog));
+            Assert.False(GameObject.Find("Warning"));
+            Assert.False(truckSoil.activeSelf);
+        }
+        Assert.False(Up(GUIName.AlertDialog));
+        Assert.True(quiz.gameObject.activeSelf);
+
+        Gaze(rightAnswer);
+        Assert.Equal(Color.blue, rightAnswer.GetComponent<Image>().color);
+        Gaze(quiz.submitButton);
+        Assert.True(quiz.doneButton.activeSelf);
+        Assert.Equal(Says("ver2.stage2.message.answer_correct"), quiz.reportTxt.GetComponent<TextMeshProUGUI>().text);
+        Assert.False(Up(GUIName.FinishDialog));
+        Gaze(quiz.doneButton);
+        Assert.True(Up(GUIName.FinishDialog));
+        Assert.False(quiz.gameObject.activeSelf);
+        // 10 circles * 3 - (1 collision + 1 worker hit) * 10.
+        Assert.Equal("10", Shown(DynamicTextName.NumberDump));
+        Assert.Equal("1", Shown(DynamicTextName.NumberCollision));
     }
 }
