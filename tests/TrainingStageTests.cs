@@ -659,4 +659,100 @@ public class TrainingStageTests : GameTest
         Assert.Equal("10", Shown(DynamicTextName.NumberDump));
         Assert.Equal("1", Shown(DynamicTextName.NumberCollision));
     }
+
+    // ---- soil in the bucket ----
+
+    class Ear : MonoBehaviour
+    {
+        public readonly List<object> heard = new List<object>();
+        void Start() { this.RegisterListener(EventID.OnFallSoilSuccess, heard.Add); }
+    }
+
+    [Fact]
+    public void BucketLoadsWhileDiggingSlowsTheMachineByLevelAndPostsWhenItEmptiesOverTheDumper()
+    {
+        SettingConfig.Instance.Init();
+        ConfigControllerSetting.Instance.Init();
+        EngineLoop.BeginSceneLoad();
+        Machine();
+        GameObject level2 = Box("Level2", bucket, 0f, -0.7f, 0f, 0.2f, null, true), level3 = Box("Level3", bucket, 0f, -0.9f, 0f, 0.2f, null, true);
+        level2.AddComponent<CheckLevelDigging>().level = LevelDigging.Level2;
+        level3.AddComponent<CheckLevelDigging>().level = LevelDigging.Level3;
+        GameObject fence = Box("Fence", Go("Fences"), 5f, 0f, 5f, 1f, null, true);
+        Box("DumperCollider", null, 30f, 2f, 0f, 4f, null, true);
+        bucket.AddComponent<ShovelCollision>().bucketScript = shave;
+        var ear = Go("Ear").AddComponent<Ear>();
+        EngineLoop.EndSceneLoad();
+        bucket.GetComponent<SetColliderBucket>().isChangeTrigger = true;
+        Frames(1);
+        float speed = ex.GetMoveSpeed();
+        Collider lip = bucket.transform.Find("Lip").GetComponent<Collider>();
+
+        Curl(-0.4f);
+        Touch(teeth, ground);
+        Frames(2);
+        Assert.True(bucketSoil.activeSelf && shave.isShaveSoil);
+        Assert.Equal(0.6f, ex.GetMoveSpeed(), 3);
+        Touch(level2, ground, "stay");
+        Frames(2);
+        Assert.Equal(0.45f, ex.GetMoveSpeed(), 3);
+
+        // At level 2 both tracks forward wait 1.5 s; at level 3 they stay locked.
+        Input.SetJoystickButton(3, true);
+        Input.SetJoystickButton(14, true);
+        Frames(25, 0.04f);
+        Assert.False(ex.canForLeft || ex.canForRight);
+        Frames(15, 0.04f);
+        Assert.True(ex.canForLeft && ex.canForRight);
+        Touch(level3, ground, "stay");
+        Frames(60, 0.04f);
+        Assert.Equal(0.3f, ex.GetMoveSpeed(), 3);
+        Assert.False(ex.canForLeft || ex.canForRight);
+        Input.Clear();
+
+        // Opened in the ground, the bucket keeps its load and turns its colliders to triggers, the fences solid.
+        Curl(0.2f);
+        Frames(2);
+        Assert.True(bucketSoil.activeSelf);
+        Assert.True(lip.isTrigger);
+        Assert.False(fence.GetComponent<Collider>().isTrigger);
+        Curl(-0.4f);
+        Touch(teeth, ground, "exit");
+        Touch(level2, ground, "exit");
+        Touch(level3, ground, "exit");
+        Frames(2);
+        Assert.Equal(speed, ex.GetMoveSpeed());
+        Assert.True(ex.canForLeft && ex.canForRight);
+        Assert.False(lip.isTrigger);
+        Assert.True(fence.GetComponent<Collider>().isTrigger);
+
+        // Opened over the ground it drops the load without a word; over the dumper it posts.
+        Curl(0.2f);
+        Frames(1);
+        Assert.False(bucketSoil.activeSelf);
+        Assert.True(fallSoil.activeSelf && fallSoil.GetComponentInChildren<ParticleSystem>().isPlaying);
+        Assert.Empty(ear.heard);
+        Curl(-0.4f);
+        Touch(teeth, ground);
+        Frames(1);
+        Touch(teeth, ground, "exit");
+        Frames(1);
+        Assert.True(bucketSoil.activeSelf);
+        Drive(30f, -5f);
+        Frames(1);
+        Curl(0.2f);
+        Frames(1);
+        Assert.False(bucketSoil.activeSelf);
+        Assert.Equal(new object[] { true }, ear.heard);
+
+        // The blade's colliders let it sink into the ground on touching it, and hold it on the next contact.
+        GameObject blade = Box("Blade", yumbo, 0f, -1f, -2f, 1f);
+        blade.AddComponent<MeshCollider>();
+        blade.AddComponent<FakeDigging>();
+        Frames(1);
+        Touch(blade, ground, "enter", false);
+        Assert.True(blade.GetComponent<BoxCollider>().isTrigger && blade.GetComponent<MeshCollider>().isTrigger);
+        Touch(blade, ground, "stay", false);
+        Assert.False(blade.GetComponent<BoxCollider>().isTrigger || blade.GetComponent<MeshCollider>().isTrigger);
+    }
 }
