@@ -755,4 +755,117 @@ public class TrainingStageTests : GameTest
         Touch(blade, ground, "stay", false);
         Assert.False(blade.GetComponent<BoxCollider>().isTrigger || blade.GetComponent<MeshCollider>().isTrigger);
     }
+
+    // ---- terrain ----
+
+    [Fact]
+    public void LoadedBucketDentsAndPaintsTheFieldAndBakesEveryThousandBrushes()
+    {
+        SettingConfig.Instance.Init();
+        ConfigControllerSetting.Instance.Init();
+        LayerMask.SetLayer("Terrain", 8);
+        EngineLoop.BeginSceneLoad();
+        Hud();
+        Machine();
+        GameObject field = Go("Field", null, 0f, -1f, 5f, "Terrain");
+        field.layer = 8;
+        var grid = field.AddComponent<GeneratePlaneMesh>();
+        grid.size = 4f;
+        grid.gridSize = 8;
+        var dents = field.AddComponent<DeformableMesh>();
+        field.AddComponent<MeshCollider>();
+        // The brush prefab, as the scene's Resources hold it.
+        GameObject resources = Go("Resources");
+        resources.SetActive(false);
+        Go("BrushEntity", Go("TexturePainter-Instances", resources)).AddComponent<SpriteRenderer>();
+        var paint = Go("Painter").AddComponent<PaintingTexture>();
+        paint.brushContainer = Go("Brushes");
+        paint.canvasCam = Go("CanvasCamera").AddComponent<Camera>();
+        paint.canvasCam.orthographicSize = 1f;
+        paint.canvasTexture = new RenderTexture(8, 8, 0);
+        paint.baseMaterial = new Material();
+        GameObject edge = Box("Edge", bucket, 0f, -0.6f, 0f, 0.2f);
+        var deformer = edge.AddComponent<PhysicsDeformer>();
+        deformer.deformableMesh = dents;
+        deformer.paintScript = paint;
+        deformer.bucketScript = shave;
+        deformer.collisionRadius = 1f;
+        EngineLoop.EndSceneLoad();
+        Frames(1);
+        Assert.Same(paint.canvasTexture, paint.baseMaterial.mainTexture);
+        Mesh mesh = field.GetComponent<MeshFilter>().mesh;
+        int centre = 4 * 9 + 4;
+
+        Curl(-0.4f);
+        Touch(teeth, ground);
+        Frames(1);
+        Touch(edge, field, "enter", false);
+        Frames(10);
+        // Once per contact: the centre vertex sinks by 0.1, its neighbour 0.5 away by half that, the next not at all.
+        Assert.Equal(-0.1f, mesh.vertices[centre].y, 4);
+        Assert.Equal(-0.05f, mesh.vertices[centre + 1].y, 4);
+        Assert.Equal(0f, mesh.vertices[centre + 2].y);
+        // One brush where the bucket met the field (uv 0.5, 0.5), then five more while it rests there.
+        Transform brushes = paint.brushContainer.transform;
+        Assert.Equal(6, brushes.childCount);
+        Assert.Equal(new Vector3(-0.5f, -0.5f, 0f), brushes.GetChild(0).localPosition);
+        Assert.Equal(Color.grey, brushes.GetChild(0).GetComponent<SpriteRenderer>().color);
+
+        for (int i = 0; brushes.childCount < 1000; i++)
+        {
+            paint.SetUVCoordCollider(new Vector2(0.001f * i, 0.25f));
+            Frames(1);
+        }
+        Frames(10);
+        Assert.Equal(0, brushes.childCount);
+        var baked = Assert.IsType<Texture2D>(paint.baseMaterial.mainTexture);
+        Assert.Equal(8, baked.width);
+        paint.SetUVCoordCollider(new Vector2(0.9f, 0.9f));
+        Frames(1);
+        Assert.Equal(1, brushes.childCount);
+    }
+
+    static int Planes() { return Array.FindAll(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "DirtPlane(Clone)").Length; }
+
+    [Fact]
+    public void BladeOverTheFieldLaysAFlatDirtPlaneEveryTwentyFramesWhereItMoved()
+    {
+        LayerMask.SetLayer("Terrain", 8);
+        EngineLoop.BeginSceneLoad();
+        GameObject field = Box("Field", null, 0f, -1f, 0f, 10f, "Terrain");
+        field.layer = 8;
+        field.GetComponent<BoxCollider>().size = new Vector3(10f, 0f, 10f);
+        GameObject prefabs = Go("Prefabs");
+        prefabs.SetActive(false);
+        GameObject blade = Go("Blade", null, 0f, -0.8f, 0f);
+        var flat = blade.AddComponent<FlatDirt>();
+        flat.dirtPlane = Go("DirtPlane", prefabs);
+        flat.effect = Go("Dust", blade).AddComponent<ParticleSystem>();
+        flat.ListEffectDropSoil = Go("DropSoil", blade);
+        flat.ListEffectDropSoil.AddComponent<ParticleSystem>();
+        flat.ListEffectDropSoil.SetActive(false);
+        flat.MainTarget = Go("Main", blade, 0f, 0f, 0.5f);
+        flat.CenterTarget = Go("Centre", blade);
+        flat.RightTarget = Go("Right", blade, 0.5f, 0f, 0f);
+        flat.LeftTarget = Go("Left", blade, -0.5f, 0f, 0f);
+        foreach (Transform probe in blade.transform) probe.localRotation = Quaternion.Euler(-90f, 0f, 0f);
+        EngineLoop.EndSceneLoad();
+
+        Frames(19);
+        Assert.Null(GameObject.Find("DirtPlane(Clone)"));
+        Frames(1);
+        GameObject laid = GameObject.Find("DirtPlane(Clone)");
+        Assert.Equal(new Vector3(0f, -0.95f, 0.5f), laid.transform.position);
+        Assert.Equal(new Vector3(0.2f, 1.59f, 0.09f), laid.transform.localScale);
+        Assert.True(flat.effect.isPlaying && flat.ListEffectDropSoil.GetComponent<ParticleSystem>().isPlaying);
+        Frames(20);
+        Assert.Equal(1, Planes());
+        blade.transform.position = new Vector3(1f, -0.8f, 0f);
+        Frames(20);
+        Assert.Equal(2, Planes());
+        // Lifted over 0.4 above the field, it lays none.
+        blade.transform.position = new Vector3(3f, 0f, 0f);
+        Frames(20);
+        Assert.Equal(2, Planes());
+    }
 }
