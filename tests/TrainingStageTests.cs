@@ -85,6 +85,9 @@ public class TrainingStageTests : GameTest
         ex.pointHigh1 = Go("High1", yumbo);
         ex.pointHigh2 = Go("High2", yumbo);
         ex.pointHigh3 = Go("High3", yumbo);
+        // Released on-screen sticks: a stick never touched reads as held every way (see the report for issue 4).
+        ex.GetJoyStickValues("Fixed JoystickLeft", Vector2.zero, true);
+        ex.GetJoyStickValues("Fixed JoystickRight", Vector2.zero, true);
         incidents = yumbo.AddComponent<YumboColliderScript>();
         tank = Box("Tank Thread", yumbo, 0f, -1f, 0f, 1f, "TankThread");
 
@@ -867,5 +870,76 @@ public class TrainingStageTests : GameTest
         blade.transform.position = new Vector3(3f, 0f, 0f);
         Frames(20);
         Assert.Equal(2, Planes());
+    }
+
+    // ---- incidents ----
+
+    [Fact]
+    public void MachineCountsHitsOncePerSecondWarnsNearTheTruckFellsWhomItHitsAndKeepsItsTipOvers()
+    {
+        Stage2();
+        GameObject cone = Box("Cone", null, 5f, 0f, 0f, 1f, "Traffic Cone"), truckTrigger = Box("TruckTrigger", null, -5f, 0f, 0f, 2f, "TruckTrigger", true);
+        HumanManage man = Bystander("Man", 8f);
+        man.gameObject.AddComponent<InvertLookat>();
+        man.gameObject.AddComponent<FixPosAnimationCharactor>().fixPosY = 0.5f;
+        GameObject worker = Box("Worker", null, -8f, 0f, 0f, 1f, "Worker");
+        worker.SetActive(false);
+        worker.AddComponent<Animator>().AddParameter("IsFalling", AnimatorControllerParameterType.Bool);
+        worker.AddComponent<WorkerController>();
+        worker.SetActive(true);
+        Frames(1);
+
+        Touch(yumbo, cone, "enter", false);
+        Touch(yumbo, cone, "enter", false);
+        Frames(20, 0.04f);
+        Touch(yumbo, cone, "enter", false);
+        Assert.Equal(1, incidents.totalCollision);
+        Frames(10, 0.04f);
+        Touch(yumbo, cone, "enter", false);
+        Assert.Equal(2, incidents.totalCollision);
+
+        Touch(yumbo, truckTrigger, "stay");
+        Frames(1);
+        Assert.True(Up(GUIName.AlertDialog) && ex.isCollison);
+        Assert.Equal(Says("message.detect_collision_truck"), Shown(DynamicTextName.Alert));
+        Assert.Same(ex.clip[7], yumbo.GetComponent<AudioSource>().clip);
+        Touch(yumbo, truckTrigger, "exit");
+        Frames(1);
+        Assert.False(Up(GUIName.AlertDialog) || ex.isCollison);
+
+        Frames(30, 0.04f);
+        Touch(yumbo, man.gameObject);
+        Touch(yumbo, worker);
+        Touch(yumbo, man.gameObject);
+        // The bystander counts once; the worker only falls.
+        Assert.Equal(1, incidents.totalCollisionWorker);
+        Assert.Equal(3, incidents.totalCollision);
+        Assert.True(worker.GetComponent<Animator>().GetBool("IsFalling"));
+        Vector3 facing = man.transform.forward;
+        Frames(1);
+        Assert.True(man.GetComponent<Animator>().GetBool("isFall"));
+        Assert.Equal(facing, man.transform.forward);
+        Assert.Same(man.scream, man.GetComponent<AudioSource>().clip);
+        Frames(15, 0.04f);
+        Assert.Equal(-0.5f, man.transform.position.y, 3);
+        Frames(70, 0.04f);
+        Assert.False(man.gameObject.activeSelf);
+
+        // Tipped over: counted once and kept for the next run; the stage fails after 3 s.
+        yumbo.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
+        Frames(1);
+        Assert.Equal(1, PlayerPrefs.GetInt("YumboDump"));
+        Assert.Equal(Says("message.YumboFalling"), Shown(DynamicTextName.Guide));
+        Assert.False(ex.canWorking);
+        Frames(29, 0.1f);
+        Assert.False(Up(GUIName.FinishDialog));
+        Frames(2, 0.1f);
+        Assert.True(Up(GUIName.FinishDialog));
+        Assert.Equal(1, incidents.totalDump);
+        Assert.Equal("1", Shown(DynamicTextName.NumberCollision));
+        yumbo.transform.rotation = Quaternion.identity;
+        var nextRun = yumbo.AddComponent<YumboColliderScript>();
+        Frames(1);
+        Assert.Equal(1, nextRun.totalDump);
     }
 }
