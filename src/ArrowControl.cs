@@ -37,8 +37,10 @@ public class ArrowControl : MonoBehaviour
     {
         if (other.gameObject.tag == "Target")
         {
-            // The flag makes Update find the next Target; it is cleared once one is found.
+            // The flag makes Update find the next Target; it is cleared once one is found. Hidden
+            // at once, the reached target is not found again before Destroy takes it.
             is_trigger = true;
+            target.SetActive(false);
             Destroy(target);
         }
     }

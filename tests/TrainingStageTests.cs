@@ -942,4 +942,100 @@ public class TrainingStageTests : GameTest
         Frames(1);
         Assert.Equal(1, nextRun.totalDump);
     }
+
+    // ---- guide arrows and trigger flags ----
+
+    class Runner : MonoBehaviour
+    {
+        public NextStepCondition step;
+        public bool done;
+        void Update() { if (!done && step.CheckSuccess()) { step.OnComplete(); done = true; } }
+    }
+
+    static Quaternion Pointing(Vector3 from, Vector3 to) { return Quaternion.LookRotation(to - from) * Quaternion.Euler(90f, 0f, 180f); }
+
+    [Fact]
+    public void GoalPointArrowLeadsThroughTheThreeWaypointsInTurn()
+    {
+        var runner = Go("Stage").AddComponent<Runner>();
+        GameObject volvo = Go("Volvo", null, 160f, -42.3f, -30f), arrow = Box("Arrow", volvo, 0f, 2f, 0f, 1f);
+        arrow.SetActive(false);
+        arrow.AddComponent<ArrowControl>().volvo = volvo;
+        GameObject prefabs = Go("Prefabs");
+        prefabs.SetActive(false);
+        GameObject flag = Box("Flag", prefabs, 0f, 0f, 0f, 2f, "Target", true);
+        Text guide = Go("Guide").AddComponent<Text>(), info = Go("Info").AddComponent<Text>();
+        guide.gameObject.AddComponent<DFTGames.Localization.Localize>();
+        info.gameObject.AddComponent<DFTGames.Localization.Localize>();
+        runner.step = new GoToGoalPoint(volvo, guide, info, "step03", flag, arrow);
+        runner.step.OnStart();
+        Assert.Equal("message.step03_go_to_list_point", guide.GetComponent<DFTGames.Localization.Localize>().localizationKey);
+        var points = new[] { new Vector3(160.33f, -42.3f, -17.4f), new Vector3(157.43f, -42.3f, -43.4f), new Vector3(164.86f, -42.3f, -17.4f) };
+        foreach (Vector3 point in points)
+        {
+            Frames(2);
+            GameObject target = GameObject.FindWithTag("Target");
+            Assert.Equal(point, target.transform.position);
+            Assert.Equal(Pointing(volvo.transform.position, point), arrow.transform.rotation);
+            Assert.False(runner.done);
+            Touch(arrow, target);
+        }
+        Frames(2);
+        Assert.True(runner.done);
+        Assert.False(arrow.activeSelf);
+        Assert.Null(GameObject.FindWithTag("Target"));
+    }
+
+    [Fact]
+    public void StageOneArrowPointsAtItsOwnMarkBobbingArrowLoopsAndFlagsRiseOnTheirTagsOrNames()
+    {
+        GameObject volvo = Go("Volvo", null, 0f, 0f, -10f), arrow = Box("Arrow", volvo, 0f, 2f, 0f, 1f);
+        arrow.SetActive(false);
+        var stageArrow = arrow.AddComponent<Stage1ArrowControl>();
+        stageArrow.volvo = volvo;
+        stageArrow.backBar = Go("Back", null, 0f, 1f, 2f);
+        stageArrow.forwardBar = Go("Forward", null, 0f, 0f, 12f);
+        stageArrow.leftBar = Go("Left", null, -3f, 0f, 0f);
+        stageArrow.rightBar = Go("Right", null, 5f, 0f, 0f);
+        arrow.SetActive(true);
+        var bob = Go("Bob", null, 0f, 3f, 0f).AddComponent<ArrowMove>();
+        bob.minPosYArrow = 2f;
+        Frames(1);
+        Assert.Equal(Pointing(volvo.transform.position, new Vector3(8f, 1f, 10f)), arrow.transform.rotation);
+        Frames(24);
+        Assert.Equal(2f, bob.transform.position.y, 3);
+        Frames(1);
+        Assert.Equal(3f, bob.transform.position.y, 3);
+
+        GameObject thread = Box("Tank Thread", null, 0f, 0f, 0f, 1f), shovel = Box("Shovel", null, 0f, 0f, 0f, 1f, "Shovel");
+        GameObject rock = Box("Rock", null, 0f, 0f, 0f, 1f), bed = Box("Bed", null, 0f, 0f, 0f, 1f, "PlaneSurface");
+        var goal = Box("Goal", null, 0f, 0f, 0f, 1f, null, true).AddComponent<CheckGotoGoal>();
+        var pick = Box("Pick", null, 0f, 0f, 0f, 1f, null, true).AddComponent<CheckCollisionShovel>();
+        var area = Box("Area", null, 0f, 0f, 0f, 1f, null, true).AddComponent<CheckDiggingArea>();
+        var down = Box("Down", null, 0f, 0f, 0f, 1f, null, true).AddComponent<CheckDownBucket>();
+        var loaded = rock.AddComponent<RockControl>();
+        Touch(shovel, goal.gameObject);
+        Touch(thread, pick.gameObject);
+        Touch(rock, Box("Ground", null, 0f, 0f, 0f, 1f, "Terrain"), "stay");
+        Assert.False(goal.isGotoGoal || pick.wasPickUp || loaded.wasIntoPlaneTruck);
+        Touch(thread, goal.gameObject);
+        Touch(shovel, pick.gameObject);
+        Touch(rock, bed, "stay");
+        Assert.True(goal.isGotoGoal && pick.wasPickUp && loaded.wasIntoPlaneTruck);
+        Touch(shovel, area.gameObject, "stay");
+        Touch(shovel, down.gameObject);
+        Assert.True(area.isDiggingArea && down.isDownBucket);
+        Touch(shovel, area.gameObject, "exit");
+        Touch(shovel, down.gameObject, "exit");
+        Assert.False(area.isDiggingArea || down.isDownBucket);
+
+        // The scene index is stored at 0 on the first run and read back on later ones.
+        var index = Go("Index").AddComponent<Stage4Manage>();
+        Frames(1);
+        Assert.Equal(0, PlayerPrefs.GetInt("senceIndex", -1));
+        PlayerPrefs.SetInt("senceIndex", 2);
+        index = Go("Index2").AddComponent<Stage4Manage>();
+        Frames(1);
+        Assert.Equal(2, index.getSenceIndex());
+    }
 }
