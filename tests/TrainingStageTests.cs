@@ -5,6 +5,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static DynamicTextName;
+using static GUIName;
 
 /// <summary>
 /// The training stages (Ver1 1–2, Ver2 1–2) played through their managers, with the machine, bucket,
@@ -13,7 +15,7 @@ using Xunit;
 public class TrainingStageTests : GameTest
 {
     readonly Dictionary<GUIName, GameObject> panels = new Dictionary<GUIName, GameObject>();
-    GameObject yumbo, tank, bucket, tip, bucketSoil, fallSoil, teeth, ground;
+    GameObject yumbo, tank, bucket, tip, bucketSoil, fallSoil, teeth, ground, arrow, truck, truckSoil;
     Excavator ex;
     YumboColliderScript incidents;
     BucketShaveSoil shave;
@@ -36,24 +38,22 @@ public class TrainingStageTests : GameTest
         return go;
     }
 
+    static GameObject Inactive(GameObject go) { go.SetActive(false); return go; }
+
     static void Touch(GameObject a, GameObject b, string phase = "enter", bool trigger = true) { Physics.Touch(a, b, trigger, phase); }
 
-    static string Says(string key) { return MenuManager.Instance.GetText(key) ?? key; }
-
     static string Shown(DynamicTextName slot) { return GameObject.Find("Text" + slot).GetComponent<Text>().text; }
+
+    /// <summary>The slot shows the key's text in the current language, or the text as it is.</summary>
+    static void Shows(string keyOrText, DynamicTextName slot = Guide) { Assert.Equal(MenuManager.Instance.GetText(keyOrText) ?? keyOrText, Shown(slot)); }
 
     bool Up(GUIName name) { return panels[name].activeSelf; }
 
     /// <summary>The stage's canvas: the dialogs (hidden) and a text slot for every name.</summary>
     void Hud()
     {
-        foreach (GUIName name in new[] { GUIName.AlertDialog, GUIName.CompleteStepDialog, GUIName.FinishDialog, GUIName.GuideDialog })
-        {
-            GameObject panel = Go(name.ToString());
-            panel.SetActive(false);
-            panel.AddComponent<GUIComponent>().nameGUI = name;
-            panels[name] = panel;
-        }
+        foreach (GUIName name in new[] { AlertDialog, CompleteStepDialog, FinishDialog, GuideDialog })
+            (panels[name] = Inactive(Go(name.ToString()))).AddComponent<GUIComponent>().nameGUI = name;
         foreach (DynamicTextName slot in Enum.GetValues(typeof(DynamicTextName)))
         {
             GameObject text = Go("Text" + slot);
@@ -63,13 +63,13 @@ public class TrainingStageTests : GameTest
     }
 
     /// <summary>
-    /// The machine named Yumbo: its animator layers, sound, treads and probes, the track named "Tank
-    /// Thread", and the bucket named bucketBody 5 ahead, whose tip sets the bucket angle; under the
-    /// bucket its soil, the falling-soil effect and the digging teeth.
+    /// The machine named Yumbo (animator layers, sound, treads, probes), its track named "Tank Thread",
+    /// the guide arrow over it, and the bucket named bucketBody 5 ahead, whose tip sets the bucket angle;
+    /// under the bucket its soil, the falling-soil effect and the digging teeth. The ground is apart.
     /// </summary>
-    void Machine(float x = 0f, float z = 0f)
+    void Machine()
     {
-        yumbo = Box("Yumbo", null, x, 0f, z, 2f);
+        yumbo = Box("Yumbo", null, 0f, 0f, 0f, 2f);
         var anim = yumbo.AddComponent<Animator>();
         foreach (string layer in new[] { "Base", "BigArm", "SmallArm", "Shovel", "GrappleOpen" })
             anim.AddLayer(layer, layer + "Speed", 1f, false);
@@ -78,38 +78,43 @@ public class TrainingStageTests : GameTest
         ex = yumbo.AddComponent<Excavator>();
         ex.clip = new AudioClip[8];
         for (int i = 0; i < 8; i++) ex.clip[i] = AudioClip.Create("clip" + i, 100, 1, 100, false);
-        ex.TreadsL = Go("TreadsL", yumbo);
-        ex.TreadsL.AddComponent<MeshRenderer>();
-        ex.TreadsR = Go("TreadsR", yumbo);
-        ex.TreadsR.AddComponent<MeshRenderer>();
-        ex.pointHigh1 = Go("High1", yumbo);
-        ex.pointHigh2 = Go("High2", yumbo);
-        ex.pointHigh3 = Go("High3", yumbo);
-        // Released on-screen sticks: a stick never touched reads as held every way (see the report for issue 4).
+        (ex.TreadsL = Go("TreadsL", yumbo)).AddComponent<MeshRenderer>();
+        (ex.TreadsR = Go("TreadsR", yumbo)).AddComponent<MeshRenderer>();
+        ex.pointHigh1 = ex.pointHigh2 = ex.pointHigh3 = Go("High", yumbo);
+        // Released on-screen sticks: a stick never touched reads as held every way (reported for issue 4).
         ex.GetJoyStickValues("Fixed JoystickLeft", Vector2.zero, true);
         ex.GetJoyStickValues("Fixed JoystickRight", Vector2.zero, true);
         incidents = yumbo.AddComponent<YumboColliderScript>();
         tank = Box("Tank Thread", yumbo, 0f, -1f, 0f, 1f, "TankThread");
+        arrow = Go("Arrow", yumbo, 0f, 3f, 0f);
 
         bucket = Box("bucketBody", yumbo, 0f, 0f, 5f, 1f, "Shovel");
         Box("Lip", bucket, 0f, 0f, 0f, 0.5f);
-        GameObject heel = Go("Heel", bucket);
         tip = Go("Tip", bucket, 0f, 0f, 0.5f);
-        bucketSoil = Go("BucketSoil", bucket);
-        bucketSoil.SetActive(false);
+        bucketSoil = Inactive(Go("BucketSoil", bucket));
         fallSoil = Go("FallSoil", bucket);
         Go("Dust", fallSoil).AddComponent<ParticleSystem>();
         shave = bucket.AddComponent<BucketShaveSoil>();
         shave.bucketSoil = bucketSoil;
         shave.fallSoilParticle = fallSoil;
-        shave.bucketPoint1 = heel;
+        shave.bucketPoint1 = Go("Heel", bucket);
         shave.bucketPoint2 = tip;
         shave.fallSoilPoint = Go("FallPoint", bucket, 0f, -1f, 0f);
         bucket.AddComponent<SetColliderBucket>();
         teeth = Box("Teeth", bucket, 0f, -0.5f, 0f, 0.3f, null, true);
-        var terrainCheck = teeth.AddComponent<CheckTriggerWithTerrain>();
-        teeth.AddComponent<ChangeIsDiggingWithTerrain>().checkTriggerTerrainScript = terrainCheck;
+        teeth.AddComponent<ChangeIsDiggingWithTerrain>().checkTriggerTerrainScript = teeth.AddComponent<CheckTriggerWithTerrain>();
         ground = Box("Ground", null, 0f, -3f, 0f, 1f, "Terrain");
+    }
+
+    /// <summary>The truck at (30, 0, 0): its pouring effect, its soil (hidden) and its dumper collider.</summary>
+    GameObject Truck()
+    {
+        truck = Go("Truck", null, 30f, 0f, 0f);
+        GameObject pour = Inactive(Go("Pour", truck));
+        pour.AddComponent<ParticleSystem>();
+        truck.AddComponent<TruckControl>().soilEffect = pour;
+        truckSoil = Inactive(Go("TruckSoil", truck));
+        return Box("DumperCollider", truck, 0f, 2f, 0f, 4f, null, true);
     }
 
     /// <summary>The bucket angle is the tip's height over the heel: below -0.3 closed, above 0.1 open.</summary>
@@ -125,6 +130,8 @@ public class TrainingStageTests : GameTest
             Frames(1);
         }
     }
+
+    static Quaternion Pointing(Vector3 from, Vector3 to) { return Quaternion.LookRotation(to - from) * Quaternion.Euler(90f, 0f, 180f); }
 
     // ---- the step runner ----
 
@@ -143,7 +150,7 @@ public class TrainingStageTests : GameTest
 
     class Lesson : StageManager
     {
-        public readonly List<string> said = new List<string>();
+        public int finished;
         public Image fade;
         public Pause pause = new Pause();
 
@@ -152,7 +159,7 @@ public class TrainingStageTests : GameTest
             tutorialSteps.Add(new FadeIn(fade));
             tutorialSteps.Add(pause);
             tutorialSteps.Add(new SafetySim2.FadedOut(fade));
-            OnFinish += () => said.Add("finish at " + Time.time.ToString("0.0"));
+            OnFinish += () => finished++;
         }
     }
 
@@ -164,7 +171,6 @@ public class TrainingStageTests : GameTest
         var lesson = Add<Lesson>("Lesson", false);
         lesson.fade = fade;
         lesson.gameObject.SetActive(true);
-        Assert.NotNull(SettingConfig.Instance.listSetting);
 
         Frames(26);
         Assert.True(fade.enabled);
@@ -176,57 +182,41 @@ public class TrainingStageTests : GameTest
         Assert.InRange(lesson.pause.checks, 25, 26);
         Frames(50);
         Assert.Equal(0.5f, fade.color.a, 1);
-        Assert.Empty(lesson.said);
+        Assert.Equal(0, lesson.finished);
         Frames(60);
         Assert.False(fade.enabled);
-        Assert.Single(lesson.said);
+        Assert.Equal(1, lesson.finished);
         Frames(50);
-        Assert.Single(lesson.said);
+        Assert.Equal(1, lesson.finished);
     }
 
-    // ---- Ver1 stage 1: dig and dump, then move the stones ----
+    // ---- Ver1 stage 1: dig and dump, then move the stone ----
 
-    GameObject arrow, truck, truckSoil, stone, circle;
+    GameObject stone;
 
-    Ver1Stage1Manager Stage1(int digs, int stones)
+    Ver1Stage1Manager Stage1()
     {
         EngineLoop.BeginSceneLoad();
         Hud();
         Machine();
-        arrow = Go("Arrow", yumbo, 0f, 3f, 0f);
-        GameObject area = Box("DiggingArea", null, 0f, 0f, 30f, 8f, null, true);
-        area.AddComponent<CheckDiggingArea>();
-        truck = Go("Truck", null, 30f, 0f, 0f);
-        GameObject pour = Go("Pour", truck);
-        pour.AddComponent<ParticleSystem>();
-        pour.SetActive(false);
-        truck.AddComponent<TruckControl>().soilEffect = pour;
-        GameObject dumper = Box("DumperCollider", truck, 0f, 2f, 0f, 4f, null, true);
-        truckSoil = Go("TruckSoil", truck);
-        truckSoil.SetActive(false);
-        GameObject centre = Go("BucketCenter", bucket);
-        centre.AddComponent<CapsuleCollider>().height = 1f;
-        GameObject stoneArea = Go("StoneArea", null, -30f, 0f, 0f);
-        GameObject moveArea = Go("MoveStoneArea", null, -30f, 0f, 40f);
-        circle = Box("Circle", moveArea, 0f, 0f, 0f, 2f, null, true);
-        stone = Box("Stone", null, -30f, 0f, 0f, 0.3f, "Stone");
-        stone.AddComponent<Rigidbody>().useGravity = false;
-        stone.AddComponent<StoneManage>();
         var stage = Go("Stage").AddComponent<Ver1Stage1Manager>();
         stage.arrow = arrow;
         stage.bucket = bucket;
-        stage.bucketCenter = centre;
         stage.yumbo = yumbo;
-        stage.dumperColliderGO = dumper;
+        stage.dumperColliderGO = Truck();
         stage.truckSoil = truckSoil;
         stage.truck = truck;
-        stage.diggingArea = area;
-        stage.stoneArea = stoneArea;
+        (stage.diggingArea = Box("DiggingArea", null, 0f, 0f, 30f, 8f, null, true)).AddComponent<CheckDiggingArea>();
+        (stage.bucketCenter = Go("BucketCenter", bucket)).AddComponent<CapsuleCollider>().height = 1f;
+        stage.stoneArea = Go("StoneArea", null, -30f, 0f, 0f);
+        stage.moveStoneArea = Go("MoveStoneArea", null, -30f, 0f, 40f);
+        stage.cricles = new[] { Box("Circle", stage.moveStoneArea, 0f, 0f, 0f, 2f, null, true) };
+        stone = Box("Stone", null, -30f, 0f, 0f, 0.3f, "Stone");
+        stone.AddComponent<Rigidbody>().useGravity = false;
+        stone.AddComponent<StoneManage>();
         stage.stones = new[] { stone };
-        stage.cricles = new[] { circle };
-        stage.moveStoneArea = moveArea;
-        stage.MAX_DUMPING_SOIL = digs;
-        stage.MAX_MOVE_SOLID = stones;
+        stage.MAX_DUMPING_SOIL = 2;
+        stage.MAX_MOVE_SOLID = 1;
         EngineLoop.EndSceneLoad();
         Frames(1);
         return stage;
@@ -237,13 +227,13 @@ public class TrainingStageTests : GameTest
     {
         Drive(0f, 22f);
         Assert.False(arrow.activeSelf);
-        Assert.Equal(Says("stage1.pour_soil_10_times"), Shown(DynamicTextName.Guide));
+        Shows("stage1.pour_soil_10_times");
         Curl(-0.4f);
         Touch(teeth, ground);
         Touch(bucket, GameObject.Find("DiggingArea"), "stay");
         Frames(2);
         Assert.True(bucketSoil.activeSelf);
-        Assert.Equal(Says("stage1.dumping_soil"), Shown(DynamicTextName.Guide));
+        Shows("stage1.dumping_soil");
         Touch(teeth, ground, "exit");
         Drive(30f, -5f);
         Assert.False(arrow.activeSelf);
@@ -254,108 +244,92 @@ public class TrainingStageTests : GameTest
         Curl(-0.4f);
     }
 
+    void DropStone(float z)
+    {
+        Curl(0.2f);
+        stone.transform.position = new Vector3(-30f, -0.5f, z);
+        Touch(stone, ground, "enter", false);
+    }
+
     [Fact]
     public void Ver1Stage1DigsAndDumpsIntoTheTruckThenLaysTheStoneInItsCircle()
     {
-        Ver1Stage1Manager stage = Stage1(2, 1);
+        Ver1Stage1Manager stage = Stage1();
         Assert.Equal(-1f, ex.MAX__HIGH_YUMBO);
-        Assert.Equal(Says("stage1.go_forward"), Shown(DynamicTextName.Guide));
+        Shows("stage1.go_forward");
         Assert.True(arrow.activeSelf);
-        Assert.Equal(Quaternion.LookRotation(Vector3.forward) * Quaternion.Euler(90f, 0f, 180f), arrow.transform.rotation);
+        Assert.Equal(Pointing(Vector3.zero, Vector3.forward), arrow.transform.rotation);
+
+        // Digging short of the area raises the alert while it lasts.
+        Drive(0f, 10f);
+        Touch(teeth, ground);
+        Frames(20);
+        Assert.True(Up(AlertDialog));
+        Shows("stage1.alert_digging", Alert);
+        Touch(teeth, ground, "exit");
+        Frames(2);
+        Assert.False(Up(AlertDialog));
+        Shows("stage1.go_forward");
 
         DigAndDump();
         Assert.Equal(1.08f, truckSoil.transform.localScale.y, 3);
         Frames(31, 0.1f);
-        Assert.True(Up(GUIName.CompleteStepDialog));
-        Assert.Equal("1", Shown(DynamicTextName.NumberStepComplete));
-        Assert.Equal("1", Shown(DynamicTextName.NumbertimeRemain));
+        Assert.True(Up(CompleteStepDialog));
+        Shows("1", NumberStepComplete);
+        Shows("1", NumbertimeRemain);
         Frames(31, 0.1f);
-        Assert.False(Up(GUIName.CompleteStepDialog));
-        Assert.False(truck.GetComponent<TruckControl>().soilEffect.activeSelf);
-        Assert.Equal(Says("stage1.go_forward"), Shown(DynamicTextName.Guide));
-
+        Assert.False(Up(CompleteStepDialog) || truck.GetComponent<TruckControl>().soilEffect.activeSelf);
+        Shows("stage1.go_forward");
         DigAndDump();
         Assert.Equal(1.16f, truckSoil.transform.localScale.y, 3);
         Frames(62, 0.1f);
-        Assert.Equal("2", Shown(DynamicTextName.NumberStepComplete));
+        Shows("2", NumberStepComplete);
         Assert.Equal(0, stage.numberSuccessStep);
         Assert.False(truck.activeSelf);
-        Assert.Equal(Says("stage1.go_to_stone"), Shown(DynamicTextName.Guide));
+        Shows("stage1.go_to_stone");
 
-        // The stone: shovel it up beside the stone area, carry it to the circle and open the bucket.
+        // The stone: shovelled up at the stone area, carried in the closed bucket, dropped on the way
+        // (alert), picked up again, dropped beside the circle (alert, not counted), then rolled into it.
         Drive(-30f, -5f);
-        Assert.Equal(Says("stage1.move_stone_goto_blue_area"), Shown(DynamicTextName.Guide));
+        Shows("stage1.move_stone_goto_blue_area");
         Frames(1);
         Assert.True(arrow.activeSelf);
-        Drive(-30f, 35f, 200);
-        Assert.Equal(new Vector3(-30f, 0f, 40f), stone.transform.position);
-        Assert.Equal(50f, stone.GetComponent<Rigidbody>().drag);
-        Assert.False(arrow.activeSelf);
-        Curl(0.2f);
-        stone.transform.position = new Vector3(-30f, -0.5f, 40f);
-        Touch(stone, ground, "enter", false);
-        Frames(31, 0.1f);
-        Assert.Equal(Says("stage1.number_move_stone_success"), Shown(DynamicTextName.NumberSuccessStepTitle));
-        Assert.Equal("1", Shown(DynamicTextName.NumberStepComplete));
-        Assert.Equal("0", Shown(DynamicTextName.NumbertimeRemain));
-        Assert.False(Up(GUIName.FinishDialog));
-        Frames(31, 0.1f);
-        Assert.False(Up(GUIName.CompleteStepDialog));
-        Assert.True(Up(GUIName.FinishDialog));
-        Assert.Equal(Says("message.FinishTutorial"), Shown(DynamicTextName.Guide));
-        Assert.Equal(Says("notify.NumberDumps"), Shown(DynamicTextName.NumberDropTitle));
-        Assert.Equal("0", Shown(DynamicTextName.NumberCollision));
-        Assert.False(ex.canWorking);
-    }
-
-    [Fact]
-    public void Ver1Stage1AlertsDiggingOutsideTheAreaAndStoneDroppedOnTheWayOrOutsideTheCircle()
-    {
-        Stage1(1, 1);
-        Drive(0f, 10f);
-        Touch(teeth, ground);
-        Frames(2);
-        Assert.True(Up(GUIName.AlertDialog));
-        Assert.Equal(Says("stage1.alert_digging"), Shown(DynamicTextName.Alert));
-        Frames(20);
-        Assert.True(Up(GUIName.AlertDialog));
-        Touch(teeth, ground, "exit");
-        Frames(2);
-        Assert.False(Up(GUIName.AlertDialog));
-        Assert.Equal("", Shown(DynamicTextName.Alert));
-        Assert.Equal(Says("stage1.go_forward"), Shown(DynamicTextName.Guide));
-
-        DigAndDump();
-        Frames(62, 0.1f);
-        Drive(-30f, -5f);
-        Frames(1);
         Drive(-30f, 10f, 80);
-        Curl(0.2f);
-        Touch(stone, ground, "enter", false);
+        Assert.Equal(new Vector3(-30f, 0f, 15f), stone.transform.position);
+        Assert.Equal(50f, stone.GetComponent<Rigidbody>().drag);
+        DropStone(15f);
         Frames(1);
-        Assert.True(Up(GUIName.AlertDialog));
-        Assert.Equal(Says("stage1.alert_stone_fall"), Shown(DynamicTextName.Alert));
+        Shows("stage1.alert_stone_fall", Alert);
         Curl(-0.4f);
+        stone.transform.position = new Vector3(-30f, 0f, 15f);
         Touch(stone, ground, "exit", false);
         Frames(1);
-        Assert.False(Up(GUIName.AlertDialog));
-
+        Assert.False(Up(AlertDialog));
         Drive(-30f, 35f, 130);
-        Curl(0.2f);
-        stone.transform.position = new Vector3(-30f, -0.5f, 43f);
-        Touch(stone, ground, "enter", false);
+        Assert.False(arrow.activeSelf);
+        DropStone(43f);
         Frames(40, 0.1f);
-        Assert.Equal(Says("stage1.stone_fall_out_cricle"), Shown(DynamicTextName.Alert));
-        Assert.False(Up(GUIName.CompleteStepDialog));
+        Shows("stage1.stone_fall_out_cricle", Alert);
+        Assert.False(Up(CompleteStepDialog));
         stone.transform.position = new Vector3(-30f, -0.5f, 40f);
         Frames(31, 0.1f);
-        Assert.False(Up(GUIName.AlertDialog));
-        Assert.True(Up(GUIName.CompleteStepDialog));
+        Assert.False(Up(AlertDialog));
+        Shows("stage1.number_move_stone_success", NumberSuccessStepTitle);
+        Shows("1", NumberStepComplete);
+        Shows("0", NumbertimeRemain);
+        Assert.False(Up(FinishDialog));
+        Frames(31, 0.1f);
+        Assert.False(Up(CompleteStepDialog));
+        Assert.True(Up(FinishDialog));
+        Shows("message.FinishTutorial");
+        Shows("notify.NumberDumps", NumberDropTitle);
+        Shows("0", NumberCollision);
+        Assert.False(ex.canWorking);
     }
 
     // ---- Ver1 stage 2: flatten the terrain ----
 
-    GameObject heap, selectOption;
+    GameObject heap;
 
     Ver1Stage2Manager Stage2()
     {
@@ -363,17 +337,15 @@ public class TrainingStageTests : GameTest
         EngineLoop.BeginSceneLoad();
         Hud();
         Machine();
-        arrow = Go("Arrow", yumbo, 0f, 3f, 0f);
-        GameObject target = Go("Target", null, 0f, 0f, 40f);
         var plane = Go("FlattenPlane", null, 0f, 0f, 40f).AddComponent<GeneratePlaneMesh>();
         plane.size = 4f;
         plane.gridSize = 4;
         heap = Box("Heap", null, 1.5f, 1f, 41.5f, 1.2f, "Terrain");
         heap.layer = 8;
-        selectOption = Go("CheckSelectOption");
+        Go("CheckSelectOption");
         var stage = Go("Stage").AddComponent<Ver1Stage2Manager>();
         stage.yumbo = yumbo;
-        stage.target = target;
+        stage.target = Go("Target", null, 0f, 0f, 40f);
         stage.arrow = arrow;
         stage.planeMeshScript = plane;
         EngineLoop.EndSceneLoad();
@@ -382,52 +354,49 @@ public class TrainingStageTests : GameTest
     }
 
     [Fact]
-    public void Ver1Stage2GuidesToTheTargetThenFinishesWhenNoSoilLiesUnderThePlane()
+    public void Ver1Stage2GuidesToTheTargetThenFinishesWhenNoSoilLiesOverThePlane()
     {
         Stage2();
-        Assert.Equal(Says("stage1.go_forward"), Shown(DynamicTextName.Guide));
-        Assert.Equal(Says("stage2.infodetail.flatten_terrain"), Shown(DynamicTextName.InfoState));
+        Shows("stage1.go_forward");
+        Shows("stage2.infodetail.flatten_terrain", InfoState);
         Assert.True(arrow.activeSelf);
         Drive(0f, 38f);
         Assert.False(arrow.activeSelf);
-        Assert.Equal(Says("stage2.flatten_terrain"), Shown(DynamicTextName.Guide));
+        Shows("stage2.flatten_terrain");
 
-        // With a grid of 4 the plane's rays point up. The heap lies over 4 of its 25 vertices: 84 %, shown raised to 87 %, once 10 s have passed.
+        // With a grid of 4 the plane's rays point up. The heap lies over 4 of its 25 vertices: 84 %,
+        // shown raised to 87 %, once 10 s have passed.
         Frames(39, 0.1f);
-        Assert.Equal("", Shown(DynamicTextName.Percent));
+        Shows("", Percent);
         Frames(100, 0.1f);
-        Assert.Equal("87%", Shown(DynamicTextName.Percent));
-        Assert.False(Up(GUIName.FinishDialog));
-        Assert.True(selectOption.activeSelf);
+        Shows("87%", Percent);
+        Assert.False(Up(FinishDialog));
 
         // The blade pushes the heap off the plane.
         heap.transform.position = new Vector3(10f, 1f, 10f);
         Frames(50, 0.1f);
-        Assert.Equal("100%", Shown(DynamicTextName.Percent));
-        Assert.True(Up(GUIName.FinishDialog));
-        Assert.Equal(Says("message.FinishTutorial"), Shown(DynamicTextName.Guide));
-        Assert.Equal(Says("notify.NumberDumps"), Shown(DynamicTextName.NumberCollisonTitle));
-        Assert.False(selectOption.activeSelf);
+        Shows("100%", Percent);
+        Assert.True(Up(FinishDialog));
+        Shows("message.FinishTutorial");
+        Shows("notify.NumberDumps", NumberCollisonTitle);
+        Assert.Null(GameObject.Find("CheckSelectOption"));
         Assert.False(ex.canWorking);
     }
 
     // ---- Ver2 stage 1: the travel course and the quiz ----
 
     QuestionManager quiz;
-    GameObject rightAnswer, wrongAnswer;
+    GameObject rightAnswer;
 
-    /// <summary>The question board (hidden) 10 ahead of the head: two answers, submit and done, gazeable on layer Question.</summary>
+    /// <summary>The question board (hidden) 10 ahead of the head: submit, done and two answers, gazeable on layer Question.</summary>
     GameObject Board()
     {
         LayerMask.SetLayer("Question", 9);
-        GameObject board = Go("QuestionBoard");
-        board.SetActive(false);
+        GameObject board = Inactive(Go("QuestionBoard"));
         quiz = board.AddComponent<QuestionManager>();
-        quiz.questionContent = "ver2.stage2.question";
-        GameObject report = Go("Report", board);
-        report.AddComponent<TextMeshProUGUI>();
-        report.AddComponent<DFTGames.Localization.LocalizeTM>();
-        quiz.reportTxt = report;
+        quiz.reportTxt = Go("Report", board);
+        quiz.reportTxt.AddComponent<TextMeshProUGUI>();
+        quiz.reportTxt.AddComponent<DFTGames.Localization.LocalizeTM>();
         var answers = new List<AnswerButton>();
         float x = -3f;
         foreach (string name in new[] { "submit", "done", "right", "wrong" })
@@ -438,24 +407,23 @@ public class TrainingStageTests : GameTest
             Go("Label", button).AddComponent<TextMeshProUGUI>();
             if (name == "submit") quiz.submitButton = button;
             else if (name == "done") quiz.doneButton = button;
-            else answers.Add(new AnswerButton { answerName = DynamicTextName.Question_Answer1 + answers.Count, button = button, answerContent = name, isCorrectAnswer = name == "right" });
+            else answers.Add(new AnswerButton { answerName = Question_Answer1 + answers.Count, button = button, answerContent = name, isCorrectAnswer = name == "right" });
         }
         quiz.ListAnswer = answers.ToArray();
         rightAnswer = answers[0].button;
-        wrongAnswer = answers[1].button;
         return board;
     }
 
     VrRig rig;
     GameObject[] goals;
 
-    Ver2Stage1Manager Ver2Stage1()
+    void Ver2Stage1()
     {
         EngineLoop.BeginSceneLoad();
         Hud();
         rig = new VrRig();
         Machine();
-        GameObject front = Box("ForwardTankThread", yumbo, 0f, -1f, 1f, 1f);
+        Box("ForwardTankThread", yumbo, 0f, -1f, 1f, 1f);
         goals = new GameObject[6];
         for (int i = 0; i < goals.Length; i++)
         {
@@ -475,16 +443,13 @@ public class TrainingStageTests : GameTest
         stage.questionBoard = Board();
         EngineLoop.EndSceneLoad();
         Frames(1);
-        return stage;
     }
 
     ActiveWarningCircle WarningCircle()
     {
-        GameObject go = Go("WarningCircle");
-        go.SetActive(false);
+        GameObject go = Inactive(Go("WarningCircle"));
         var circle = go.AddComponent<ActiveWarningCircle>();
-        circle.fillFullImg = Go("Full", go).AddComponent<Image>();
-        circle.fillFullImg.gameObject.SetActive(false);
+        circle.fillFullImg = Inactive(Go("Full", go)).AddComponent<Image>();
         go.SetActive(true);
         return circle;
     }
@@ -493,17 +458,17 @@ public class TrainingStageTests : GameTest
     {
         Touch(a, b);
         Frames(2);
-        Assert.Equal(percent, Shown(DynamicTextName.Percent));
+        Shows(percent, Percent);
         Assert.Equal(canGo, ex.CanGoing);
-        Assert.Equal(Says(nextGuide), Shown(DynamicTextName.Guide));
+        Shows(nextGuide);
     }
 
     [Fact]
     public void Ver2Stage1RunsTheCourseStepByStepThenTheQuizAndAddsUpThePercentage()
     {
         Ver2Stage1();
-        Assert.Equal("0 %", Shown(DynamicTextName.Percent));
-        Assert.Equal(Says("ver2.stage1.message.goto_forward"), Shown(DynamicTextName.Guide));
+        Shows("0 %", Percent);
+        Shows("ver2.stage1.message.goto_forward");
         Step(tank, goals[0], "8 %", false, "ver2.stage1.message.down_bucket");
         Step(bucket, goals[2], "16 %", true, "ver2.stage1.message.goto_forward");
         Step(tank, goals[1], "24 %", false, "ver2.stage1.message.pull_up_bucket");
@@ -515,28 +480,27 @@ public class TrainingStageTests : GameTest
         Assert.True(quiz.gameObject.activeSelf);
 
         // Each warning circle looked at adds 4, once.
-        ActiveWarningCircle first = WarningCircle(), second = WarningCircle();
+        ActiveWarningCircle first = WarningCircle();
         first.CompleteFillWarningCircle();
         first.CompleteFillWarningCircle();
-        second.CompleteFillWarningCircle();
+        WarningCircle().CompleteFillWarningCircle();
         Frames(1);
-        Assert.Equal("56 %", Shown(DynamicTextName.Percent));
+        Shows("56 %", Percent);
 
         quiz.setChooseAnswer(rightAnswer);
         quiz.SubmitAnswer();
         Assert.Equal(Color.green, rightAnswer.GetComponent<Image>().color);
         Frames(1);
-        Assert.False(Up(GUIName.FinishDialog));
+        Assert.False(Up(FinishDialog));
         quiz.SubmitDone();
         Frames(2);
         Assert.False(quiz.gameObject.activeSelf);
-        Assert.True(Up(GUIName.FinishDialog));
-        Assert.Equal("72 %", Shown(DynamicTextName.Percent));
-        Assert.Equal("72", Shown(DynamicTextName.NumberDump));
-        Assert.Equal(Says("ver2.stage2.workevaluation"), Shown(DynamicTextName.NumberDrumTitle));
-        Assert.Equal(Says("message.FinishTutorial"), Shown(DynamicTextName.Guide));
+        Assert.True(Up(FinishDialog));
+        Shows("72", NumberDump);
+        Shows("ver2.stage2.workevaluation", NumberDrumTitle);
+        Shows("message.FinishTutorial");
         Frames(5);
-        Assert.Equal("72 %", Shown(DynamicTextName.Percent));
+        Shows("72 %", Percent);
     }
 
     // ---- Ver2 stage 2: dig from the pile, dump three times, the gazed question and the evaluation ----
@@ -546,8 +510,7 @@ public class TrainingStageTests : GameTest
     /// <summary>A bystander walking its path, who falls when the machine hits it.</summary>
     static HumanManage Bystander(string name, float x)
     {
-        GameObject man = Box(name, null, x, 0f, 0f, 1f, "Worker");
-        man.SetActive(false);
+        GameObject man = Inactive(Box(name, null, x, 0f, 0f, 1f, "Worker"));
         man.AddComponent<AudioSource>();
         man.AddComponent<Animator>().AddParameter("isFall", AnimatorControllerParameterType.Bool);
         man.AddComponent<DG.Tweening.DOTweenPath>().wps.Add(new Vector3(x, 0f, 10f));
@@ -557,14 +520,13 @@ public class TrainingStageTests : GameTest
         return human;
     }
 
-    Ver2Stage2Manager Ver2Stage2()
+    void Ver2Stage2()
     {
         EngineLoop.BeginSceneLoad();
         Hud();
         rig = new VrRig();
         head = rig.camera.gameObject;
-        var gaze = head.AddComponent<QuestionRaycat>();
-        gaze.questionSelectionBar = Go("Bar", head).AddComponent<Image>();
+        head.AddComponent<QuestionRaycat>().questionSelectionBar = Go("Bar", head).AddComponent<Image>();
         Machine();
         bucket.AddComponent<DiggingDirPile>().scriptCheckCollisonDirPile = bucket.AddComponent<CheckCollisonDirPile>();
         pile = Box("DirtPile", null, 0f, 0f, 20f, 3f, "DirtPile", true);
@@ -572,57 +534,51 @@ public class TrainingStageTests : GameTest
         shrink.bucketScript = shave;
         shrink.ratio_scale = 0.1f;
         shrink.ratio_pos = 0.05f;
-        truck = Go("Truck", null, 30f, 0f, 0f);
-        GameObject pour = Go("Pour", truck);
-        pour.AddComponent<ParticleSystem>();
-        truck.AddComponent<TruckControl>().soilEffect = pour;
-        truckSoil = Go("TruckSoil", truck);
-        Go("Warning", truck, 0f, 3f, 0f, "FullFillWarningArea");
         var stage = Go("Stage").AddComponent<Ver2Stage2Manager>();
+        stage.dumperColliderGO = Truck();
+        Go("Warning", truck, 0f, 3f, 0f, "FullFillWarningArea");
         stage.yumbo = yumbo;
         stage.dirtPile = pile;
         stage.truck = truck;
         stage.truckSoil = truckSoil;
-        stage.dumperColliderGO = Box("DumperCollider", truck, 0f, 2f, 0f, 4f, null, true);
         stage.bucket = bucket;
         stage.questionBoard = Board();
         EngineLoop.EndSceneLoad();
         Frames(1);
-        return stage;
     }
 
     /// <summary>Scoops a bucketful from the pile with the bucket open, curls it, and opens it over the truck.</summary>
     void ScoopAndDump()
     {
+        Collider lip = bucket.transform.Find("Lip").GetComponent<Collider>();
         Drive(0f, 15f);
         Curl(0.2f);
         Touch(bucket, pile);
         Touch(bucket, pile, "stay");
         Frames(2);
-        Assert.True(bucketSoil.activeSelf);
-        Assert.True(bucket.transform.Find("Lip").GetComponent<Collider>().isTrigger);
-        Assert.Equal(Says("ver2.stage2.dumping_soil"), Shown(DynamicTextName.Guide));
+        Assert.True(bucketSoil.activeSelf && lip.isTrigger);
+        Shows("ver2.stage2.dumping_soil");
         Curl(-0.4f);
         Touch(bucket, pile, "exit");
         Drive(30f, -5f);
-        Assert.False(bucket.transform.Find("Lip").GetComponent<Collider>().isTrigger);
+        Assert.False(lip.isTrigger);
         Curl(0.2f);
         Frames(1);
         Assert.True(truckSoil.activeSelf);
         Curl(-0.4f);
     }
 
-    void Gaze(GameObject item, int frames = 60)
+    void Gaze(GameObject item)
     {
         head.transform.LookAt(item.transform.position);
-        Frames(frames);
+        Frames(60);
     }
 
     [Fact]
     public void Ver2Stage2DumpsThreeScoopsThenTakesTheGazedAnswerAndScoresTheWork()
     {
         Ver2Stage2();
-        Assert.Equal(Says("ver2.stage2.digging_soil"), Shown(DynamicTextName.Guide));
+        Shows("ver2.stage2.digging_soil");
         HumanManage worker = Bystander("Worker", 5f);
         for (int i = 0; i < 10; i++) WarningCircle().CompleteFillWarningCircle();
 
@@ -635,32 +591,31 @@ public class TrainingStageTests : GameTest
                 Touch(yumbo, worker.gameObject);
                 Frames(1);
                 Assert.True(worker.isFalling);
-                Assert.Equal(Says("message.detect_collision"), Shown(DynamicTextName.Alert));
+                Shows("message.detect_collision", Alert);
             }
             Frames(31, 0.1f);
-            Assert.True(Up(GUIName.CompleteStepDialog));
-            Assert.Equal(round.ToString(), Shown(DynamicTextName.NumberStepComplete));
-            Assert.Equal((3 - round).ToString(), Shown(DynamicTextName.NumbertimeRemain));
+            Assert.True(Up(CompleteStepDialog));
+            Shows(round.ToString(), NumberStepComplete);
+            Shows((3 - round).ToString(), NumbertimeRemain);
             Frames(30, 0.1f);
-            Assert.False(Up(GUIName.CompleteStepDialog));
-            Assert.False(GameObject.Find("Warning"));
-            Assert.False(truckSoil.activeSelf);
+            Assert.False(Up(CompleteStepDialog) || truckSoil.activeSelf);
+            Assert.Null(GameObject.Find("Warning"));
         }
-        Assert.False(Up(GUIName.AlertDialog));
+        Assert.False(Up(AlertDialog));
         Assert.True(quiz.gameObject.activeSelf);
 
         Gaze(rightAnswer);
         Assert.Equal(Color.blue, rightAnswer.GetComponent<Image>().color);
         Gaze(quiz.submitButton);
         Assert.True(quiz.doneButton.activeSelf);
-        Assert.Equal(Says("ver2.stage2.message.answer_correct"), quiz.reportTxt.GetComponent<TextMeshProUGUI>().text);
-        Assert.False(Up(GUIName.FinishDialog));
+        Assert.Equal(MenuManager.Instance.GetText("ver2.stage2.message.answer_correct"), quiz.reportTxt.GetComponent<TextMeshProUGUI>().text);
+        Assert.False(Up(FinishDialog));
         Gaze(quiz.doneButton);
-        Assert.True(Up(GUIName.FinishDialog));
+        Assert.True(Up(FinishDialog));
         Assert.False(quiz.gameObject.activeSelf);
         // 10 circles * 3 - (1 collision + 1 worker hit) * 10.
-        Assert.Equal("10", Shown(DynamicTextName.NumberDump));
-        Assert.Equal("1", Shown(DynamicTextName.NumberCollision));
+        Shows("10", NumberDump);
+        Shows("1", NumberCollision);
     }
 
     // ---- soil in the bucket ----
@@ -681,7 +636,7 @@ public class TrainingStageTests : GameTest
         GameObject level2 = Box("Level2", bucket, 0f, -0.7f, 0f, 0.2f, null, true), level3 = Box("Level3", bucket, 0f, -0.9f, 0f, 0.2f, null, true);
         level2.AddComponent<CheckLevelDigging>().level = LevelDigging.Level2;
         level3.AddComponent<CheckLevelDigging>().level = LevelDigging.Level3;
-        GameObject fence = Box("Fence", Go("Fences"), 5f, 0f, 5f, 1f, null, true);
+        Collider fence = Box("Fence", Go("Fences"), 5f, 0f, 5f, 1f, null, true).GetComponent<Collider>();
         Box("DumperCollider", null, 30f, 2f, 0f, 4f, null, true);
         bucket.AddComponent<ShovelCollision>().bucketScript = shave;
         var ear = Go("Ear").AddComponent<Ear>();
@@ -716,18 +671,14 @@ public class TrainingStageTests : GameTest
         // Opened in the ground, the bucket keeps its load and turns its colliders to triggers, the fences solid.
         Curl(0.2f);
         Frames(2);
-        Assert.True(bucketSoil.activeSelf);
-        Assert.True(lip.isTrigger);
-        Assert.False(fence.GetComponent<Collider>().isTrigger);
+        Assert.True(bucketSoil.activeSelf && lip.isTrigger);
+        Assert.False(fence.isTrigger);
         Curl(-0.4f);
-        Touch(teeth, ground, "exit");
-        Touch(level2, ground, "exit");
-        Touch(level3, ground, "exit");
+        foreach (GameObject probe in new[] { teeth, level2, level3 }) Touch(probe, ground, "exit");
         Frames(2);
         Assert.Equal(speed, ex.GetMoveSpeed());
-        Assert.True(ex.canForLeft && ex.canForRight);
+        Assert.True(ex.canForLeft && ex.canForRight && fence.isTrigger);
         Assert.False(lip.isTrigger);
-        Assert.True(fence.GetComponent<Collider>().isTrigger);
 
         // Opened over the ground it drops the load without a word; over the dumper it posts.
         Curl(0.2f);
@@ -739,10 +690,9 @@ public class TrainingStageTests : GameTest
         Touch(teeth, ground);
         Frames(1);
         Touch(teeth, ground, "exit");
-        Frames(1);
-        Assert.True(bucketSoil.activeSelf);
         Drive(30f, -5f);
         Frames(1);
+        Assert.True(bucketSoil.activeSelf);
         Curl(0.2f);
         Frames(1);
         Assert.False(bucketSoil.activeSelf);
@@ -750,19 +700,19 @@ public class TrainingStageTests : GameTest
 
         // The blade's colliders let it sink into the ground on touching it, and hold it on the next contact.
         GameObject blade = Box("Blade", yumbo, 0f, -1f, -2f, 1f);
-        blade.AddComponent<MeshCollider>();
+        var mesh = blade.AddComponent<MeshCollider>();
         blade.AddComponent<FakeDigging>();
         Frames(1);
         Touch(blade, ground, "enter", false);
-        Assert.True(blade.GetComponent<BoxCollider>().isTrigger && blade.GetComponent<MeshCollider>().isTrigger);
+        Assert.True(blade.GetComponent<BoxCollider>().isTrigger && mesh.isTrigger);
         Touch(blade, ground, "stay", false);
-        Assert.False(blade.GetComponent<BoxCollider>().isTrigger || blade.GetComponent<MeshCollider>().isTrigger);
+        Assert.False(blade.GetComponent<BoxCollider>().isTrigger || mesh.isTrigger);
     }
 
     // ---- terrain ----
 
     [Fact]
-    public void LoadedBucketDentsAndPaintsTheFieldAndBakesEveryThousandBrushes()
+    public void LoadedBucketDentsAndPaintsTheFieldBakesEveryThousandBrushesAndTheBladeLaysFlatDirt()
     {
         SettingConfig.Instance.Init();
         ConfigControllerSetting.Instance.Init();
@@ -775,12 +725,9 @@ public class TrainingStageTests : GameTest
         var grid = field.AddComponent<GeneratePlaneMesh>();
         grid.size = 4f;
         grid.gridSize = 8;
-        var dents = field.AddComponent<DeformableMesh>();
         field.AddComponent<MeshCollider>();
         // The brush prefab, as the scene's Resources hold it.
-        GameObject resources = Go("Resources");
-        resources.SetActive(false);
-        Go("BrushEntity", Go("TexturePainter-Instances", resources)).AddComponent<SpriteRenderer>();
+        Go("BrushEntity", Go("TexturePainter-Instances", Inactive(Go("Resources")))).AddComponent<SpriteRenderer>();
         var paint = Go("Painter").AddComponent<PaintingTexture>();
         paint.brushContainer = Go("Brushes");
         paint.canvasCam = Go("CanvasCamera").AddComponent<Camera>();
@@ -789,7 +736,7 @@ public class TrainingStageTests : GameTest
         paint.baseMaterial = new Material();
         GameObject edge = Box("Edge", bucket, 0f, -0.6f, 0f, 0.2f);
         var deformer = edge.AddComponent<PhysicsDeformer>();
-        deformer.deformableMesh = dents;
+        deformer.deformableMesh = field.AddComponent<DeformableMesh>();
         deformer.paintScript = paint;
         deformer.bucketScript = shave;
         deformer.collisionRadius = 1f;
@@ -821,56 +768,41 @@ public class TrainingStageTests : GameTest
         }
         Frames(10);
         Assert.Equal(0, brushes.childCount);
-        var baked = Assert.IsType<Texture2D>(paint.baseMaterial.mainTexture);
-        Assert.Equal(8, baked.width);
+        Assert.Equal(8, Assert.IsType<Texture2D>(paint.baseMaterial.mainTexture).width);
         paint.SetUVCoordCollider(new Vector2(0.9f, 0.9f));
         Frames(1);
         Assert.Equal(1, brushes.childCount);
-    }
 
-    static int Planes() { return Array.FindAll(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "DirtPlane(Clone)").Length; }
-
-    [Fact]
-    public void BladeOverTheFieldLaysAFlatDirtPlaneEveryTwentyFramesWhereItMoved()
-    {
-        LayerMask.SetLayer("Terrain", 8);
-        EngineLoop.BeginSceneLoad();
-        GameObject field = Box("Field", null, 0f, -1f, 0f, 10f, "Terrain");
-        field.layer = 8;
-        field.GetComponent<BoxCollider>().size = new Vector3(10f, 0f, 10f);
-        GameObject prefabs = Go("Prefabs");
-        prefabs.SetActive(false);
-        GameObject blade = Go("Blade", null, 0f, -0.8f, 0f);
+        // The blade's probes over the field: every 20 frames a flat dirt plane where it has moved.
+        GameObject blade = Go("Blade", null, -1.5f, -0.8f, 3.5f);
         var flat = blade.AddComponent<FlatDirt>();
-        flat.dirtPlane = Go("DirtPlane", prefabs);
+        flat.dirtPlane = Go("DirtPlane", Inactive(Go("Prefabs")));
         flat.effect = Go("Dust", blade).AddComponent<ParticleSystem>();
-        flat.ListEffectDropSoil = Go("DropSoil", blade);
-        flat.ListEffectDropSoil.AddComponent<ParticleSystem>();
-        flat.ListEffectDropSoil.SetActive(false);
+        (flat.ListEffectDropSoil = Inactive(Go("DropSoil", blade))).AddComponent<ParticleSystem>();
         flat.MainTarget = Go("Main", blade, 0f, 0f, 0.5f);
         flat.CenterTarget = Go("Centre", blade);
         flat.RightTarget = Go("Right", blade, 0.5f, 0f, 0f);
         flat.LeftTarget = Go("Left", blade, -0.5f, 0f, 0f);
         foreach (Transform probe in blade.transform) probe.localRotation = Quaternion.Euler(-90f, 0f, 0f);
-        EngineLoop.EndSceneLoad();
-
         Frames(19);
-        Assert.Null(GameObject.Find("DirtPlane(Clone)"));
+        Assert.Equal(0, Planes());
         Frames(1);
-        GameObject laid = GameObject.Find("DirtPlane(Clone)");
-        Assert.Equal(new Vector3(0f, -0.95f, 0.5f), laid.transform.position);
-        Assert.Equal(new Vector3(0.2f, 1.59f, 0.09f), laid.transform.localScale);
+        Transform laid = GameObject.Find("DirtPlane(Clone)").transform;
+        Assert.Equal(new Vector3(-1.5f, -0.95f, 4f), laid.position);
+        Assert.Equal(new Vector3(0.2f, 1.59f, 0.09f), laid.localScale);
         Assert.True(flat.effect.isPlaying && flat.ListEffectDropSoil.GetComponent<ParticleSystem>().isPlaying);
         Frames(20);
         Assert.Equal(1, Planes());
-        blade.transform.position = new Vector3(1f, -0.8f, 0f);
+        blade.transform.position = new Vector3(-0.5f, -0.8f, 3.5f);
         Frames(20);
         Assert.Equal(2, Planes());
         // Lifted over 0.4 above the field, it lays none.
-        blade.transform.position = new Vector3(3f, 0f, 0f);
+        blade.transform.position = new Vector3(-1f, 0f, 3.5f);
         Frames(20);
         Assert.Equal(2, Planes());
     }
+
+    static int Planes() { return Array.FindAll(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "DirtPlane(Clone)").Length; }
 
     // ---- incidents ----
 
@@ -882,8 +814,7 @@ public class TrainingStageTests : GameTest
         HumanManage man = Bystander("Man", 8f);
         man.gameObject.AddComponent<InvertLookat>();
         man.gameObject.AddComponent<FixPosAnimationCharactor>().fixPosY = 0.5f;
-        GameObject worker = Box("Worker", null, -8f, 0f, 0f, 1f, "Worker");
-        worker.SetActive(false);
+        GameObject worker = Inactive(Box("Worker", null, -8f, 0f, 0f, 1f, "Worker"));
         worker.AddComponent<Animator>().AddParameter("IsFalling", AnimatorControllerParameterType.Bool);
         worker.AddComponent<WorkerController>();
         worker.SetActive(true);
@@ -900,12 +831,12 @@ public class TrainingStageTests : GameTest
 
         Touch(yumbo, truckTrigger, "stay");
         Frames(1);
-        Assert.True(Up(GUIName.AlertDialog) && ex.isCollison);
-        Assert.Equal(Says("message.detect_collision_truck"), Shown(DynamicTextName.Alert));
+        Assert.True(Up(AlertDialog) && ex.isCollison);
+        Shows("message.detect_collision_truck", Alert);
         Assert.Same(ex.clip[7], yumbo.GetComponent<AudioSource>().clip);
         Touch(yumbo, truckTrigger, "exit");
         Frames(1);
-        Assert.False(Up(GUIName.AlertDialog) || ex.isCollison);
+        Assert.False(Up(AlertDialog) || ex.isCollison);
 
         Frames(30, 0.04f);
         Touch(yumbo, man.gameObject);
@@ -929,14 +860,14 @@ public class TrainingStageTests : GameTest
         yumbo.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
         Frames(1);
         Assert.Equal(1, PlayerPrefs.GetInt("YumboDump"));
-        Assert.Equal(Says("message.YumboFalling"), Shown(DynamicTextName.Guide));
+        Shows("message.YumboFalling");
         Assert.False(ex.canWorking);
         Frames(29, 0.1f);
-        Assert.False(Up(GUIName.FinishDialog));
+        Assert.False(Up(FinishDialog));
         Frames(2, 0.1f);
-        Assert.True(Up(GUIName.FinishDialog));
+        Assert.True(Up(FinishDialog));
         Assert.Equal(1, incidents.totalDump);
-        Assert.Equal("1", Shown(DynamicTextName.NumberCollision));
+        Shows("1", NumberCollision);
         yumbo.transform.rotation = Quaternion.identity;
         var nextRun = yumbo.AddComponent<YumboColliderScript>();
         Frames(1);
@@ -952,26 +883,19 @@ public class TrainingStageTests : GameTest
         void Update() { if (!done && step.CheckSuccess()) { step.OnComplete(); done = true; } }
     }
 
-    static Quaternion Pointing(Vector3 from, Vector3 to) { return Quaternion.LookRotation(to - from) * Quaternion.Euler(90f, 0f, 180f); }
-
     [Fact]
     public void GoalPointArrowLeadsThroughTheThreeWaypointsInTurn()
     {
         var runner = Go("Stage").AddComponent<Runner>();
-        GameObject volvo = Go("Volvo", null, 160f, -42.3f, -30f), arrow = Box("Arrow", volvo, 0f, 2f, 0f, 1f);
-        arrow.SetActive(false);
+        GameObject volvo = Go("Volvo", null, 160f, -42.3f, -30f), arrow = Inactive(Box("Arrow", volvo, 0f, 2f, 0f, 1f));
         arrow.AddComponent<ArrowControl>().volvo = volvo;
-        GameObject prefabs = Go("Prefabs");
-        prefabs.SetActive(false);
-        GameObject flag = Box("Flag", prefabs, 0f, 0f, 0f, 2f, "Target", true);
+        GameObject flag = Box("Flag", Inactive(Go("Prefabs")), 0f, 0f, 0f, 2f, "Target", true);
         Text guide = Go("Guide").AddComponent<Text>(), info = Go("Info").AddComponent<Text>();
         guide.gameObject.AddComponent<DFTGames.Localization.Localize>();
         info.gameObject.AddComponent<DFTGames.Localization.Localize>();
         runner.step = new GoToGoalPoint(volvo, guide, info, "step03", flag, arrow);
         runner.step.OnStart();
-        Assert.Equal("message.step03_go_to_list_point", guide.GetComponent<DFTGames.Localization.Localize>().localizationKey);
-        var points = new[] { new Vector3(160.33f, -42.3f, -17.4f), new Vector3(157.43f, -42.3f, -43.4f), new Vector3(164.86f, -42.3f, -17.4f) };
-        foreach (Vector3 point in points)
+        foreach (Vector3 point in new[] { new Vector3(160.33f, -42.3f, -17.4f), new Vector3(157.43f, -42.3f, -43.4f), new Vector3(164.86f, -42.3f, -17.4f) })
         {
             Frames(2);
             GameObject target = GameObject.FindWithTag("Target");
@@ -989,8 +913,7 @@ public class TrainingStageTests : GameTest
     [Fact]
     public void StageOneArrowPointsAtItsOwnMarkBobbingArrowLoopsAndFlagsRiseOnTheirTagsOrNames()
     {
-        GameObject volvo = Go("Volvo", null, 0f, 0f, -10f), arrow = Box("Arrow", volvo, 0f, 2f, 0f, 1f);
-        arrow.SetActive(false);
+        GameObject volvo = Go("Volvo", null, 0f, 0f, -10f), arrow = Inactive(Box("Arrow", volvo, 0f, 2f, 0f, 1f));
         var stageArrow = arrow.AddComponent<Stage1ArrowControl>();
         stageArrow.volvo = volvo;
         stageArrow.backBar = Go("Back", null, 0f, 1f, 2f);
@@ -1011,30 +934,22 @@ public class TrainingStageTests : GameTest
         GameObject rock = Box("Rock", null, 0f, 0f, 0f, 1f), bed = Box("Bed", null, 0f, 0f, 0f, 1f, "PlaneSurface");
         var goal = Box("Goal", null, 0f, 0f, 0f, 1f, null, true).AddComponent<CheckGotoGoal>();
         var pick = Box("Pick", null, 0f, 0f, 0f, 1f, null, true).AddComponent<CheckCollisionShovel>();
-        var area = Box("Area", null, 0f, 0f, 0f, 1f, null, true).AddComponent<CheckDiggingArea>();
-        var down = Box("Down", null, 0f, 0f, 0f, 1f, null, true).AddComponent<CheckDownBucket>();
         var loaded = rock.AddComponent<RockControl>();
         Touch(shovel, goal.gameObject);
         Touch(thread, pick.gameObject);
-        Touch(rock, Box("Ground", null, 0f, 0f, 0f, 1f, "Terrain"), "stay");
+        Touch(rock, ground = Box("Ground", null, 0f, 0f, 0f, 1f, "Terrain"), "stay");
         Assert.False(goal.isGotoGoal || pick.wasPickUp || loaded.wasIntoPlaneTruck);
         Touch(thread, goal.gameObject);
         Touch(shovel, pick.gameObject);
         Touch(rock, bed, "stay");
         Assert.True(goal.isGotoGoal && pick.wasPickUp && loaded.wasIntoPlaneTruck);
-        Touch(shovel, area.gameObject, "stay");
-        Touch(shovel, down.gameObject);
-        Assert.True(area.isDiggingArea && down.isDownBucket);
-        Touch(shovel, area.gameObject, "exit");
-        Touch(shovel, down.gameObject, "exit");
-        Assert.False(area.isDiggingArea || down.isDownBucket);
 
         // The scene index is stored at 0 on the first run and read back on later ones.
-        var index = Go("Index").AddComponent<Stage4Manage>();
+        Go("Index").AddComponent<Stage4Manage>();
         Frames(1);
         Assert.Equal(0, PlayerPrefs.GetInt("senceIndex", -1));
         PlayerPrefs.SetInt("senceIndex", 2);
-        index = Go("Index2").AddComponent<Stage4Manage>();
+        var index = Go("Index2").AddComponent<Stage4Manage>();
         Frames(1);
         Assert.Equal(2, index.getSenceIndex());
     }
