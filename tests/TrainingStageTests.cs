@@ -81,9 +81,6 @@ public class TrainingStageTests : GameTest
         (ex.TreadsL = Go("TreadsL", yumbo)).AddComponent<MeshRenderer>();
         (ex.TreadsR = Go("TreadsR", yumbo)).AddComponent<MeshRenderer>();
         ex.pointHigh1 = ex.pointHigh2 = ex.pointHigh3 = Go("High", yumbo);
-        // Released on-screen sticks: a stick never touched reads as held every way (reported for issue 4).
-        ex.GetJoyStickValues("Fixed JoystickLeft", Vector2.zero, true);
-        ex.GetJoyStickValues("Fixed JoystickRight", Vector2.zero, true);
         incidents = yumbo.AddComponent<YumboColliderScript>();
         tank = Box("Tank Thread", yumbo, 0f, -1f, 0f, 1f, "TankThread");
         arrow = Go("Arrow", yumbo, 0f, 3f, 0f);
