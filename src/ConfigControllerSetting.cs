@@ -235,9 +235,9 @@ public class ConfigControllerSetting : Singleton<ConfigControllerSetting>
             else if (_patternID == PatternLayerID.Komatsu || _patternID == PatternLayerID.Custom)
             {
                 pattern.listCommand.Add(new Command(CommandID.DriveLeftFrontWheel, ControllerButtonType.Button, "Button 4 Pressed", true));
-                pattern.listCommand.Add(new Command(CommandID.DriveLeftBackWheel, ControllerButtonType.Button, "Axis 13 positive", true));
+                pattern.listCommand.Add(new Command(CommandID.DriveLeftBackWheel, ControllerButtonType.AxisPositive, "Axis 13 positive", true));
                 pattern.listCommand.Add(new Command(CommandID.DriveRightFrontWheel, ControllerButtonType.Button, "Button 5 Pressed", true));
-                pattern.listCommand.Add(new Command(CommandID.DriveRightBackWheel, ControllerButtonType.Button, "Axis 12 negative", true));
+                pattern.listCommand.Add(new Command(CommandID.DriveRightBackWheel, ControllerButtonType.AxisNegative, "Axis 12 negative", true));
                 pattern.listCommand.Add(new Command(CommandID.RotateGrappleFollowClockwise, ControllerButtonType.AxisNegative, "Axis 6 negative", true));
                 pattern.listCommand.Add(new Command(CommandID.RotateGrappleCounterClockwise, ControllerButtonType.AxisPositive, "Axis 6 positive", true));
                 pattern.listCommand.Add(new Command(CommandID.OpenShovel, ControllerButtonType.AxisPositive, "Axis 3 positive", true));

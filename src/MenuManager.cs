@@ -21,6 +21,10 @@ public class MenuManager : Singleton<MenuManager>
         {
             SettingConfig.Instance.Init();
         }
+        if (ConfigControllerSetting.Instance.listController.Count == 0)
+        {
+            ConfigControllerSetting.Instance.Init();
+        }
         SetLangguage((SystemLanguage)(int)SettingConfig.Instance.GetValue(Setting.SettingID.LANGGUAGE));
     }
 

@@ -65,8 +65,8 @@ public class ControllerBoardTests : GameTest
 
     public ControllerBoardTests()
     {
-        SettingConfig.Instance.Init();
-        ConfigControllerSetting.Instance.Init();
+        // The game's start fills the settings and gamepad layouts stores.
+        Add<MenuManager>("MenuManager");
         board = Add<ActiveSettingBoard>("SettingBoard", false);
         board.nameGUI = GUIName.SettingBoard;
         var commands = board.gameObject.AddComponent<CommandButtonControl>();

@@ -226,6 +226,19 @@ public class ExcavatorTests : ExcavatorScene
     }
 
     [Fact]
+    public void Ps4KomatsuBackLeversOnTheTriggerAxesDriveTheMachineBack()
+    {
+        Machine();
+        InControl.InputManager.AttachDevice("PlayStation4");
+        ConfigControllerSetting config = ConfigControllerSetting.Instance;
+        config.selectedPattern = config.GetListPattern().First(p => p.patternID == PatternLayerID.Komatsu);
+        Input.SetAxis("Axis 13", 1f);
+        Input.SetAxis("Axis 12", -1f);
+        Frames(10);
+        Assert.Equal(0.15f, ex.transform.position.z, 3);
+    }
+
+    [Fact]
     public void OnScreenSticksWorkTheMachineAndHoldTheCameraStill()
     {
         Machine();
