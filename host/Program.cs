@@ -16,7 +16,8 @@ static class Program
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     static readonly Dictionary<string, GameObject> paths = new Dictionary<string, GameObject>();
-    static List<Type> componentTypes;
+    static List<Type> allTypes;
+    static PointerEventData pointer;
     static string baseDir, where = "";
     static int building, errors;
     static bool quit;
@@ -113,6 +114,16 @@ static class Program
                 Physics.Touch(Find(a[0]), Find(a[1]), a[2] == "trigger", a[3]);
                 break;
             }
+            case "pointer": Pointer(a); break;
+            case "finger":
+            {
+                Need(a, 2, "finger began|moved|stationary|ended x,y");
+                var phase = (TouchPhase)Parse(a[0], typeof(TouchPhase));
+                var at = (Vector2)Parse(a[1], typeof(Vector2));
+                Vector2 from = Input.touchCount > 0 && phase != TouchPhase.Began ? Input.GetTouch(0).position : at;
+                Input.SetTouches(new Touch { phase = phase, position = at, deltaPosition = at - from });
+                break;
+            }
             case "frames": Need(a, 1, "frames N [DT]"); Frames((int)Num(a[0]), a.Count > 1 ? (float)Num(a[1]) : 0.02f); break;
             case "seconds": Need(a, 1, "seconds S"); Frames((int)Math.Ceiling(Num(a[0]) / 0.02 - 1e-4), 0.02f); break;
             case "print": Print(a); break;
@@ -134,7 +145,15 @@ static class Program
     static void Frames(int n, float dt)
     {
         if (building > 0) throw new HostError("frames: not while a scene is being built");
-        for (int i = 0; i < n && !quit; i++) EngineLoop.RunFrame(dt);
+        for (int i = 0; i < n && !quit; i++)
+        {
+            EngineLoop.RunFrame(dt);
+            // A finger's phase lasts one frame, as on a screen: then it is still, or lifted.
+            if (Input.touchCount == 0) continue;
+            Touch f = Input.GetTouch(0);
+            if (f.phase >= TouchPhase.Ended) Input.SetTouches();
+            else Input.SetTouches(new Touch { phase = TouchPhase.Stationary, position = f.position });
+        }
     }
 
     // ---- objects ----
@@ -184,25 +203,30 @@ static class Program
 
     static string FullPath(Transform t) { return t.parent == null ? t.name : FullPath(t.parent) + "/" + t.name; }
 
-    static Type ComponentType(string name)
+    // The game's and the stand-ins' types of that kind named NAME (full name, else short name).
+    static Type[] Types(string name, Func<Type, bool> kind)
     {
-        if (componentTypes == null)
+        if (allTypes == null)
         {
             Assembly stubs = typeof(Component).Assembly;
-            componentTypes = AppDomain.CurrentDomain.GetAssemblies()
+            allTypes = AppDomain.CurrentDomain.GetAssemblies()
                 .Where(x => x == stubs || x.GetReferencedAssemblies().Any(r => r.Name == stubs.GetName().Name))
-                .SelectMany(x => { try { return x.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(y => y != null).ToArray(); } })
-                .Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters).ToList();
+                .SelectMany(x => { try { return x.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(y => y != null).ToArray(); } }).ToList();
         }
-        Type[] hits = componentTypes.Where(t => t.FullName == name).ToArray();
-        if (hits.Length == 0) hits = componentTypes.Where(t => t.Name == name).ToArray();
-        if (hits.Length == 0) throw new HostError("unknown component type " + name);
+        Type[] hits = allTypes.Where(t => kind(t) && t.FullName.Replace('+', '.') == name).ToArray();
+        if (hits.Length == 0) hits = allTypes.Where(t => kind(t) && t.Name == name).ToArray();
         if (hits.Length > 1) throw new HostError("ambiguous type " + name + ": " + string.Join(", ", hits.Select(t => t.FullName)));
-        return hits[0];
+        return hits;
+    }
+
+    static Type ComponentType(string name)
+    {
+        return Types(name, t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters).FirstOrDefault()
+            ?? throw new HostError("unknown component type " + name);
     }
 
     // The component on g named by TYPE (or a base class or interface of it); "GameObject" names g itself.
-    static object Owner(GameObject g, string typeName)
+    static object Owner(GameObject g, string typeName, bool need = true)
     {
         if (typeName == "GameObject" || typeName == "UnityEngine.GameObject") return g;
         Component[] comps = g.GetComponents<Component>();
@@ -211,7 +235,8 @@ static class Program
                 if (t.Name == typeName || t.FullName == typeName) return c;
         foreach (Component c in comps)
             if (c.GetType().GetInterfaces().Any(i => i.Name == typeName || i.FullName == typeName)) return c;
-        throw new HostError(FullPath(g.transform) + " has no " + typeName);
+        if (need) throw new HostError(FullPath(g.transform) + " has no " + typeName);
+        return null;
     }
 
     static (object, string) Split(GameObject g, string spec)
@@ -336,6 +361,27 @@ static class Program
         else throw new HostError(mt.Name + " has no AddListener");
     }
 
+    // A pointer (mouse or finger) at x,y: down, drag or up on PATH, handed to the handlers of PATH or its nearest parent that has one.
+    static void Pointer(List<string> a)
+    {
+        Need(a, 3, "pointer PATH down|drag|up x,y");
+        GameObject g = Find(a[0]);
+        if (!g.activeInHierarchy) throw new HostError(Unquote(a[0]) + " is inactive: it takes no pointer");
+        Type h = a[1] == "down" ? typeof(IPointerDownHandler) : a[1] == "drag" ? typeof(IDragHandler) : a[1] == "up" ? typeof(IPointerUpHandler)
+            : throw new HostError("pointer: expected down, drag or up, got " + a[1]);
+        var at = (Vector2)Parse(a[2], typeof(Vector2));
+        if (a[1] == "down" || pointer == null) pointer = new PointerEventData(EventSystem.current) { position = at, pressPosition = at };
+        pointer.delta = at - pointer.position;
+        pointer.position = at;
+        for (Transform t = g.transform; t != null; t = t.parent)
+        {
+            Component[] hs = t.GetComponents<Component>().Where(c => h.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)).ToArray();
+            foreach (Component c in hs) Invoke(h.GetMethods()[0], c, new object[] { pointer });
+            if (hs.Length > 0) return;
+        }
+        throw new HostError(Unquote(a[0]) + " has no " + h.Name);
+    }
+
     static void Click(List<string> a)
     {
         Need(a, 1, "click PATH");
@@ -360,17 +406,39 @@ static class Program
     // ---- print ----
     static void Print(List<string> a)
     {
-        Need(a, 1, "print PATH [TYPE.member]");
-        GameObject g = Find(a[0]);
+        Need(a, 1, "print PATH [TYPE.member…] | print TYPE.member…");
+        GameObject g = null;
+        try { g = Find(a[0]); } catch (HostError) when (a.Count == 1 && a[0].Contains('.')) { }
         string value;
-        if (a.Count > 1)
-        {
-            var (owner, name) = Split(g, a[1]);
-            value = Format(GetValue(Member(owner.GetType(), name), owner));
-        }
+        if (g == null || a.Count > 1) value = Format(Read(g, g == null ? a[0] : a[1]));
         else value = "activeSelf=" + Format(g.activeSelf) + " position=" + g.transform.position
             + " components=" + Format(g.GetComponents<Component>().Select(c => c.GetType().Name));
         Console.WriteLine(Unquote(a[0]) + ": " + value);
+    }
+
+    // TYPE.member.member…: g's component TYPE (with g null, a static member of TYPE), then each member (or N, an item) in turn; an Animator's parameters by name too.
+    static object Read(GameObject g, string spec)
+    {
+        string[] p = spec.Split('.');
+        for (int n = p.Length - 1; n > 0; n--)
+        {
+            string type = string.Join(".", p.Take(n));
+            Type[] statics = g == null ? Types(type, t => true) : null;
+            object o = g != null ? Owner(g, type, false) : statics.Length > 0 ? GetValue(Member(statics[0], p[n]), null) : null;
+            if (o == null && (g != null || statics.Length == 0)) continue;
+            foreach (string name in p.Skip(g != null ? n : n + 1))
+            {
+                if (o == null || o is UnityEngine.Object u && u == null) throw new HostError("null has no " + name);
+                if (o is IList l && int.TryParse(name, out int i)) { o = i >= 0 && i < l.Count ? l[i] : throw new HostError(name + " is past the end of " + Format(o)); continue; }
+                MemberInfo m = Lookup(o.GetType(), name);
+                AnimatorControllerParameter k = m == null && o is Animator an ? an.parameters.FirstOrDefault(x => x.name == name) : null;
+                o = k == null ? GetValue(m ?? Member(o.GetType(), name), o) : k.type == AnimatorControllerParameterType.Float ? ((Animator)o).GetFloat(name)
+                    : k.type == AnimatorControllerParameterType.Int ? ((Animator)o).GetInteger(name) : (object)((Animator)o).GetBool(name);
+            }
+            return o;
+        }
+        if (p.Length < 2) throw new HostError("expected TYPE.member, got " + spec);
+        throw new HostError(g != null ? FullPath(g.transform) + " has no " + p[0] : "no object or static member " + spec);
     }
 
     static string Format(object v)
@@ -401,8 +469,8 @@ static class Program
                 if (quoted) { if (c == '\\') i++; else if (c == '"') quoted = false; continue; }
                 if (c == '"') quoted = true;
                 else if (c == '#') break;
-                else if (c == '[') depth++;
-                else if (c == ']') depth--;
+                else if (c == '[' || c == '{') depth++;
+                else if (c == ']' || c == '}') depth--;
                 else if (depth <= 0 && char.IsWhiteSpace(c)) break;
             }
             tokens.Add(line.Substring(start, Math.Min(i, line.Length) - start));
@@ -438,7 +506,7 @@ static class Program
 
     static Vector3 Xyz(List<string> a) { return (Vector3)Parse(string.Join(",", a.Skip(1)), typeof(Vector3)); }
 
-    // VALUE as the type t: number, true/false, "text", enum name, x,y,z, @PATH, @PATH:TYPE, [v v …], null.
+    // VALUE as the type t: number, true/false, "text", enum name, x,y,z, @PATH, @PATH:TYPE, [v v …], {field=v …}, null.
     static object Parse(string s, Type t)
     {
         t = Nullable.GetUnderlyingType(t) ?? t;
@@ -454,16 +522,14 @@ static class Program
         if (t == typeof(object)) return Infer(s);
         try
         {
+            if (s.StartsWith("{") && !typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject)) return Row(s, t);
             if (t == typeof(bool)) return bool.Parse(x);
+            if (t == typeof(LayerMask))
+                return (LayerMask)(double.TryParse(x, NumberStyles.Float, Inv, out double k) ? (int)k
+                    : x.Split(',').Aggregate(0, (mask, n) => mask | 1 << (LayerMask.NameToLayer(n) is int l && l >= 0 ? l : throw new HostError("no layer " + n))));
             if (t.IsEnum) return double.TryParse(x, NumberStyles.Float, Inv, out double e) ? Enum.ToObject(t, (long)e) : Enum.Parse(t, x, true);
             if (t.IsPrimitive || t == typeof(decimal)) return Convert.ChangeType(Num(x), t, Inv);
-            // An asset (clip, material, sprite…) is not in the scene: a new one named by the text stands for it.
-            if (typeof(UnityEngine.Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject))
-            {
-                var asset = (UnityEngine.Object)Activator.CreateInstance(t, true);
-                asset.name = x;
-                return asset;
-            }
+            if (typeof(UnityEngine.Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject)) return Asset(x, t);
             float[] v = x.Split(',').Select(p => (float)Num(p)).ToArray();
             int n = v.Length;
             if (t == typeof(Vector2) && n == 2) return new Vector2(v[0], v[1]);
@@ -475,6 +541,40 @@ static class Program
         }
         catch (Exception e) when (!(e is HostError)) { }
         throw new HostError("cannot read " + s + " as " + t.Name);
+    }
+
+    // An asset (clip, material, sprite…) is not in the scene: a new one stands for it. NAME, NAME:a,b… or a,b…: its name, its constructor's arguments (a clip's: its length in seconds).
+    static UnityEngine.Object Asset(string x, Type t)
+    {
+        int colon = x.LastIndexOf(':');
+        string name = colon >= 0 ? x.Substring(0, colon) : x.Contains(',') ? "" : x;
+        string[] args = colon >= 0 ? x.Substring(colon + 1).Split(',') : x.Contains(',') ? x.Split(',') : new string[0];
+        UnityEngine.Object asset = null;
+        if (t == typeof(AudioClip) && args.Length == 1) asset = AudioClip.Create(name, (int)Math.Round(Num(args[0]) * 44100), 1, 44100, false);
+        else if (args.Length == 0) asset = (UnityEngine.Object)Activator.CreateInstance(t, true);
+        else foreach (ConstructorInfo c in t.GetConstructors().Where(c => c.GetParameters().Length == args.Length))
+            {
+                try { asset = (UnityEngine.Object)c.Invoke(c.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray()); break; }
+                catch (HostError) { }
+            }
+        if (asset == null) throw new HostError(t.Name + " has no constructor taking " + string.Join(",", args));
+        asset.name = name;
+        return asset;
+    }
+
+    // {field=VALUE …}: a new plain object (a [Serializable] row or struct) with those fields, each read as set reads it.
+    static object Row(string s, Type t)
+    {
+        if (!s.EndsWith("}")) throw new HostError("no closing } in " + s);
+        object o = Activator.CreateInstance(t, true);
+        foreach (string f in Tokenize(s.Substring(1, s.Length - 2)))
+        {
+            int eq = f.IndexOf('=');
+            if (eq <= 0) throw new HostError("expected field=VALUE, got " + f);
+            MemberInfo m = Member(t, f.Substring(0, eq));
+            SetValue(m, o, Parse(f.Substring(eq + 1), TypeOf(m)));
+        }
+        return o;
     }
 
     static object Infer(string s)
