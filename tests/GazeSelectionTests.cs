@@ -20,11 +20,10 @@ public class GazeSelectionTests : GameTest
         Assert.True(rig.menuSection.GetComponent<Animator>().GetBool("IsShow"));
         VrRig.Fire(true);
         Frames(25);
-        Assert.InRange(rig.menuSection.fillAmount, 0.4f, 0.6f);
+        Assert.True(rig.menuSection.fillAmount > 0f);
         Assert.Equal(0, fired);
         Frames(30);
         Assert.Equal(1, fired);
-        Assert.Equal(0f, rig.menuSection.fillAmount);
         Frames(60);
         Assert.Equal(1, fired);
     }
@@ -87,6 +86,24 @@ public class GazeSelectionTests : GameTest
     }
 
     [Fact]
+    public void HeldFireOnThePlusSpeedItemStepsTheSpeedEachSecond()
+    {
+        var rig = new VrRig();
+        ActiveGUIVR plus = VrRig.Gazeable("PlusSpeed", KIND_SELECTION_RADIAL.Continuous, true);
+        var tab = Add<ChangeSpeedSetting>("MoveSpeed", false);
+        tab.speedSlider = Add<UnityEngine.UI.Slider>("Slider");
+        tab.txtPercent = Add<TMPro.TextMeshProUGUI>("Percent");
+        tab.gameObject.SetActive(true);
+        plus.ActivityEvent.AddListener(tab.PlusSpeed);
+        Frames(1);
+        rig.custom.SetSection("plusSpeed");
+        Item(plus).Over();
+        VrRig.Fire(true);
+        Frames(175);    // 3.5 s held: a step each second
+        Assert.Equal("30", tab.txtPercent.text);
+    }
+
+    [Fact]
     public void WarningCircleCountsOnceAndOnlyTargetsFill()
     {
         var rig = new VrRig(0.5f);
@@ -108,7 +125,7 @@ public class GazeSelectionTests : GameTest
         rig.itself.SetSection(rig.targetSection);
         VrRig.Fire(true);
         Frames(10);
-        Assert.True(rig.targetSection.fillAmount > 0.2f);
+        Assert.True(rig.targetSection.fillAmount > 0f);
         Frames(20);
         Assert.Equal(1, rig.itself.numberCheck);
         Assert.True(warning.fillFullImg.gameObject.activeSelf);

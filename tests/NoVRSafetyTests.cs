@@ -18,13 +18,6 @@ public class NoVRSafetyTests : GameTest
     Excavator ex;
     Image fade;
 
-    /// <summary>Flat ground under the tracks: as the terrain's collision does, it keeps the machine from tilting
-    /// (the driving steps' shake tilts it a little each frame).</summary>
-    class Ground : MonoBehaviour
-    {
-        void LateUpdate() { transform.rotation = Quaternion.Euler(0, transform.eulerAngles.y, 0); }
-    }
-
     static GameObject Go(string name, Vector3 pos, GameObject parent = null, string tag = null)
     {
         var go = new GameObject(name);
@@ -59,7 +52,7 @@ public class NoVRSafetyTests : GameTest
         return go;
     }
 
-    /// <summary>The excavator (facing yaw), its cab and controls, the player on foot (inactive), the HUD.</summary>
+    /// <summary>The excavator (facing yaw) resting on a ground collider, its cab and controls, the player on foot (inactive), the HUD.</summary>
     void BuildSite(Vector3 yumboPos, float yaw, Vector3 humanFrom, Vector3 humanAt)
     {
         EngineLoop.BeginSceneLoad();
@@ -70,9 +63,9 @@ public class NoVRSafetyTests : GameTest
             anim.AddLayer(layer, layer + "Speed", 1f, false);
         anim.AddLayer("Rotate", "RotateSpeed", 4f, true);
         yumbo.AddComponent<AudioSource>();
-        yumbo.AddComponent<Rigidbody>().useGravity = false;
+        yumbo.AddComponent<Rigidbody>();
         yumbo.AddComponent<NavMeshObstacle>();
-        yumbo.AddComponent<Ground>();
+        Box("Ground", yumboPos - new Vector3(0, 2, 0), new Vector3(500, 1, 500));
         ex = yumbo.AddComponent<Excavator>();
         ex.clip = new AudioClip[8];
         for (int i = 0; i < 8; i++) ex.clip[i] = AudioClip.Create("clip" + i, 44100, 1, 44100, false);
@@ -408,14 +401,12 @@ public class NoVRSafetyTests : GameTest
         Assert.True(fake.activeSelf && !board.activeSelf);
 
         // The fake board gives way and the machine tips over (the physics' part, done here).
-        yumbo.GetComponent<Ground>().enabled = false;
         yumbo.transform.rotation = Quaternion.Euler(70, 0, 0);
         Frames(1);
         Assert.True(Open(GUIName.AlertDialog));
         Says(DynamicTextName.Alert, "message.YumboFalling");
         Assert.False(ex.canWorking);
         Until(() => OnFoot, 7f);
-        yumbo.GetComponent<Ground>().enabled = true;
         Assert.Equal(Vector3.zero, yumbo.transform.position);
         Assert.Equal(Quaternion.identity, yumbo.transform.rotation);
         Assert.False(Open(GUIName.AlertDialog));

@@ -13,9 +13,8 @@ public class PluginHandOffTests : GameTest
         new GameObject("Audio").AddComponent<ONSPPropagationSettings>().quality = 50f;
         EngineLoop.EndSceneLoad();
 
-        Frames(1);
-        logs.SendMessage("OnGUI");    // the engine's GUI pass; the stand-in loop never runs one
-        Assert.Equal(1, reporter.drawCount);
+        Frames(11);
+        Assert.Equal(11, reporter.drawCount);
         Assert.Equal(0.5f, ONSPPropagation.Interface.PropagationQuality);
     }
 }

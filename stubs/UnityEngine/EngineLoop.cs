@@ -36,7 +36,7 @@ namespace UnityEngine
             OnReset?.Invoke();
         }
 
-        /// <summary>Runs one frame of dt seconds: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, end of frame.</summary>
+        /// <summary>Runs one frame of dt seconds: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, OnGUI, end of frame.</summary>
         public static void RunFrame(float dt)
         {
             Time.BeginFrame(dt);
@@ -56,6 +56,7 @@ namespace UnityEngine
             StepCoroutines(false);
             RunInvokes();
             foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "LateUpdate", null, false);
+            foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "OnGUI", null, false);
             StepCoroutines(true);
             EndOfFrame();
         }

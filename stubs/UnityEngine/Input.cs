@@ -58,7 +58,6 @@ namespace UnityEngine
         public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
         public static bool GetButton(string buttonName) { return buttons.ContainsKey(buttonName); }
         public static bool GetButtonDown(string buttonName) { return buttons.TryGetValue(buttonName, out int f) && f == Time.frameCount; }
-        public static bool GetButtonUp(string buttonName) { return false; }
         public static bool GetMouseButton(int button) { return GetKey((KeyCode)((int)KeyCode.Mouse0 + button)); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown((KeyCode)((int)KeyCode.Mouse0 + button)); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp((KeyCode)((int)KeyCode.Mouse0 + button)); }

@@ -89,8 +89,9 @@ namespace UnityEngine
             if (w.sqrMagnitude > 0f) transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * transform.rotation;
         }
 
-        /// <summary>A body that moves down stops on the first solid collider below its own colliders.</summary>
-        void Land(ref Vector3 move, ref Vector3 v)
+        /// <summary>A body that moves down stops on the first solid collider below its own colliders. Resting there with gravity,
+        /// it is pushed back level on it while it tilts less than 45° (a tip-over stays).</summary>
+        void Land(ref Vector3 move, ref Vector3 v, bool settled = false)
         {
             Collider[] own = go.GetComponentsInChildren<Collider>().Where(c => c.enabled && !c.isTrigger && c.attachedRigidbody == this).ToArray();
             Bounds box = new Bounds(transform.position, Vector3.zero);
@@ -99,6 +100,13 @@ namespace UnityEngine
             var ray = new Ray(box.center, Vector3.down);
             List<RaycastHit> hits = Physics.Hits(ray, box.extents.y + fall, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore, c => c.attachedRigidbody == this);
             if (hits.Count == 0) return;
+            Vector3 n = hits[0].normal;
+            if (useGravity && !settled && Vector3.Angle(transform.up, n) is > 0f and < 45f)
+            {
+                transform.rotation = Quaternion.LookRotation(Vector3.ProjectOnPlane(transform.forward, n), n);
+                Land(ref move, ref v, true);
+                return;
+            }
             move.y = box.extents.y - hits[0].distance;
             v.y = 0f;
         }

@@ -1,10 +1,10 @@
-// Stand-in for the VR Samples' VRInput (VRStandardAssets; the package is absent): the fire input's press and release.
+// Stand-in for the VR Samples' VRInput (VRStandardAssets; the package is absent): the fire input's hold and release.
 using System;
 using UnityEngine;
 
 namespace VRStandardAssets.Utils
 {
-    /// <summary>Raises OnDown when the fire input (button "Fire1", or the left mouse button that a screen tap gives) is pressed, OnUp when it is released.</summary>
+    /// <summary>Raises OnDown on each frame while the fire input (button "Fire1", or the left mouse button that a screen tap gives) is held, OnUp once when it is released.</summary>
     public class VRInput : MonoBehaviour
     {
         public event Action OnDown;
@@ -14,10 +14,9 @@ namespace VRStandardAssets.Utils
         private void Update()
         {
             bool pressed = Input.GetButton("Fire1") || Input.GetMouseButton(0);
-            if (pressed == held) return;
-            held = pressed;
             if (pressed) OnDown?.Invoke();
-            else OnUp?.Invoke();
+            else if (held) OnUp?.Invoke();
+            held = pressed;
         }
     }
 }
