@@ -665,6 +665,21 @@ public class TrainingStageTests : GameTest
         Assert.False(ex.canForLeft || ex.canForRight);
         Input.Clear();
 
+        // Resting on a ground with gravity, a turn held past its wait still rolls the machine about its length.
+        GameObject floor = Box("Floor", null, 0f, -2f, 0f, 1f);
+        floor.GetComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
+        Rigidbody body = yumbo.GetComponent<Rigidbody>();
+        Vector3 at = yumbo.transform.position;
+        body.useGravity = true;
+        Input.SetKey(KeyCode.S, true);
+        Frames(50, 0.04f);
+        Assert.True(Mathf.DeltaAngle(0f, yumbo.transform.eulerAngles.z) < -30f);
+        Input.Clear();
+        body.useGravity = false;
+        body.velocity = Vector3.zero;
+        UnityEngine.Object.Destroy(floor);
+        yumbo.transform.SetPositionAndRotation(at, Quaternion.identity);
+
         // Opened in the ground, the bucket keeps its load and turns its colliders to triggers, the fences solid.
         Curl(0.2f);
         Frames(2);

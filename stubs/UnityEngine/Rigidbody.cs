@@ -77,7 +77,7 @@ namespace UnityEngine
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
             if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
             Vector3 move = v * dt;
-            if (move.y < 0f) Land(ref move, ref v);
+            if (move.y < 0f) Land(ref move, ref v, dt);
             velocity = v;
             transform.position += move;
 
@@ -90,8 +90,9 @@ namespace UnityEngine
         }
 
         /// <summary>A body that moves down stops on the first solid collider below its own colliders. Resting there with gravity,
-        /// it is pushed back level on it while it tilts less than 45° (a tip-over stays).</summary>
-        void Land(ref Vector3 move, ref Vector3 v, bool settled = false)
+        /// it turns back toward level on it at 20° a second at most while it tilts less than 45° (a tip-over stays,
+        /// and a faster forced roll wins).</summary>
+        void Land(ref Vector3 move, ref Vector3 v, float dt, bool settled = false)
         {
             Collider[] own = go.GetComponentsInChildren<Collider>().Where(c => c.enabled && !c.isTrigger && c.attachedRigidbody == this).ToArray();
             Bounds box = new Bounds(transform.position, Vector3.zero);
@@ -103,8 +104,8 @@ namespace UnityEngine
             Vector3 n = hits[0].normal;
             if (useGravity && !settled && Vector3.Angle(transform.up, n) is > 0f and < 45f)
             {
-                transform.rotation = Quaternion.LookRotation(Vector3.ProjectOnPlane(transform.forward, n), n);
-                Land(ref move, ref v, true);
+                transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(Vector3.ProjectOnPlane(transform.forward, n), n), 20f * dt);
+                Land(ref move, ref v, dt, true);
                 return;
             }
             move.y = box.extents.y - hits[0].distance;
