@@ -39,6 +39,11 @@ public class ChangeSpeedSetting : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        UnRegisterSetting();
+    }
+
     public void PlusSpeed()
     {
         speedSlider.value += 0.1f;

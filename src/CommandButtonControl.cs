@@ -46,6 +46,8 @@ public class CommandButtonControl : MonoBehaviour
         // won't rebind them.
         if (Singleton<ConfigControllerSetting>.Instance.selectedCommand.canChange)
         {
+            // A newly selected command takes the next input, even the one bound last.
+            previousKeycode = null;
             foreach (CommandButtonComponent commandComponent in listCommandComponent)
             {
                 if (commandComponent.commandID == _commandID)

@@ -67,6 +67,11 @@ public class SoundSettingControl : MonoBehaviour {
 		}
 	}
 
+	private void OnDestroy()
+	{
+		UnRegisterSetting();
+	}
+
 	/// <summary>
 	/// Plus 10% sound
 	/// </summary>
@@ -166,10 +171,9 @@ public class SoundSettingControl : MonoBehaviour {
 		{
 			foreach(AudioSource audio in list_sound)
 			{
-				// Inactive sources are skipped, so they keep their old volume when they are
+				// Inactive sources are set too, so they play at this volume when they are
 				// activated again.
-				if(audio.gameObject.activeInHierarchy)
-					audio.volume = _volume;
+				audio.volume = _volume;
 			}
 		}
 	}

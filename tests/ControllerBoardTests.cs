@@ -190,6 +190,14 @@ public class ControllerBoardTests : GameTest
         Input.SetAxis("Axis 8", 0f);
         Input.SetAxis("Axis 3", 0f);
 
+        // The input just bound binds the next command chosen too.
+        chooser.SelectCommand("DriveLeftBackWheel");
+        Frames(1);
+        Input.SetAxis("Axis 8", -1f);
+        Frames(1);
+        Input.SetAxis("Axis 8", 0f);
+        Assert.Equal("Axis 8 negative", KeyOf(CommandID.DriveLeftBackWheel));
+
         chooser.SelectCommand("RotateRight");
         Assert.Equal(0f, RowColor(CommandID.OpenShovel).a);
         Press(2);

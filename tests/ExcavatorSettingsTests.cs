@@ -160,7 +160,14 @@ public class ExcavatorSettingsTests : ExcavatorScene
         Assert.Equal(-0.168f, Speed("RotateSpeed"), 3);
         Assert.False(settings.GetComponent<Animator>().GetBool("isActive"));
         Assert.True(panel.activeSelf);
-        Frames(15);
+        Frames(30);
         Assert.False(panel.activeSelf);
+
+        // Shown again, the panel freezes the machine again.
+        fade.SetBool("isActive", true);
+        panel.SetActive(true);
+        Frames(2);
+        Assert.True(panel.activeSelf);
+        Assert.Equal(0f, Speed("RotateSpeed"));
     }
 }

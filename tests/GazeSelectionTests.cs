@@ -36,6 +36,8 @@ public class GazeSelectionTests : GameTest
         int fired = 0;
         button.ActivityEvent.AddListener(() => fired++);
         Frames(1);
+        // A sound section set before leaves no trace on an ordinary one.
+        rig.custom.SetSection("plusSound");
         rig.custom.SetSection("button");
         Item(button).Over();
         VrRig.Fire(true);
@@ -43,6 +45,7 @@ public class GazeSelectionTests : GameTest
         VrRig.Fire(false);
         Frames(1);
         Assert.Equal(0f, rig.menuSection.fillAmount);
+        Assert.True(rig.menuSection.gameObject.activeSelf);
         Frames(60);
         VrRig.Fire(true);
         Frames(25);

@@ -80,7 +80,7 @@ public class SoundSettingTests : GameTest
 
         board.AcceptSetting();
         Assert.Equal(0.8f, engine.volume, 4);
-        Assert.Equal(1f, idle.volume);
+        Assert.Equal(0.8f, idle.volume, 4);
 
         // Stepping down to nothing shows the off icon; declining brings the applied level back.
         tab.gameObject.SetActive(false);
@@ -91,6 +91,14 @@ public class SoundSettingTests : GameTest
         Assert.True(tab.OffSound.activeSelf && !tab.OnSound.activeSelf);
         board.DeclineSetting();
         Assert.Equal(0.8f, tab.soundSlider.value, 4);
+
+        // A tab left without OK or Cancel and then destroyed keeps out of later applies.
+        tab.gameObject.SetActive(false);
+        tab.gameObject.SetActive(true);
+        tab.MinusSound();
+        Object.Destroy(tab.gameObject);
+        Frames(1);
+        SettingConfig.Instance.ApplySetting();
         Assert.Equal(0.8f, StoredSound(), 4);
     }
 }

@@ -46,6 +46,10 @@ namespace NoVR.GUI
         {
             speedScript.OnApplySpeed -= ApplySpeed;
             speedScript.OnCancelSpeed -= CancelSpeed;
+            if (saveSettingScript)
+            {
+                saveSettingScript.OnApplyYumboSetting -= ApplyYumbo;
+            }
         }
         //============<Self Func>=============
         /// <summary>

@@ -3,6 +3,8 @@ using UnityEngine.SceneManagement;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
+using System.Linq;
+using CustomUtils;
 namespace NoVR.GUI
 {
 	public class NavigationGUIControl : MonoBehaviour
@@ -30,9 +32,8 @@ namespace NoVR.GUI
         /// </summary>
         public void ReloadAction()
         {
-            // GameObject.Find returns only active objects, so an inactive object named loading is
-            // not found and only the log runs.
-            loading = GameObject.Find("loading");
+            // The scene is searched with inactive objects too, so the hidden loading object is found.
+            loading = GameObjectUtils.FindObjectsOfTypeAll<Transform>().Where(t => t.name == "loading").Select(t => t.gameObject).FirstOrDefault();
             if (loading)
             {
                 loading.SetActive(true);

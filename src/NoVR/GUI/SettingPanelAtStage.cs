@@ -30,6 +30,14 @@ namespace NoVR.GUI
             fadedPanelAnim = gameObject.GetComponent<Animator>();
             rotateCameraScript = Camera.main.GetComponent<RotateCameraByTouchYOnly>();
         }
+        private void OnEnable()
+        {
+            // Start runs only once, so an overlay shown again blocks the machine here.
+            if (yumboScript)
+            {
+                yumboScript.canWorking = false;
+            }
+        }
         // Update is called once per frame
         void Update()
         {
@@ -53,7 +61,7 @@ namespace NoVR.GUI
         /// <returns></returns>
         private bool AnimatorIsPlaying(Animator animator)
         {
-            return animator.GetCurrentAnimatorStateInfo(0).length > animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
+            return 1 > animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
         }
         //=========< Self Func >=========
         /// <summary>

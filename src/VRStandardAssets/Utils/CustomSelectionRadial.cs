@@ -46,8 +46,8 @@ namespace VRStandardAssets.Utils
                     isSoundSection = true;
                     m_Selection = m_soundSelection;
                     break;
-                // isSoundSection is not cleared here, so it stays true until HandleUp resets it.
                 default:
+                    isSoundSection = false;
                     m_Selection = m_defaultSelection;
                     m_Selection.fillAmount = 0f;
 
