@@ -28,9 +28,6 @@ public class CheckDistanceWorker : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		// Freeze runs unconditionally each frame, so the first branch below never matches; the
-		// worker thaws only through the second branch.
-		workerScript.Freeze();
 		if (IsWorkerNearYumbo() && !workerScript.GetIsFreeze())
 		{
 			workerScript.Freeze();

@@ -18,14 +18,14 @@ public class HideObject : MonoBehaviour
     void Update()
     {
 
-        // The later worker check runs every frame and decides the final state, so a worker-driven
-        // object shows again once the worker is up.
+        // A fallen bystander or a fallen worker hides the object; it shows again once neither is
+        // down.
         if (humanScript && humanScript.isFalling)
         {
             objectHide.SetActive(false);
         }
 
-        if (workerScript.isFall) objectHide.SetActive(false);
+        else if (workerScript && workerScript.isFall) objectHide.SetActive(false);
 
         else objectHide.SetActive(true);
     }

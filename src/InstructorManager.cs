@@ -66,10 +66,9 @@ public class InstructorManager : WorkerController
 			if (canMove)
 			{
 				canMove = false;
+				// One 3 s coroutine per stop, so canMove turns true again 3 s after it.
+				StartCoroutine(SetCanMove());
 			}
-			// A new 3 s coroutine starts on every stopped frame, so canMove turns true again 3 s
-			// after the first stop.
-			StartCoroutine(SetCanMove());
 			// The target point keeps the instructor's own height so LookAt turns only about the
 			// vertical axis.
 			Vector3 dirPos = new Vector3(yumbo.position.x, transform.position.y, yumbo.position.z);

@@ -207,8 +207,8 @@ public class WorkerController : MonoBehaviour, IHumanNav
     public bool WasMoveToTarget(Vector3 target)
     {
         float dis = Vector3.Distance(transform.position, CalculateAgentTarget(target));
-        // Needs an almost exact match; a worker stopped by stoppingDistance will not reach it.
-        if (dis < Mathf.Epsilon)
+        // A worker stopped by stoppingDistance counts as there, give or take 0.1.
+        if (dis <= agent.stoppingDistance + 0.1f)
             return true;
 
         return false;

@@ -309,6 +309,11 @@ public class NoVRSafetyTests : GameTest
         ReadSolution("safetysim.stage3.solution");
         Finished();
         Assert.False(shovel.GetComponent<Outline>().enabled);
+        // Started again, the on-foot step waits for the board once more.
+        var steps = (System.Collections.Generic.List<NextStepCondition>)typeof(StageManager).GetField("tutorialSteps",
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<NoVRSafety3Manager>());
+        steps[1].OnStart();
+        Assert.False(steps[1].CheckSuccess());
     }
 
     // ---- stage 4: reversing into the worker ----

@@ -420,5 +420,8 @@ public class SafetyStageTests : GameTest
         Assert.False(step.CheckSuccess());
         GUIManager.HideGUI(GUIName.SolutionBoard);
         Assert.True(step.CheckSuccess());
+        // Replayed, it waits for the board to be opened and closed again.
+        step.OnStart();
+        Assert.False(step.CheckSuccess());
     }
 }

@@ -49,6 +49,14 @@ public class WorkerTests : GameTest
         GameObject man = Worker("Digger", Vector3.zero, typeof(WorkerController), typeof(WorkerCollider), typeof(HideObject));
         GameObject prop = man.GetComponent<HideObject>().objectHide = Go("Pick", default, true, man);
         GameObject shovel = Box("Bucket", new Vector3(0f, 1f, 0f), 1f, false, "Shovel"), rock = Box("Rock", Vector3.one, 1f);
+        // Bystanders on a path, with or without a worker controller, carry one too.
+        GameObject[] by = { Worker("Bystander", new Vector3(-5f, 0f, 0f), typeof(DOTweenPath), typeof(HumanManage), typeof(HideObject)),
+            Worker("Walker", new Vector3(-5f, 0f, 5f), typeof(WorkerController), typeof(DOTweenPath), typeof(HumanManage), typeof(HideObject)) };
+        foreach (GameObject b in by)
+        {
+            b.GetComponent<HideObject>().objectHide = Go("Basket", default, true, b);
+            b.GetComponent<HumanManage>().scream = Clip("scream");
+        }
         EngineLoop.EndSceneLoad();
         var wc = man.GetComponent<WorkerController>();
 
@@ -56,6 +64,15 @@ public class WorkerTests : GameTest
         Frames(1);
         Assert.True(Anim(man, "IsMoving") && !wc.isStop);
         Assert.True(Until(() => wc.isStop, 100) && man.transform.position == new Vector3(3f, 0f, 0f) && Obstacle(man) && !wc.IsActiveAgent());
+        // Halted short of a spot by his stopping distance, he has reached it.
+        man.GetComponent<NavMeshAgent>().stoppingDistance = 1f;
+        wc.Move(new Vector3(3f, 0f, 4f));
+        Frames(1);
+        Assert.True(Until(() => wc.isStop, 100) && wc.WasMoveToTarget(new Vector3(3f, 9f, 4f)) && !wc.WasMoveToTarget(Vector3.zero));
+        man.GetComponent<NavMeshAgent>().stoppingDistance = 0f;
+        wc.Move(new Vector3(3f, 0f, 0f));
+        Frames(1);
+        Assert.True(Until(() => wc.isStop, 100) && wc.WasMoveToTarget(new Vector3(3f, 0f, 0f)));
 
         wc.Work();
         Frames(1);
@@ -82,11 +99,13 @@ public class WorkerTests : GameTest
         Frames(1);
         Assert.True(prop.activeSelf);
         ((IHumanNav)wc).Falling();
+        foreach (GameObject b in by) b.GetComponent<HumanManage>().isFalling = true;
         Assert.True(man.GetComponent<AudioSource>().isPlaying && wc.isFall);
         wc.Move(Vector3.zero);
         wc.Work();
         Frames(50);
         Assert.True(Anim(man, "IsFalling") && !Anim(man, "IsMoving") && !Anim(man, "IsWorking") && !prop.activeSelf);
+        Assert.All(by, b => Assert.False(b.transform.Find("Basket").gameObject.activeSelf));
         Assert.Equal(new Vector3(3f, 0f, 0f), man.transform.position);
     }
 

@@ -56,6 +56,7 @@ namespace NoVRSafetySim3
 			GUIManager.HideGUI(GUIName.SolutionBoard);
 			highlightScript = shovel.GetComponent<cakeslice.Outline>();
 			highlightScript.enabled = true;
+			IsShowingSolution = false;
 		}
 		public override bool CheckSuccess()
 		{

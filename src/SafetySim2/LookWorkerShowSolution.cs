@@ -60,6 +60,7 @@ namespace SafetySim2
             // The solution text is set up front here. The stage 1 and stage 3 versions set it when
             // the board opens.
             TextManager.SetText(DynamicTextName.SolutionContent, "safetysim.stage2.solution");
+            IsShowingSolution = false;
 
         }
         public override bool CheckSuccess() {

@@ -71,8 +71,8 @@ namespace SafetySim2
                 rockPhysic.kinematicForParticles = false;
             }
 
-            // A hit only counts once the worker has reached his spot.
-            if (workerColliderScript.isColliderShovel && wasMoveToTarget)
+            // A hit only counts once the worker has reached his spot, and only the first one.
+            if (workerColliderScript.isColliderShovel && wasMoveToTarget && !wasColliderShovel)
             {
                 WorkerFall();
             }

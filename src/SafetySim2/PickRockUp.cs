@@ -55,7 +55,7 @@ namespace SafetySim2
 
         public override bool CheckSuccess()
         {
-            LookAtGoalPoint();
+            if (!wasPickUp) LookAtGoalPoint();
             // The !wasPickUp guard makes this block run once, so Move is not restarted every
             // frame.
             if (collScript.wasPickUp && !wasPickUp)
