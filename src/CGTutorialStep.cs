@@ -47,6 +47,7 @@ public class CGTutorialStep : MonoBehaviour
             time = 0;
             Debug.Log("done tutorial");
             Destroy(ps3);
+            enabled = false;
         }
 
     }

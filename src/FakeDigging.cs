@@ -10,8 +10,8 @@ public class FakeDigging : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// First terrain contact turns both colliders into triggers; the next stay contact turns them
-	/// solid again.
+	/// First terrain contact turns both colliders into triggers; the next stay contact, now a trigger
+	/// one, turns them solid again.
 	/// </summary>
 	void OnCollisionEnter(Collision collision) {
 		if(collision.gameObject.tag == "Terrain") {
@@ -19,7 +19,7 @@ public class FakeDigging : MonoBehaviour {
 			boxCollider.isTrigger = true;
 		}
 	}
-	void OnCollisionStay(Collision collision) {
+	void OnTriggerStay(Collider collision) {
 		if(collision.gameObject.tag == "Terrain") {
 			collider.isTrigger = false;
 			boxCollider.isTrigger = false;

@@ -87,6 +87,8 @@ public class PaintingTexture : MonoBehaviour
         tex.Apply();
 
         RenderTexture.active = null;
+        // The texture of the previous bake is released; the canvas itself stays.
+        if (baseMaterial.mainTexture != canvasTexture) Destroy(baseMaterial.mainTexture);
         baseMaterial.mainTexture = tex;
 
         foreach (Transform t in brushContainer.transform)

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 
 /// <summary>
-/// Stage 4 step: succeeds when the number of objects fully on the truck bed equals numberPickObj.
+/// Stage 4 step: succeeds when the number of objects fully on the truck bed reaches numberPickObj.
 /// </summary>
 public class PickMaterialObject : NextStepCondition
 {
@@ -44,9 +44,8 @@ public class PickMaterialObject : NextStepCondition
 	{
 		TextManager.SetText(DynamicTextName.Percent, ((int)GetPercent()).ToString() + "%");
 
-		// Exact float compare works only when the count equals numberPickObj; more objects than
-		// that give over 100 and never finish.
-		if( GetPercent() == 100 )
+		// More objects than numberPickObj give over 100, which also finishes.
+		if( GetPercent() >= 100 )
 			return true;
 
 		return false;

@@ -92,9 +92,10 @@ public class QuestionRaycat : MonoBehaviour
 					scriptQuestionMana.setChooseAnswer(hit.collider.gameObject);
 				}
 				
-				// isFill stays true after this reset, so the bar stays hidden and the timer keeps
-				// counting until the gaze leaves and returns.
+				// isFill stays true after this reset, so the bar stays hidden; the timer starts again
+				// from zero, so a steady gaze acts once per dwell, not every frame.
 				ResetFill();
+				timer = 0;
 			}
 			else
 			{

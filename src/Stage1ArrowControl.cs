@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Rotates this object each frame to point from volvo toward target.
+/// Rotates this object each frame to point from volvo toward target, until a Target reached removes it.
 /// </summary>
 public class Stage1ArrowControl : MonoBehaviour {
 	public GameObject volvo, backBar, forwardBar, leftBar, rightBar;
@@ -18,6 +18,7 @@ public class Stage1ArrowControl : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		is_trigger = false;
+		if (target == null) return;
 		Vector3 targetDir = target.transform.position - volvo.transform.position;
 
 		Quaternion targetRotation = Quaternion.LookRotation(targetDir);
@@ -32,7 +33,7 @@ public class Stage1ArrowControl : MonoBehaviour {
 	void OnTriggerEnter(Collider other){
 		if (other.gameObject.tag == "Target") {
 			is_trigger = true;
-			Destroy(target);
+			if (target != null) Destroy(target.gameObject);
 		}
 			
 	}

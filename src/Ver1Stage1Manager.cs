@@ -197,10 +197,10 @@ public class Ver1Stage1Manager : MonoBehaviour
         TextManager.SetText(DynamicTextName.NumberDrop, YCScript.totalDump.ToString());
         TextManager.SetText(DynamicTextName.NumberCollision, YCScript.totalCollision.ToString());
 
-        // The falling result is only posted after more than 3 seconds of accumulated falling
-        // frames; the texts are refreshed every frame until then.
+        // The falling result is posted once, on the frame that passes 3 seconds of accumulated
+        // falling frames; the texts are refreshed every frame.
         timeWaitting += Time.deltaTime;
-        if (timeWaitting > 3)
+        if (timeWaitting > 3 && timeWaitting - Time.deltaTime <= 3)
         {
             this.PostEvent(EventID.FinishedNotify, false);
         }

@@ -89,6 +89,7 @@ public class Ver1Stage2Manager : MonoBehaviour
             if (checkSuccess())
             {
                 ShowFinishNotify();
+                enabled = false;
 
                 GameObject gObject = GameObject.Find("CheckSelectOption");
 
@@ -207,7 +208,7 @@ public class Ver1Stage2Manager : MonoBehaviour
         TextManager.SetText(DynamicTextName.NumberCollision, YCScript.totalDump.ToString());
         timeWaitting += Time.deltaTime;
 
-        if (timeWaitting > 3)
+        if (timeWaitting > 3 && timeWaitting - Time.deltaTime <= 3)
         {
             this.PostEvent(EventID.FinishedNotify, false);
         }

@@ -106,7 +106,7 @@ public class Ver1Stage3Manager : MonoBehaviour
             isUpdate = true;
         }
         // finish
-        else if (tutorialSteps[index].CheckSuccess())
+        else if (!isComplete && tutorialSteps[index].CheckSuccess())
         {
             tutorialSteps[index].OnComplete();
 
@@ -338,7 +338,7 @@ public class Ver1Stage3Manager : MonoBehaviour
         ShowPrivatePropertiesNotify();
 
         timeWaitting += Time.deltaTime;
-        if (timeWaitting > 3)
+        if (timeWaitting > 3 && timeWaitting - Time.deltaTime <= 3)
         {
             this.PostEvent(EventID.FinishedNotify, false);
         }

@@ -67,7 +67,8 @@ public class Ver2DumpingSoil : NextStepCondition
 
     public override void OnComplete()
     {
-        truckSoil.SetActive(false);
+        // The poured soil stays in the truck, so the next dump adds to what shows.
+        truckSoil.SetActive(true);
         truckControl.ActiveTruckSoilEffect(false);
         // Every warning area found by tag is deactivated, including ones the step did not create.
         GameObject[] areaFullSoil = GameObject.FindGameObjectsWithTag("FullFillWarningArea");

@@ -110,9 +110,8 @@ public class Ver2Stage1Manager : MonoBehaviour
         }
         else
         {
-            // Once the last step keeps reporting success, OnComplete and the finish notice repeat
-            // every frame.
-            if (tutorialSteps[index].CheckSuccess())
+            // OnComplete and the finish notice run once, when the last step first reports success.
+            if (!isComplete && tutorialSteps[index].CheckSuccess())
             {
                 tutorialSteps[index].OnComplete();
                 ShowFinishNotify();
@@ -161,6 +160,7 @@ public class Ver2Stage1Manager : MonoBehaviour
 
     void ShowFinishNotify()
     {
+        isComplete = true;
         SetFinishBoxTitle();
         exScript.canWorking = false;
         CalculatePercent();
@@ -188,10 +188,9 @@ public class Ver2Stage1Manager : MonoBehaviour
         TextManager.SetText(DynamicTextName.NumberCollision, YCScript.totalCollision.ToString());
         TextManager.SetText(DynamicTextName.NumberDrop, YCScript.totalDump.ToString());
         TextManager.SetText(DynamicTextName.NumberDump, "0");
-        // The timer is never reset, so after 3 seconds the failure event is posted on every later
-        // frame.
+        // The failure event is posted once, on the frame that passes 3 seconds.
         timeWaitting += Time.deltaTime;
-        if(timeWaitting > 3f)
+        if(timeWaitting > 3f && timeWaitting - Time.deltaTime <= 3f)
         {
             this.PostEvent(EventID.FinishedNotify, false);//false mất điểm
         }

@@ -85,7 +85,7 @@ public class Ver2Stage2Manager : MonoBehaviour
         }
         else
         {
-            if (tutorialSteps[index].CheckSuccess())
+            if (!isFinished && tutorialSteps[index].CheckSuccess())
             {
                 tutorialSteps[index].OnComplete();
                 ShowFinishNotify();
@@ -234,6 +234,7 @@ public class Ver2Stage2Manager : MonoBehaviour
     }
     void ShowFinishNotify()
     {
+        isFinished = true;
         SetFinishBoxTitle();
         exScript.canWorking = false;
         CalculateWorkEvaluation();
@@ -257,7 +258,7 @@ public class Ver2Stage2Manager : MonoBehaviour
         TextManager.SetText(DynamicTextName.NumberDrop, YCScript.totalDump.ToString());
         TextManager.SetText(DynamicTextName.NumberDump, "0");
         timeWaitting += Time.deltaTime;
-        if (timeWaitting > 3f)
+        if (timeWaitting > 3f && timeWaitting - Time.deltaTime <= 3f)
         {
             this.PostEvent(EventID.FinishedNotify, false);//false mất điểm
         }

@@ -36,6 +36,15 @@ public class CGTutorialStepTests : GameTest
             Frames(70);
             Assert.True(ps3 == null);
             Assert.Contains("done tutorial", logs);
+            Input.SetKey(KeyCode.W, false);
+
+            // Done, the tutorial takes no more keys: S and W again neither touch the gone prompt nor finish twice.
+            Input.SetKey(KeyCode.S, true);
+            Frames(180);
+            Input.SetKey(KeyCode.S, false);
+            Input.SetKey(KeyCode.W, true);
+            Frames(180);
+            Assert.Single(logs, "done tutorial");
         }
         finally { Application.logMessageReceived -= keep; }
     }

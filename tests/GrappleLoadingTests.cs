@@ -229,6 +229,20 @@ public class GrappleLoadingTests : GameTest
     }
 
     [Fact]
+    public void MoreObjectsOnTheBedThanAskedStillFinishTheStage()
+    {
+        LoadStage4("SteelPipe", 1, new Vector3(12f, 1.25f, -2f), new Vector3(12f, 1.25f, 2f));
+        foreach (GameObject pipe in new[] { Obj("SteelPipe1"), Obj("SteelPipe2") })
+        {
+            Touch(pipe, planeSurface, "stay", false);
+            Touch(pipe, truckBed, "stay");
+        }
+        Frames(260);
+        Assert.Equal(true, finished[0]);
+        Assert.Equal("100%", Percent);
+    }
+
+    [Fact]
     public void BoughBreaksOffTheTreeWhenTheGrappleTouchesItAndCanBeLoaded()
     {
         LoadStage4("tree", 1, new Vector3(6f, 0.25f, 0f));

@@ -595,7 +595,8 @@ public class TrainingStageTests : GameTest
             Shows(round.ToString(), NumberStepComplete);
             Shows((3 - round).ToString(), NumbertimeRemain);
             Frames(30, 0.1f);
-            Assert.False(Up(CompleteStepDialog) || truckSoil.activeSelf);
+            Assert.False(Up(CompleteStepDialog));
+            Assert.True(truckSoil.activeSelf);
             Assert.Null(GameObject.Find("Warning"));
         }
         Assert.False(Up(AlertDialog));
@@ -710,14 +711,14 @@ public class TrainingStageTests : GameTest
         Assert.False(bucketSoil.activeSelf);
         Assert.Equal(new object[] { true }, ear.heard);
 
-        // The blade's colliders let it sink into the ground on touching it, and hold it on the next contact.
+        // The blade's colliders let it sink into the ground on touching it, and hold it on the next (trigger) contact.
         GameObject blade = Box("Blade", yumbo, 0f, -1f, -2f, 1f);
         var mesh = blade.AddComponent<MeshCollider>();
         blade.AddComponent<FakeDigging>();
         Frames(1);
         Touch(blade, ground, "enter", false);
         Assert.True(blade.GetComponent<BoxCollider>().isTrigger && mesh.isTrigger);
-        Touch(blade, ground, "stay", false);
+        Touch(blade, ground, "stay");
         Assert.False(blade.GetComponent<BoxCollider>().isTrigger || mesh.isTrigger);
     }
 
@@ -784,6 +785,15 @@ public class TrainingStageTests : GameTest
         paint.SetUVCoordCollider(new Vector2(0.9f, 0.9f));
         Frames(1);
         Assert.Equal(1, brushes.childCount);
+        // The next bake releases the texture of this one; the canvas stays.
+        Texture baked = paint.baseMaterial.mainTexture;
+        for (int i = 0; brushes.childCount < 1000; i++)
+        {
+            paint.SetUVCoordCollider(new Vector2(0.001f * i, 0.75f));
+            Frames(1);
+        }
+        Frames(10);
+        Assert.True(baked == null && paint.baseMaterial.mainTexture != null && paint.canvasTexture != null);
 
         // The blade's probes over the field: every 20 frames a flat dirt plane where it has moved.
         GameObject blade = Go("Blade", null, -1.5f, -0.8f, 3.5f);
@@ -937,7 +947,11 @@ public class TrainingStageTests : GameTest
         bob.minPosYArrow = 2f;
         Frames(1);
         Assert.Equal(Pointing(volvo.transform.position, new Vector3(8f, 1f, 10f)), arrow.transform.rotation);
-        Frames(24);
+        // A Target reached takes the arrow's mark away.
+        Touch(arrow, Box("Flag", null, 0f, 0f, 0f, 1f, "Target"));
+        Frames(1);
+        Assert.Null(GameObject.Find("Stage1ArrowTarget"));
+        Frames(23);
         Assert.Equal(2f, bob.transform.position.y, 3);
         Frames(1);
         Assert.Equal(3f, bob.transform.position.y, 3);
