@@ -43,5 +43,19 @@ public class ChangeIsTriger : MonoBehaviour
                 meshCollider.isTrigger = false;
         }
     }
+    /// <summary>
+    /// After a collider becomes a trigger, further contact reports as trigger events, so the end
+    /// of terrain contact arrives here and restores solid colliders.
+    /// </summary>
+    void OnTriggerExit(Collider other)
+    {
+        if (other.gameObject.tag == "Terrain")
+        {
+            if (boxCollider != null)
+                boxCollider.isTrigger = false;
+            if (meshCollider != null)
+                meshCollider.isTrigger = false;
+        }
+    }
 
 }

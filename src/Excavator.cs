@@ -1808,7 +1808,7 @@ public class Excavator : MonoBehaviour
 
 
         // Shovel and grapple share isPressJorL and the J/L input, so both run in the same frame.
-        // The grapple's result overrides the flag set by the shovel.
+        // The flag stays set while either of them moves.
         MotionRotateYumbo();
         MotionSmallArm();
         MotionBigArm();
@@ -2058,10 +2058,10 @@ public class Excavator : MonoBehaviour
 		}
 		else
 		{
-            if(isPressJorL)
+            if(isPressJorL && !IsClosingGraple() && !IsOpeningGraple())
             {
-                // The sound stops only on the frame the key is released. isPressJorL is true only
-                // if a press was seen last frame.
+                // The sound stops only on the frame the key is released, unless the grapple goes on
+                // moving. isPressJorL is true only if a press was seen last frame.
                 StopSound();
             }
             isPressJorL = false;
@@ -2094,13 +2094,13 @@ public class Excavator : MonoBehaviour
 		}
 		else
 		{
-            if(isPressJorL)
+            if(isPressJorL && !IsClosingShovel() && !IsOpeningShovel())
             {
-                // The shovel may have cleared isPressJorL earlier this frame, so this stop runs
-                // only when the grapple branch set it last frame.
+                // The shovel has already set isPressJorL for this frame, so the grapple stops the
+                // sound and clears the flag only while the shovel stands still.
                 StopSound();
             }
-            isPressJorL = false;
+            isPressJorL &= IsClosingShovel() || IsOpeningShovel();
 			anim.SetFloat("GrappleSpeed", 0);
 			anim.SetFloat("NewGrappleSpeed", 0);
 		}

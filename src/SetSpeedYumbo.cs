@@ -20,9 +20,7 @@ public class SetSpeedYumbo : MonoBehaviour
 		exScript = GetComponent<Excavator>();
 		
 		exScript.SetMoveSpeed( exScript.GetMoveSpeed() * multiplyMoveSpeed );
-		// The wheel rotation speed is scaled by multiplyMoveSpeed here, so multiplyRotSpeed has no
-		// effect in this method.
-		exScript.SetRotateWheelSpeed( exScript.GetRotateWheelSpeed() * multiplyMoveSpeed );
+		exScript.SetRotateWheelSpeed( exScript.GetRotateWheelSpeed() * multiplyRotSpeed );
 	}
 
 }

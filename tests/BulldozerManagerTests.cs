@@ -62,7 +62,7 @@ public class BulldozerManagerTests : GameTest
         Input.SetKey(KeyCode.A, true);
         Frames(10);
         Assert.True(LayerTime("UpDownArm") > 0.5f);
-        Assert.True(LayerTime("BladeRotate") < 0.1f);
+        Assert.Equal(0.3f, LayerTime("BladeRotate"), 2);
         Frames(20);
         Assert.Equal(1f, LayerTime("UpDownArm"));
         Assert.InRange(LayerTime("BladeRotate"), 0f, 0.01f);

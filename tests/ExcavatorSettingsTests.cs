@@ -98,8 +98,14 @@ public class ExcavatorSettingsTests : ExcavatorScene
     public void SceneMultiplierScalesTheTravelSpeed()
     {
         Machine();
-        ex.gameObject.AddComponent<SetSpeedYumbo>().multiplyMoveSpeed = 2f;
+        var scene = ex.gameObject.AddComponent<SetSpeedYumbo>();
+        scene.multiplyMoveSpeed = 2f;
+        scene.multiplyRotSpeed = 3f;
         Assert.Equal(1.5f, DriveOneSecond(), 2);
+        // One track alone turns the body at 3 x 7.5 degrees a second.
+        Hold(true, KeyCode.Y);
+        Frames(50);
+        Assert.Equal(360f - 22.5f, ex.transform.eulerAngles.y, 1);
     }
 
     [Fact]

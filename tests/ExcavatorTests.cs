@@ -341,6 +341,10 @@ public class ExcavatorTests : ExcavatorScene
         Hold(true, KeyCode.L);
         Frames(2);
         Assert.Same(ex.clip[2], source.clip);
+        // The faster grapple reaches its end first; the opening bucket keeps its clip playing.
+        Frames(45);
+        Assert.True(source.isPlaying);
+        Assert.True(ex.IsYumboWorking());
         Hold(false, KeyCode.L);
         Frames(1);
         Assert.False(source.isPlaying);

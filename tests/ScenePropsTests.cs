@@ -95,5 +95,10 @@ public class ScenePropsTests : GameTest
         Physics.Touch(bucket, terrain, false, "exit");
         Assert.False(box.isTrigger);
         Assert.False(mesh.isTrigger);
+        // Once a trigger, the bucket leaves the terrain as a trigger and turns solid again.
+        Physics.Touch(bucket, terrain, false, "stay");
+        Physics.Touch(bucket, terrain, true, "exit");
+        Assert.False(box.isTrigger);
+        Assert.False(mesh.isTrigger);
     }
 }

@@ -322,11 +322,11 @@ namespace Bulldozer
 			// both directions are held, left wins.
 			if ((double)bladeRotateTime > 0.01 && IsBladeRotateLeft())
 			{
-				anim.SetFloat("BladeRotateSpeed", 0f - UP_DOWN_ARM_SPEED);
+				anim.SetFloat("BladeRotateSpeed", 0f - BULL_ROTATE_SPEED);
 			}
 			else if ((double)bladeRotateTime < 0.99 && IsBladeRotateRight())
 			{
-				anim.SetFloat("BladeRotateSpeed", UP_DOWN_ARM_SPEED);
+				anim.SetFloat("BladeRotateSpeed", BULL_ROTATE_SPEED);
 			}
 			else
 			{
