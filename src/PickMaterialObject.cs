@@ -44,7 +44,7 @@ public class PickMaterialObject : NextStepCondition
 	{
 		TextManager.SetText(DynamicTextName.Percent, ((int)GetPercent()).ToString() + "%");
 
-		// More objects than numberPickObj give over 100, which also finishes.
+		// More objects than numberPickObj also reach 100, which finishes.
 		if( GetPercent() >= 100 )
 			return true;
 
@@ -54,8 +54,9 @@ public class PickMaterialObject : NextStepCondition
 
     float GetPercent()
     {
-        // Example: 3 of 4 objects gives (3/4)*100 = 75. numberPickObj of 0 would divide by zero.
-        return ((float)planeScript.percent / (float)numberPickObj) * 100;
+        // Example: 3 of 4 objects gives (3/4)*100 = 75, and more than numberPickObj shows 100.
+        // numberPickObj of 0 would divide by zero.
+        return Mathf.Min(((float)planeScript.percent / (float)numberPickObj) * 100, 100);
 	}
 
 

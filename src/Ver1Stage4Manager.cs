@@ -69,10 +69,9 @@ public class Ver1Stage4Manager : MonoBehaviour
             timeWaitting += Time.deltaTime;
             // timeWaitting is shared with CheckYumboFalling, so time counted in either path
             // shortens the other's wait.
-            if (timeWaitting > 5)
+            if (timeWaitting > 5 && timeWaitting - Time.deltaTime <= 5)
             {
-                // OnComplete and ShowFinishNotify keep running on every frame after the wait, as
-                // long as the step still reports success.
+                // OnComplete and ShowFinishNotify run once, on the frame that passes the wait.
                 tutorialSteps[index].OnComplete();
                 ShowFinishNotify();
             }
@@ -130,7 +129,7 @@ public class Ver1Stage4Manager : MonoBehaviour
         TextManager.SetText(DynamicTextName.NumberDump, YCScript.totalDump.ToString());
 
         timeWaitting += Time.deltaTime;
-        if (timeWaitting > 3)
+        if (timeWaitting > 3 && timeWaitting - Time.deltaTime <= 3)
         {
             this.PostEvent(EventID.FinishedNotify, false);
         }

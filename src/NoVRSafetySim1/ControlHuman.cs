@@ -48,6 +48,7 @@ namespace NoVRSafetySim1
             // previous stage left behind.
             humanPlayer.transform.position = humanPlayerTarget.position;
             humanPlayer.transform.rotation = humanPlayerTarget.rotation;
+            IsShowingSolution = false;
         }
         public override bool CheckSuccess()
         {

@@ -57,6 +57,7 @@ namespace NoVRSafetySim4
             TextManager.SetText(DynamicTextName.Guide, "novr.stage2.guide.LookWorker");
             TextManager.SetText(DynamicTextName.InfoState, "novr.stage2.guide.LookWorker");
             TextManager.SetText(DynamicTextName.SolutionContent, "safetysim.stage4.solution");
+            IsShowingSolution = false;
         }
 
         public override bool CheckSuccess()

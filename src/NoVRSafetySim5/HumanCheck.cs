@@ -55,6 +55,7 @@ namespace NoVRSafetySim5
 
             // The truck is placed at height y = 25.5, keeping its x and z.
             truck.transform.position = new Vector3(truck.transform.position.x, 25.5f, truck.transform.position.z);
+            IsShowingSolution = false;
         }
 
         public override bool CheckSuccess()

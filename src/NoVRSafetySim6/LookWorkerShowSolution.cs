@@ -65,6 +65,7 @@ namespace NoVRSafetySim6
             outlineScript.ActiveOutline(true);
             TextManager.SetText(DynamicTextName.SolutionContent, solution);
             TextManager.SetText(DynamicTextName.Guide, "novr.stage2.guide.CheckAround");
+            IsShowingSolution = false;
         }
         public override bool CheckSuccess()
         {

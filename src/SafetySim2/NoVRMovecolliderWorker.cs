@@ -71,9 +71,9 @@ namespace SafetySim2
             {
                 rockPhysic.kinematicForParticles = false;
             }
-            // A shovel contact counts only after the first walk has finished. WorkerFall runs
-            // again on every frame the contact flag stays set.
-            if (workerColliderScript.isColliderShovel && wasMoveToTarget)
+            // A shovel contact counts only after the first walk has finished, and only the first
+            // one.
+            if (workerColliderScript.isColliderShovel && wasMoveToTarget && !wasColliderShovel)
             {
                 WorkerFall();
             }
