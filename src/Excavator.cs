@@ -2096,8 +2096,8 @@ public class Excavator : MonoBehaviour
 		{
             if(isPressJorL && !IsClosingShovel() && !IsOpeningShovel())
             {
-                // The shovel has already set isPressJorL for this frame, so the grapple stops the
-                // sound and clears the flag only while the shovel stands still.
+                // MotionShovel ran first this frame and left isPressJorL set only while the shovel
+                // moves, so a moving shovel keeps its sound and flag here.
                 StopSound();
             }
             isPressJorL &= IsClosingShovel() || IsOpeningShovel();
