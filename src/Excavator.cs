@@ -96,19 +96,19 @@ public class Excavator : MonoBehaviour
         // Each call turns only a Time.deltaTime fraction of the way toward a large fixed offset.
         // The fall is therefore spread over frames and only continues while this is called every
         // frame.
-        Quaternion a = transform.rotation;
+        Quaternion current = transform.rotation;
         // Applying the offset on the right rotates it about the machine's local axes, not the
         // world axes.
-        Quaternion b = a * Quaternion.Euler(165f, 155f, 0f);
-        this.transform.rotation = Quaternion.Slerp(a, b, Time.deltaTime);
+        Quaternion target = current * Quaternion.Euler(165f, 155f, 0f);
+        this.transform.rotation = Quaternion.Slerp(current, target, Time.deltaTime);
     }
 
     public void changeRotationYumbo(Quaternion euler){
-        Quaternion a = transform.rotation;
+        Quaternion current = transform.rotation;
         // Works like makeYumboFall but with a caller-given local rotation. Here too each call
         // covers just a deltaTime fraction of the way.
-        Quaternion b = a * euler;
-        this.transform.rotation = Quaternion.Slerp(a, b, Time.deltaTime);
+        Quaternion target = current * euler;
+        this.transform.rotation = Quaternion.Slerp(current, target, Time.deltaTime);
     }
     #endregion
 
