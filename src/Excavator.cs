@@ -1825,13 +1825,13 @@ public class Excavator : MonoBehaviour
         {
             // This swaps the swing pair (w/s) with the small-arm pair (a/d): s takes d, w takes a,
             // a takes the old s and d takes the old w.
-            bool temp = s;
-            bool temp2 = w;
+            bool oldS = s;
+            bool oldW = w;
 
             s = d;
             w = a;
-            a = temp;
-            d = temp2;
+            a = oldS;
+            d = oldW;
         }
     }
     [HideInInspector]
