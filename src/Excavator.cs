@@ -799,16 +799,16 @@ public class Excavator : MonoBehaviour
     bool isPointerUpLeft = true;
     bool isPointerUpRight = true;
 
-    public void GetJoyStickValues(string local, Vector2 _value, bool _isPointerUp)
+    public void GetJoyStickValues(string joystickName, Vector2 _value, bool _isPointerUp)
     {
         // The joystick is told apart only by its exact object name. Any other name is ignored and
         // leaves both vectors as they are.
-        if(local == "Fixed JoystickLeft")
+        if(joystickName == "Fixed JoystickLeft")
         {
             joystickleftVector = _value;
             isPointerUpLeft = _isPointerUp;
         }
-        else if(local == "Fixed JoystickRight")
+        else if(joystickName == "Fixed JoystickRight")
         {
             joystickrightVector = _value;
             isPointerUpRight = _isPointerUp;
