@@ -2140,7 +2140,7 @@ public class Excavator : MonoBehaviour
 	AnimatorStateInfo bigState;
 	AnimatorStateInfo smallState;
 	AnimatorStateInfo shovelState;
-	AnimatorStateInfo grapleStage;
+	AnimatorStateInfo grapleState;
 
 
 	float tmp;
@@ -2158,12 +2158,12 @@ public class Excavator : MonoBehaviour
 		bigState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("BigArm"));
 		smallState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("SmallArm"));
 		shovelState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("Shovel"));
-		grapleStage = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("GrappleOpen"));
+		grapleState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("GrappleOpen"));
 
 		bigTime = bigState.normalizedTime;
 		smallTime = smallState.normalizedTime;
 		shovelTime = shovelState.normalizedTime;
-		grapleTime = grapleStage.normalizedTime;
+		grapleTime = grapleState.normalizedTime;
 	}
 
 	/// <summary>
