@@ -1520,23 +1520,23 @@ public class Excavator : MonoBehaviour
     void CheckDriveLeverAnimatorState()
     {
         // The state is read by layer name. A layer that is missing gives index -1.
-        rightDriveLevelForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightMoveLeverForward"));
+        rightDriveLeverForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightMoveLeverForward"));
         rightDriveLeverBackState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightMoveLeverBack"));
-        leftDriveLevelForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftMoveLeverForward"));
+        leftDriveLeverForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftMoveLeverForward"));
         leftDriveLeverBackState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftMoveLeverBack"));
-        rightDriveLeverForwardTime = rightDriveLevelForwardState.normalizedTime;
+        rightDriveLeverForwardTime = rightDriveLeverForwardState.normalizedTime;
         rightDriveLeverBackTime = rightDriveLeverBackState.normalizedTime;
-        leftDriveLeverForwardTime = leftDriveLevelForwardState.normalizedTime;
+        leftDriveLeverForwardTime = leftDriveLeverForwardState.normalizedTime;
         leftDriveLeverBackTime = leftDriveLeverBackState.normalizedTime;
     }
     #endregion
 
     #region ANIMATION FIELD
 
-    AnimatorStateInfo rightLevelForwardState, rightLeverBackState, rightLeverLeftState, rightLeverRightState;
-    AnimatorStateInfo leftLevelForwardState, leftLeverBackState, leftLeverLeftState, leftLeverRightState;
-    AnimatorStateInfo rightDriveLevelForwardState, rightDriveLeverBackState;
-    AnimatorStateInfo leftDriveLevelForwardState, leftDriveLeverBackState;
+    AnimatorStateInfo rightLeverForwardState, rightLeverBackState, rightLeverLeftState, rightLeverRightState;
+    AnimatorStateInfo leftLeverForwardState, leftLeverBackState, leftLeverLeftState, leftLeverRightState;
+    AnimatorStateInfo rightDriveLeverForwardState, rightDriveLeverBackState;
+    AnimatorStateInfo leftDriveLeverForwardState, leftDriveLeverBackState;
 
     float rightLeverForwardTime;
     float rightLeverBackTime;
@@ -1744,19 +1744,19 @@ public class Excavator : MonoBehaviour
 
     void CheckMotionLeverAnimatorState()
     {
-        rightLevelForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightLeverForward"));
+        rightLeverForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightLeverForward"));
         rightLeverBackState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightLeverBack"));
         rightLeverLeftState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightLeverLeft"));
         rightLeverRightState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightLeverRight"));
-        leftLevelForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftLeverForward"));
+        leftLeverForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftLeverForward"));
         leftLeverBackState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftLeverBack"));
         leftLeverLeftState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftLeverLeft"));
         leftLeverRightState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftLeverRight"));
-        rightLeverForwardTime = rightLevelForwardState.normalizedTime;
+        rightLeverForwardTime = rightLeverForwardState.normalizedTime;
         rightLeverBackTime = rightLeverBackState.normalizedTime;
         rightLeverLeftTime = rightLeverLeftState.normalizedTime;
         rightLeverRightTime = rightLeverRightState.normalizedTime;
-        leftLeverForwardTime = leftLevelForwardState.normalizedTime;
+        leftLeverForwardTime = leftLeverForwardState.normalizedTime;
         leftLeverBackTime = leftLeverBackState.normalizedTime;
         leftLeverLeftTime = leftLeverLeftState.normalizedTime;
         leftLeverRightTime = leftLeverRightState.normalizedTime;
