@@ -1557,10 +1557,9 @@ public class Excavator : MonoBehaviour
     private const int MAXCOUNTSHOVEL = 10;
     private const int MINCOUNTSHOVEL = -20;
     /// <summary>
-    /// shovelCount starts at MAXCOUNTSHOVEL. MINCOUNTSHOVEL and RANGE are not used by the code
-    /// shown.
+    /// shovelCount starts at MAXCOUNTSHOVEL. MINCOUNTSHOVEL and RANGE are not used.
     /// </summary>
-    private int shovelCount = 10;
+    private int shovelCount = MAXCOUNTSHOVEL;
 
     bool isPressWorS = false;
     bool isPressAorD = false;
