@@ -2413,25 +2413,25 @@ public class Excavator : MonoBehaviour
     /// <summary>
     /// Sounds the priority.
     /// </summary>
-    /// <param name="index">Index.</param>
+    /// <param name="priority">Priority.</param>
     /// <param name="clipIndex">Clip index.</param>
-    public void SoundPriority(int index, int clipIndex)
+    public void SoundPriority(int priority, int clipIndex)
     {
         if(source.isPlaying)
         {
             // While a clip plays, only a request of equal or higher priority can replace it.
             // Priority 1, the idle sound, always may.
-            if(index >= soundIndex || index == 1)
+            if(priority >= playingPriority || priority == 1)
             {
                 SetSoundYumbo(clipIndex);
-                soundIndex = index;   
+                playingPriority = priority;   
             } 
         }
         else
         {
             SetSoundYumbo(clipIndex);
             // Starting a new sound resets the priority to 0, so any later request can replace it.
-            soundIndex = 0;
+            playingPriority = 0;
         }
     }
 
@@ -2444,7 +2444,7 @@ public class Excavator : MonoBehaviour
     }
 
     bool isFall;
-    int soundIndex;
+    int playingPriority;
     /// <summary>
     /// Starts the state of the sound.
     /// </summary>
