@@ -1889,8 +1889,8 @@ public class Excavator : MonoBehaviour
     }
 
     private bool canDownBigArm = true;
-    public void changeCanDownBigArm(bool _val){
-        canDownBigArm = _val;
+    public void changeCanDownBigArm(bool _canDown){
+        canDownBigArm = _canDown;
     }
 
     /// <summary>
