@@ -149,13 +149,13 @@ public class SettingConfig : Singleton<SettingConfig> {
   /// <summary>
   /// Unlike GetValue, this checks settingID as well, and returns 0 silently when nothing matches.
   /// </summary>
-  public float GetSettingValue(YUMBO_SPEED _value)
+  public float GetSettingValue(YUMBO_SPEED _speedKind)
   {
     foreach (Setting.SettingValue setting in listSetting)
     {
       if (setting.settingID == Setting.SettingID.YUMBO_SPEED)
       {
-        if ((int)_value == setting.kindSettingID)
+        if ((int)_speedKind == setting.kindSettingID)
         {
           return setting.value;
         }
