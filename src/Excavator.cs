@@ -96,19 +96,19 @@ public class Excavator : MonoBehaviour
         // Each call turns only a Time.deltaTime fraction of the way toward a large fixed offset.
         // The fall is therefore spread over frames and only continues while this is called every
         // frame.
-        Quaternion a = transform.rotation;
+        Quaternion current = transform.rotation;
         // Applying the offset on the right rotates it about the machine's local axes, not the
         // world axes.
-        Quaternion b = a * Quaternion.Euler(165f, 155f, 0f);
-        this.transform.rotation = Quaternion.Slerp(a, b, Time.deltaTime);
+        Quaternion target = current * Quaternion.Euler(165f, 155f, 0f);
+        this.transform.rotation = Quaternion.Slerp(current, target, Time.deltaTime);
     }
 
     public void changeRotationYumbo(Quaternion euler){
-        Quaternion a = transform.rotation;
+        Quaternion current = transform.rotation;
         // Works like makeYumboFall but with a caller-given local rotation. Here too each call
         // covers just a deltaTime fraction of the way.
-        Quaternion b = a * euler;
-        this.transform.rotation = Quaternion.Slerp(a, b, Time.deltaTime);
+        Quaternion target = current * euler;
+        this.transform.rotation = Quaternion.Slerp(current, target, Time.deltaTime);
     }
     #endregion
 
@@ -799,16 +799,16 @@ public class Excavator : MonoBehaviour
     bool isPointerUpLeft = true;
     bool isPointerUpRight = true;
 
-    public void GetJoyStickValues(string local, Vector2 _value, bool _isPointerUp)
+    public void GetJoyStickValues(string joystickName, Vector2 _value, bool _isPointerUp)
     {
         // The joystick is told apart only by its exact object name. Any other name is ignored and
         // leaves both vectors as they are.
-        if(local == "Fixed JoystickLeft")
+        if(joystickName == "Fixed JoystickLeft")
         {
             joystickleftVector = _value;
             isPointerUpLeft = _isPointerUp;
         }
-        else if(local == "Fixed JoystickRight")
+        else if(joystickName == "Fixed JoystickRight")
         {
             joystickrightVector = _value;
             isPointerUpRight = _isPointerUp;
@@ -1520,23 +1520,23 @@ public class Excavator : MonoBehaviour
     void CheckDriveLeverAnimatorState()
     {
         // The state is read by layer name. A layer that is missing gives index -1.
-        rightDriveLevelForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightMoveLeverForward"));
+        rightDriveLeverForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightMoveLeverForward"));
         rightDriveLeverBackState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightMoveLeverBack"));
-        leftDriveLevelForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftMoveLeverForward"));
+        leftDriveLeverForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftMoveLeverForward"));
         leftDriveLeverBackState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftMoveLeverBack"));
-        rightDriveLeverForwardTime = rightDriveLevelForwardState.normalizedTime;
+        rightDriveLeverForwardTime = rightDriveLeverForwardState.normalizedTime;
         rightDriveLeverBackTime = rightDriveLeverBackState.normalizedTime;
-        leftDriveLeverForwardTime = leftDriveLevelForwardState.normalizedTime;
+        leftDriveLeverForwardTime = leftDriveLeverForwardState.normalizedTime;
         leftDriveLeverBackTime = leftDriveLeverBackState.normalizedTime;
     }
     #endregion
 
     #region ANIMATION FIELD
 
-    AnimatorStateInfo rightLevelForwardState, rightLeverBackState, rightLeverLeftState, rightLeverRightState;
-    AnimatorStateInfo leftLevelForwardState, leftLeverBackState, leftLeverLeftState, leftLeverRightState;
-    AnimatorStateInfo rightDriveLevelForwardState, rightDriveLeverBackState;
-    AnimatorStateInfo leftDriveLevelForwardState, leftDriveLeverBackState;
+    AnimatorStateInfo rightLeverForwardState, rightLeverBackState, rightLeverLeftState, rightLeverRightState;
+    AnimatorStateInfo leftLeverForwardState, leftLeverBackState, leftLeverLeftState, leftLeverRightState;
+    AnimatorStateInfo rightDriveLeverForwardState, rightDriveLeverBackState;
+    AnimatorStateInfo leftDriveLeverForwardState, leftDriveLeverBackState;
 
     float rightLeverForwardTime;
     float rightLeverBackTime;
@@ -1557,10 +1557,9 @@ public class Excavator : MonoBehaviour
     private const int MAXCOUNTSHOVEL = 10;
     private const int MINCOUNTSHOVEL = -20;
     /// <summary>
-    /// shovelCount starts at MAXCOUNTSHOVEL. MINCOUNTSHOVEL and RANGE are not used by the code
-    /// shown.
+    /// shovelCount starts at MAXCOUNTSHOVEL. MINCOUNTSHOVEL and RANGE are not used.
     /// </summary>
-    private int shovelCount = 10;
+    private int shovelCount = MAXCOUNTSHOVEL;
 
     bool isPressWorS = false;
     bool isPressAorD = false;
@@ -1744,19 +1743,19 @@ public class Excavator : MonoBehaviour
 
     void CheckMotionLeverAnimatorState()
     {
-        rightLevelForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightLeverForward"));
+        rightLeverForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightLeverForward"));
         rightLeverBackState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightLeverBack"));
         rightLeverLeftState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightLeverLeft"));
         rightLeverRightState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("RightLeverRight"));
-        leftLevelForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftLeverForward"));
+        leftLeverForwardState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftLeverForward"));
         leftLeverBackState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftLeverBack"));
         leftLeverLeftState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftLeverLeft"));
         leftLeverRightState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("LeftLeverRight"));
-        rightLeverForwardTime = rightLevelForwardState.normalizedTime;
+        rightLeverForwardTime = rightLeverForwardState.normalizedTime;
         rightLeverBackTime = rightLeverBackState.normalizedTime;
         rightLeverLeftTime = rightLeverLeftState.normalizedTime;
         rightLeverRightTime = rightLeverRightState.normalizedTime;
-        leftLeverForwardTime = leftLevelForwardState.normalizedTime;
+        leftLeverForwardTime = leftLeverForwardState.normalizedTime;
         leftLeverBackTime = leftLeverBackState.normalizedTime;
         leftLeverLeftTime = leftLeverLeftState.normalizedTime;
         leftLeverRightTime = leftLeverRightState.normalizedTime;
@@ -1825,13 +1824,13 @@ public class Excavator : MonoBehaviour
         {
             // This swaps the swing pair (w/s) with the small-arm pair (a/d): s takes d, w takes a,
             // a takes the old s and d takes the old w.
-            bool temp = s;
-            bool temp2 = w;
+            bool oldS = s;
+            bool oldW = w;
 
             s = d;
             w = a;
-            a = temp;
-            d = temp2;
+            a = oldS;
+            d = oldW;
         }
     }
     [HideInInspector]
@@ -1890,8 +1889,8 @@ public class Excavator : MonoBehaviour
     }
 
     private bool canDownBigArm = true;
-    public void changeCanDownBigArm(bool _val){
-        canDownBigArm = _val;
+    public void changeCanDownBigArm(bool _canDown){
+        canDownBigArm = _canDown;
     }
 
     /// <summary>
@@ -2140,7 +2139,7 @@ public class Excavator : MonoBehaviour
 	AnimatorStateInfo bigState;
 	AnimatorStateInfo smallState;
 	AnimatorStateInfo shovelState;
-	AnimatorStateInfo grapleStage;
+	AnimatorStateInfo grapleState;
 
 
 	float tmp;
@@ -2158,12 +2157,12 @@ public class Excavator : MonoBehaviour
 		bigState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("BigArm"));
 		smallState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("SmallArm"));
 		shovelState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("Shovel"));
-		grapleStage = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("GrappleOpen"));
+		grapleState = anim.GetCurrentAnimatorStateInfo(anim.GetLayerIndex("GrappleOpen"));
 
 		bigTime = bigState.normalizedTime;
 		smallTime = smallState.normalizedTime;
 		shovelTime = shovelState.normalizedTime;
-		grapleTime = grapleStage.normalizedTime;
+		grapleTime = grapleState.normalizedTime;
 	}
 
 	/// <summary>
@@ -2414,25 +2413,25 @@ public class Excavator : MonoBehaviour
     /// <summary>
     /// Sounds the priority.
     /// </summary>
-    /// <param name="index">Index.</param>
+    /// <param name="priority">Priority.</param>
     /// <param name="clipIndex">Clip index.</param>
-    public void SoundPriority(int index, int clipIndex)
+    public void SoundPriority(int priority, int clipIndex)
     {
         if(source.isPlaying)
         {
             // While a clip plays, only a request of equal or higher priority can replace it.
             // Priority 1, the idle sound, always may.
-            if(index >= soundIndex || index == 1)
+            if(priority >= playingPriority || priority == 1)
             {
                 SetSoundYumbo(clipIndex);
-                soundIndex = index;   
+                playingPriority = priority;   
             } 
         }
         else
         {
             SetSoundYumbo(clipIndex);
             // Starting a new sound resets the priority to 0, so any later request can replace it.
-            soundIndex = 0;
+            playingPriority = 0;
         }
     }
 
@@ -2445,7 +2444,7 @@ public class Excavator : MonoBehaviour
     }
 
     bool isFall;
-    int soundIndex;
+    int playingPriority;
     /// <summary>
     /// Starts the state of the sound.
     /// </summary>
