@@ -8,17 +8,17 @@ namespace GardeLin
     public class ActiveMainMenu : MonoBehaviour
     {
         public GameObject listMenu; // List menu button < Practise Yumbo, Task Yumbo, Setting! >
-        private Animator menuAmim; // Animator for List Menu
+        private Animator menuAnim; // Animator for List Menu
 
         private void Awake()
         {
-            menuAmim = listMenu.GetComponent<Animator>();
+            menuAnim = listMenu.GetComponent<Animator>();
         }
 
         public void ActiveMenuContent(GameObject menuContent)
         {
             // Turns the list menu animation off before showing the chosen content.
-            menuAmim.SetBool("isActive", false);
+            menuAnim.SetBool("isActive", false);
             menuContent.SetActive(true);
         }
 
