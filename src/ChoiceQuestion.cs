@@ -13,7 +13,7 @@ public class ChoiceQuestion : NextStepCondition
 	Excavator exScript;
 
 	QuestionManager questionManagerScript;
-	Ver1Stage4Manager stage1Controler;
+	Ver1Stage4Manager stage4Controler;
 
 
 	float localTime = 0f;
