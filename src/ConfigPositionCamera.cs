@@ -5,14 +5,14 @@ using TMPro;
 
 public class ConfigPositionCamera : MonoBehaviour
 {
-    bool wasRound;
+    bool wasRotated;
     private void Update()
     {
 
-        if (!wasRound)
+        if (!wasRotated)
         {
             transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
-            wasRound = true;
+            wasRotated = true;
         }
     }
 }
