@@ -19,13 +19,13 @@ namespace NoVR.GUI
         /// </summary>
         public void ShowPanel(GameObject _panel)
         {
-            GUIComponent obj = _panel.GetComponent<GUIComponent>();
-			GUIManager.ShowGUI(obj.nameGUI);
+            GUIComponent gui = _panel.GetComponent<GUIComponent>();
+			GUIManager.ShowGUI(gui.nameGUI);
         }
         public void HidePanel(GameObject _panel)
         {
-            GUIComponent obj = _panel.GetComponent<GUIComponent>();
-            GUIManager.HideGUI(obj.nameGUI);
+            GUIComponent gui = _panel.GetComponent<GUIComponent>();
+            GUIManager.HideGUI(gui.nameGUI);
         }
         /// <summary>
         /// Reload current scene (trial)
