@@ -89,9 +89,9 @@ public class QuestionManager : GUIControl
         }
     }
 
-    public void setChooseAnswer(GameObject _val)
+    public void setChooseAnswer(GameObject _answer)
     {
-        chooseAnswer = _val;
+        chooseAnswer = _answer;
         changeAnswerCollor();
     }
 
