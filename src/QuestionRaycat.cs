@@ -12,7 +12,7 @@ public class QuestionRaycat : MonoBehaviour
 	public Image questionSelectionBar;
 	public bool m_ShowDebugRay;
 
-	QuestionManager scriptQuestionMana;
+	QuestionManager questionManagerScript;
 
 	RaycastHit hit;
 	int questionLayer;
@@ -35,7 +35,7 @@ public class QuestionRaycat : MonoBehaviour
 		var questionBroad = GUIManager.GetGUI(GUIName.QuestionBoard);
 		if (questionBroad != null)
 		{
-			scriptQuestionMana = (QuestionManager)questionBroad;
+			questionManagerScript = (QuestionManager)questionBroad;
 		}
 	}
 
@@ -79,17 +79,17 @@ public class QuestionRaycat : MonoBehaviour
 			{
 				if (nameHit == "submit")
 				{
-					scriptQuestionMana.SubmitAnswer();
+					questionManagerScript.SubmitAnswer();
 					isSubmit = true;
 				}
 				else if(nameHit == "done")
 				{
 					isSuccess = true;
-					scriptQuestionMana.SubmitDone();
+					questionManagerScript.SubmitDone();
 				}
 				else if(!isSubmit)
 				{
-					scriptQuestionMana.setChooseAnswer(hit.collider.gameObject);
+					questionManagerScript.setChooseAnswer(hit.collider.gameObject);
 				}
 				
 				// isFill stays true after this reset, so the bar stays hidden; the timer starts again
