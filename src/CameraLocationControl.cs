@@ -24,24 +24,24 @@ public class CameraLocationControl : MonoBehaviour
     /// <summary>
     /// Names other than the four shown leave the camera where it is but still mark it as outside.
     /// </summary>
-    public void ChangeCameraLocation(string name)
+    public void ChangeCameraLocation(string locationName)
     {
-        if (name == "Front")
+        if (locationName == "Front")
         {
             mainCamera.transform.position = frontLocal.transform.position;
             mainCamera.transform.rotation = frontLocal.transform.rotation;
         }
-        if (name == "Left")
+        if (locationName == "Left")
         {
             mainCamera.transform.position = leftLocal.transform.position;
             mainCamera.transform.rotation = leftLocal.transform.rotation;
         }
-        if (name == "Right")
+        if (locationName == "Right")
         {
             mainCamera.transform.position = rightLocal.transform.position;
             mainCamera.transform.rotation = rightLocal.transform.rotation;
         }
-        if (name == "Behind")
+        if (locationName == "Behind")
         {
             mainCamera.transform.position = behindLocal.transform.position;
             mainCamera.transform.rotation = behindLocal.transform.rotation;
