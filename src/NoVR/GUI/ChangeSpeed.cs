@@ -79,17 +79,17 @@ namespace NoVR.GUI
             // Discards unapplied slider changes by reloading the stored value.
             speedSlider.value = SettingConfig.Instance.GetValue(Setting.SettingID.YUMBO_SPEED, (int)speedID);
         }
-        private void ChangeSpeedValue(float _value)
+        private void ChangeSpeedValue(float _multiplySpeed)
         {
             // MOVE_SPEED goes to the move-speed setter. Every other speedID is passed on as the
             // motion to change.
             if (speedID == YUMBO_SPEED.MOVE_SPEED)
             {
-                exScript.ChangeMoveSpeed(_value);
+                exScript.ChangeMoveSpeed(_multiplySpeed);
             }
             else
             {
-                exScript.ChangeMotionSpeed(speedID, _value);
+                exScript.ChangeMotionSpeed(speedID, _multiplySpeed);
             }
         }
     }
