@@ -11,15 +11,12 @@ public class GotoTarget : NextStepCondition
     GameObject vovlo;
     GameObject target;
     Collider targetCollider;
-    CheckGotoTarget scriptDownBucket;
+    CheckGotoTarget checkGotoTargetScript;
 
     Text txtGuide;
 
     Ver2Stage1Manager stage1Controler;
 
-    /// <summary>
-    /// The name scriptDownBucket holds a CheckGotoTarget here.
-    /// </summary>
     public GotoTarget(GameObject _vovlo, GameObject _target, Ver2Stage1Manager _stageControl)
     {
         vovlo = _vovlo;
@@ -29,7 +26,7 @@ public class GotoTarget : NextStepCondition
 
     public override bool CheckSuccess()
     {
-        if (scriptDownBucket.isGotoTarget)
+        if (checkGotoTargetScript.isGotoTarget)
         {
             return true;
         }
@@ -39,7 +36,7 @@ public class GotoTarget : NextStepCondition
     public override void OnStart()
     {
         TextManager.SetText(DynamicTextName.Guide, "ver2.stage1.message.move_to_target");
-        scriptDownBucket = target.GetComponent<CheckGotoTarget>();
+        checkGotoTargetScript = target.GetComponent<CheckGotoTarget>();
     }
 
     public override void OnComplete()
