@@ -137,9 +137,9 @@ public class DumpingSoil : NextStepCondition
 				
 				// Soil grows every frame the condition holds, e.g. with MAX_DUMPING_SOIL 10 each
 				// frame adds 0.016 to Y scale.
-				float value = 0.16f/MAX_DUMPING_SOIL; 
+				float heightSoilStep = 0.16f/MAX_DUMPING_SOIL; 
 				truckSoil.SetActive(true);
-				truckSoil.transform.localScale += new Vector3(0f,value,0f);
+				truckSoil.transform.localScale += new Vector3(0f,heightSoilStep,0f);
 				truckControl.ActiveTruckSoilEffect(true);
 				isSuccessTime = true;
 			}
