@@ -22,7 +22,7 @@ public class FlatDirt : MonoBehaviour {
 	ParticleSystem effectDropSoil;
 	private const float FAIL_RAYCAST_TERRAIN_VALUE = 1000f;
 	RaycastHit hit;
-	Vector3 tmppoint;
+	Vector3 lastFlatPoint;
 	Vector3 point;
 	Vector3 normalVec;
 	// Use this for initialization
@@ -48,7 +48,7 @@ public class FlatDirt : MonoBehaviour {
 
         // A plane is placed only when all three probes are under maximumDistanceTerrain and the
         // hit moved over 0.5 units since the last plane.
-        if(fWheelHitDist < maximumDistanceTerrain && rWheelHitDist < maximumDistanceTerrain && lWheelHitDist < maximumDistanceTerrain && Vector3.Distance(point, tmppoint) > 0.5f) {
+        if(fWheelHitDist < maximumDistanceTerrain && rWheelHitDist < maximumDistanceTerrain && lWheelHitDist < maximumDistanceTerrain && Vector3.Distance(point, lastFlatPoint) > 0.5f) {
             Vector3 centerPoint = GetHitPointTerrain(CenterTarget);
             Vector3 rWheelPoint = GetHitPointTerrain(RightTarget);
             Vector3 lWheelPoint = GetHitPointTerrain(LeftTarget);
@@ -57,7 +57,7 @@ public class FlatDirt : MonoBehaviour {
             normalVec = Vector3.Cross((rWheelPoint - centerPoint), (lWheelPoint - centerPoint)).normalized;
             DrawFake(point);
 			effect.Play(true);
-			tmppoint = point;
+			lastFlatPoint = point;
 			EffectDropSoil();
         }
     }
