@@ -9,7 +9,7 @@ public class DistanceTerrain : MonoBehaviour {
 	/// </summary>
 	public static float CalculateDistanceTerrain(GameObject needCalculateObj){
 		Ray myRay = new Ray(needCalculateObj.transform.position, needCalculateObj.transform.up);
-		Ray myRayX = new Ray(needCalculateObj.transform.position, -needCalculateObj.transform.up);
+		Ray myRayDown = new Ray(needCalculateObj.transform.position, -needCalculateObj.transform.up);
 
 		RaycastHit myRaycastHit;
 
@@ -17,13 +17,11 @@ public class DistanceTerrain : MonoBehaviour {
         // returns its distance even when ground lies below.
         if (Physics.Raycast(myRay, out myRaycastHit, 10f, LayerMask.GetMask(new string[] { "Terrain" })))
         {
-            float dis = Vector3.Distance(needCalculateObj.transform.position, myRaycastHit.point);
-            return dis;
+            return Vector3.Distance(needCalculateObj.transform.position, myRaycastHit.point);
         }
-        else if (Physics.Raycast(myRayX, out myRaycastHit, 10f, LayerMask.GetMask(new string[] { "Terrain" })))
+        else if (Physics.Raycast(myRayDown, out myRaycastHit, 10f, LayerMask.GetMask(new string[] { "Terrain" })))
         {
-            float dis = Vector3.Distance(needCalculateObj.transform.position, myRaycastHit.point);
-            return dis;
+            return Vector3.Distance(needCalculateObj.transform.position, myRaycastHit.point);
         }
 
 		return 1000f;
