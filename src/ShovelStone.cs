@@ -137,8 +137,7 @@ public class ShovelStone : NextStepCondition
 		
 		
 		float takeDistanceWithBucket(GameObject _object,GameObject _bucket) {
-			float distance = Vector3.Distance(_object.transform.position,_bucket.transform.position);
-			return distance;
+			return Vector3.Distance(_object.transform.position,_bucket.transform.position);
 		}
 		
         #endregion
