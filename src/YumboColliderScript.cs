@@ -229,10 +229,10 @@ public class YumboColliderScript:MonoBehaviour
 
 	void CalculateYumboFalling()
     {
-        bool _value = exScript.IsYumboFalling();
+        bool isFalling = exScript.IsYumboFalling();
         // wasCalculateDump is never cleared, so a tip-over is counted and saved at most once per
         // component lifetime.
-        if (_value && !wasCalculateDump)
+        if (isFalling && !wasCalculateDump)
         {
             totalDump++;
             PlayerPrefs.SetInt("YumboDump", totalDump);
