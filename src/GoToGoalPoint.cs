@@ -12,12 +12,12 @@ public class GoToGoalPoint : NextStepCondition
     Text guideText, txtInfo;
 
     string stepName;
-    GameObject target, target2, arrow;
+    GameObject target, targetTemplate, arrow;
 
     List<Vector3> targetPos = new List<Vector3>();
     
     int index;
-    ArrowControl ac;
+    ArrowControl arrowControl;
     DFTGames.Localization.Localize localizeGuideText;
     DFTGames.Localization.Localize locallizeInfoText;
     public GoToGoalPoint(GameObject _volvo, Text _guideText, Text _infoText, string _stepName, GameObject _target, GameObject _arrow)
@@ -26,7 +26,7 @@ public class GoToGoalPoint : NextStepCondition
         guideText = _guideText;
         txtInfo = _infoText;
         stepName = _stepName;
-        target2 = _target;
+        targetTemplate = _target;
         arrow = _arrow;
     }
 
@@ -34,7 +34,7 @@ public class GoToGoalPoint : NextStepCondition
     {
         // Success needs both the final index and the arrow's trigger flag, which ArrowControl
         // clears once it finds a new target.
-        if (index == targetPos.Count - 1 && ac.is_trigger == true) 
+        if (index == targetPos.Count - 1 && arrowControl.is_trigger == true) 
         {
             return true;
         }
@@ -58,7 +58,7 @@ public class GoToGoalPoint : NextStepCondition
         // list.
         addArrowPos();
         arrow.SetActive(true);
-        ac = arrow.GetComponent<ArrowControl>();
+        arrowControl = arrow.GetComponent<ArrowControl>();
         setTarget(targetPos[0]);
     }
 
@@ -76,8 +76,8 @@ public class GoToGoalPoint : NextStepCondition
 
     private void setTarget(Vector3 pos)
     {
-        // target2 is the template; each point gets its own copy.
-        target = GameObject.Instantiate(target2, pos, Quaternion.identity);
+        // Each point gets its own copy of targetTemplate.
+        target = GameObject.Instantiate(targetTemplate, pos, Quaternion.identity);
         target.SetActive(true);
     }
 
