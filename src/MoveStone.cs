@@ -10,7 +10,7 @@ public class MoveStone : NextStepCondition
     #region Variables    
     GameObject yumbo;
     GameObject arrow;
-    GameObject moveStone;
+    GameObject moveStoneArea;
     GameObject bucket;
     GameObject bucketCenter;
     public GameObject stone_shovel;
@@ -34,11 +34,11 @@ public class MoveStone : NextStepCondition
     string stoneCollisonTag;
     #endregion
 
-    public MoveStone(GameObject _yumbo, GameObject _arrow, GameObject _moveStone, GameObject _bucket, GameObject _bucketCenter, GameObject[] _stones, GameObject[] _cricles, int _MAX_MOVE_SOLID, Ver1Stage1Manager _control)
+    public MoveStone(GameObject _yumbo, GameObject _arrow, GameObject _moveStoneArea, GameObject _bucket, GameObject _bucketCenter, GameObject[] _stones, GameObject[] _cricles, int _MAX_MOVE_SOLID, Ver1Stage1Manager _control)
     {
         yumbo = _yumbo;
         arrow = _arrow;
-        moveStone = _moveStone;
+        moveStoneArea = _moveStoneArea;
         bucket = _bucket;
         bucketCenter = _bucketCenter;
         stones = _stones;
@@ -120,7 +120,7 @@ public class MoveStone : NextStepCondition
         isChangeText = false;
         TextManager.SetText(DynamicTextName.Guide, "stage1.move_stone_goto_blue_area");
         TextManager.SetText(DynamicTextName.InfoState, "stage1.infodetail.move_stone_goto_blue_area");
-        target = moveStone.transform.position;
+        target = moveStoneArea.transform.position;
         
         bucketScript = bucket.GetComponent<BucketShaveSoil>();
         yumboColliderScript = yumbo.GetComponent<YumboColliderScript>();
