@@ -10,7 +10,7 @@ public class PaintingTexture : MonoBehaviour
     public RenderTexture canvasTexture;
     public Material baseMaterial;
     private int brushCounter;
-    private int index;
+    private int repaintCount;
 
     private Vector2 uvCoord;
     private Vector2 lastUvCoord;
@@ -34,10 +34,10 @@ public class PaintingTexture : MonoBehaviour
         // then painting stops until it moves again.
         if (Vector2.Distance(lastUvCoord, uvCoord) < 0.001f && uvCoord != Vector2.zero)
         {
-            if (index < 5)
+            if (repaintCount < 5)
             {
                 PaintColor();
-                index++;
+                repaintCount++;
             }
         }
         else
@@ -45,7 +45,7 @@ public class PaintingTexture : MonoBehaviour
             if (uvCoord != Vector2.zero)
             {
                 PaintColor();
-                index = 0;
+                repaintCount = 0;
                 lastUvCoord = uvCoord;
             }
         }
