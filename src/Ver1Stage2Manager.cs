@@ -28,7 +28,7 @@ public class Ver1Stage2Manager : MonoBehaviour
     private float startTime;
     private float percent_process;
     private float timeWaitting;
-    private int index;
+    private int frameCount;
     private int percent;
     private int countColl;
     private YumboColliderScript YCScript;
@@ -80,9 +80,9 @@ public class Ver1Stage2Manager : MonoBehaviour
             }
         }
 
-        index++;
+        frameCount++;
 
-        if (index % TimeUpdate == 0)
+        if (frameCount % TimeUpdate == 0)
         {
             CalculatePercentProcess();
 
@@ -91,11 +91,11 @@ public class Ver1Stage2Manager : MonoBehaviour
                 ShowFinishNotify();
                 enabled = false;
 
-                GameObject gObject = GameObject.Find("CheckSelectOption");
+                GameObject selectOption = GameObject.Find("CheckSelectOption");
 
-                if(gObject != null)
+                if(selectOption != null)
                 {
-                    gObject.SetActive(false);
+                    selectOption.SetActive(false);
                 }
             }
 
