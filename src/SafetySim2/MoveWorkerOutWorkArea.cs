@@ -110,10 +110,10 @@ namespace SafetySim2
         }
         private void ActiveOutline(bool _isActive)
         {
-            cakeslice.Outline[] tempArray = Worker.GetComponentsInChildren<cakeslice.Outline>();
-            foreach (cakeslice.Outline tempScript in tempArray)
+            cakeslice.Outline[] outlines = Worker.GetComponentsInChildren<cakeslice.Outline>();
+            foreach (cakeslice.Outline outline in outlines)
             {
-                tempScript.enabled = _isActive;
+                outline.enabled = _isActive;
             }
         }
 
