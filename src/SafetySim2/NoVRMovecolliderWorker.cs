@@ -108,9 +108,9 @@ namespace SafetySim2
             GUIManager.ShowGUI(GUIName.AlertDialog);
             workerScript.Falling();
             {
-                Vector3 temp = worker.transform.position;
-                temp.y = 9.104f;
-                worker.transform.position = temp;
+                Vector3 workerPos = worker.transform.position;
+                workerPos.y = 9.104f;
+                worker.transform.position = workerPos;
             }
             wasColliderShovel = true;
         }
