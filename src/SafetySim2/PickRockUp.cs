@@ -123,11 +123,11 @@ namespace SafetySim2
         /// rockTarget null.
         /// </summary>
         private Transform GetRockTarget() {
-            Transform[] allGO = rock.GetComponentsInChildren<Transform>();
-            foreach (Transform go in allGO) {
-                if (go.tag == "Target")
+            Transform[] children = rock.GetComponentsInChildren<Transform>();
+            foreach (Transform child in children) {
+                if (child.tag == "Target")
                 {
-                    return go;
+                    return child;
                 }
             }
             return null;
