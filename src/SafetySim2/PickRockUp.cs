@@ -40,7 +40,7 @@ namespace SafetySim2
             collScript = checkCollArea.GetComponent<CheckCollisionShovel>();
             // Reset because CheckCollisionShovel only ever sets the flag.
             collScript.wasPickUp = false;
-            var rockPhysic = rock.GetComponent<global::Obi.ObiRigidbody>();
+            var rockPhysic = rock.GetComponent<Obi.ObiRigidbody>();
             // Rock particles are kinematic so the rock stays still until a later step.
             rockPhysic.kinematicForParticles = true;
             rockTarget = GetRockTarget();
