@@ -38,8 +38,8 @@ public class Safety5Controller : MonoBehaviour
     {
         // Settings are only initialised when no ConfigControllerSetting exists, so a stage opened
         // directly still has them.
-        ConfigControllerSetting[] objExistPlayers = FindObjectsOfType<ConfigControllerSetting>();
-        if (objExistPlayers.Length == 0)
+        ConfigControllerSetting[] configControllers = FindObjectsOfType<ConfigControllerSetting>();
+        if (configControllers.Length == 0)
         {
             SettingConfig.Instance.Init();
             ConfigControllerSetting.Instance.Init();

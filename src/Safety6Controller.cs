@@ -33,8 +33,8 @@ public class Safety6Controller : MonoBehaviour
 
     void Awake()
     {
-        ConfigControllerSetting[] objExistPlayers = FindObjectsOfType<ConfigControllerSetting>();
-        if (objExistPlayers.Length == 0)
+        ConfigControllerSetting[] configControllers = FindObjectsOfType<ConfigControllerSetting>();
+        if (configControllers.Length == 0)
         {
             SettingConfig.Instance.Init();
             ConfigControllerSetting.Instance.Init();

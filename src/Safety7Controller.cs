@@ -34,8 +34,8 @@ public class Safety7Controller : MonoBehaviour
 
     void Awake()
     {
-        ConfigControllerSetting[] objExistPlayers = FindObjectsOfType<ConfigControllerSetting>();
-        if (objExistPlayers.Length == 0)
+        ConfigControllerSetting[] configControllers = FindObjectsOfType<ConfigControllerSetting>();
+        if (configControllers.Length == 0)
         {
             SettingConfig.Instance.Init();
             ConfigControllerSetting.Instance.Init();

@@ -31,8 +31,8 @@ public class Safety8Controller : MonoBehaviour
 
     void Awake()
     {
-        ConfigControllerSetting[] objExistPlayers = FindObjectsOfType<ConfigControllerSetting>();
-        if (objExistPlayers.Length == 0)
+        ConfigControllerSetting[] configControllers = FindObjectsOfType<ConfigControllerSetting>();
+        if (configControllers.Length == 0)
         {
             SettingConfig.Instance.Init();
             ConfigControllerSetting.Instance.Init();

@@ -29,8 +29,8 @@ public class Safety9Controller : MonoBehaviour
         workerMoveScript = worker.GetComponent<WorkerSetMove>();
         workerScript = worker.GetComponent<WorkerController>();
 
-        ConfigControllerSetting[] objExistPlayers = FindObjectsOfType<ConfigControllerSetting>();
-        if (objExistPlayers.Length == 0)
+        ConfigControllerSetting[] configControllers = FindObjectsOfType<ConfigControllerSetting>();
+        if (configControllers.Length == 0)
         {
             SettingConfig.Instance.Init();
             ConfigControllerSetting.Instance.Init();
