@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The class name does not match the file name (NoVRSafety7Manager.cs). The steps are the same as
-/// stage 6, all taken from the NoVRSafetySim6 namespace.
+/// The steps are the same as stage 6, all taken from the NoVRSafetySim6 namespace.
 /// </summary>
 public class NoVRSafety7Controller : StageManager
 {

@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The class name does not match the file name (NoVRSafety8Manager.cs). The step chain is the same
-/// as stages 6 and 7.
+/// The step chain is the same as stages 6 and 7.
 /// </summary>
 public class NoVRSafety8Controller : StageManager
 {
