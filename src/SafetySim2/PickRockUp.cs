@@ -40,7 +40,7 @@ namespace SafetySim2
             collScript = checkCollArea.GetComponent<CheckCollisionShovel>();
             // Reset because CheckCollisionShovel only ever sets the flag.
             collScript.wasPickUp = false;
-            var rockPhysic = rock.GetComponent<global::Obi.ObiRigidbody>();
+            var rockPhysic = rock.GetComponent<Obi.ObiRigidbody>();
             // Rock particles are kinematic so the rock stays still until a later step.
             rockPhysic.kinematicForParticles = true;
             rockTarget = GetRockTarget();
@@ -123,11 +123,11 @@ namespace SafetySim2
         /// rockTarget null.
         /// </summary>
         private Transform GetRockTarget() {
-            Transform[] allGO = rock.GetComponentsInChildren<Transform>();
-            foreach (Transform go in allGO) {
-                if (go.tag == "Target")
+            Transform[] children = rock.GetComponentsInChildren<Transform>();
+            foreach (Transform child in children) {
+                if (child.tag == "Target")
                 {
-                    return go;
+                    return child;
                 }
             }
             return null;
