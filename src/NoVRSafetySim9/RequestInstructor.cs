@@ -26,7 +26,7 @@ namespace NoVRSafetySim9
         ChoosePanelSetting chooseGUIScript;
         InstructorManager instructorScript;
         InteractiveOutlineEffect outlineScript;
-        bool isTalkWorkerGoOut;
+        bool isTalkInstructor;
         bool isGoInYumbo;
 
         public RequestInstructor(GameObject _Yumbo,
@@ -103,7 +103,7 @@ namespace NoVRSafetySim9
             {
                 TalkButton.SetActive(true);
             }
-            return isTalkWorkerGoOut;
+            return isTalkInstructor;
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace NoVRSafetySim9
         /// </summary>
         void TalkInstructor()
         {
-            isTalkWorkerGoOut = true;
+            isTalkInstructor = true;
 
             outlineScript.ActiveOutline(false);
             instructorScript.enabled = true;
