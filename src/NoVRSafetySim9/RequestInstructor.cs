@@ -83,8 +83,7 @@ namespace NoVRSafetySim9
         /// </summary>
         public override bool CheckSuccess()
         {
-            // The rate 1f / 0.5f evaluates to 2, so on the plain reading of the name the fade-out
-            // is twice as fast as the fade-in below.
+            // 1f / 0.5f is a duration of 2 s, so the fade-out takes twice as long as the fade-in below.
             if (WasFadedOut(FadeImage, 1f / 0.5f)
                 && IsTalkInstructor()
                 && IsGoInYumbo()
