@@ -486,7 +486,7 @@ namespace Bulldozer
 		{
 			// eulerAngles lie in [0, 360). A tilt counts as falling strictly between 50 and 300.
 			// Example: x = 340 (−20°) is upright, and x = 90 is falling.
-			if (((base.transform.eulerAngles.x < 300f && base.transform.eulerAngles.x > 50f) || (base.transform.eulerAngles.z < 300f && base.transform.eulerAngles.z > 50f)) ? true : false)
+			if ((base.transform.eulerAngles.x < MAX_ANGLE_ROTATE && base.transform.eulerAngles.x > MIN_ANGLE_ROTATE) || (base.transform.eulerAngles.z < MAX_ANGLE_ROTATE && base.transform.eulerAngles.z > MIN_ANGLE_ROTATE))
 			{
 				return true;
 			}
