@@ -135,8 +135,8 @@ namespace Bulldozer
 			else if (IsDriveLeftBackWheel() && IsDriveRightBackWheel())
 			{
 				myTransform.position -= myTransform.right * moveSpeed * Time.deltaTime;
-				offsetR = Time.time * (0f - scrollSpeed) % 1f;
-				offsetL = Time.time * (0f - scrollSpeed) % 1f;
+				offsetR = Time.time * -scrollSpeed % 1f;
+				offsetL = Time.time * -scrollSpeed % 1f;
 			}
 			else if (IsDriveRightFrontWheel())
 			{
@@ -146,7 +146,7 @@ namespace Bulldozer
 			else if (IsDriveRightBackWheel())
 			{
 				myTransform.RotateAround(TreadsL.transform.position, Vector3.up, Time.deltaTime * rotWheelSpeed);
-				offsetR = Time.time * (0f - scrollSpeed) % 1f;
+				offsetR = Time.time * -scrollSpeed % 1f;
 			}
 			else if (IsDriveLeftFrontWheel())
 			{
@@ -156,7 +156,7 @@ namespace Bulldozer
 			else if (IsDriveLeftBackWheel())
 			{
 				myTransform.RotateAround(TreadsR.transform.position, -Vector3.up, Time.deltaTime * rotWheelSpeed);
-				offsetL = Time.time * (0f - scrollSpeed) % 1f;
+				offsetL = Time.time * -scrollSpeed % 1f;
 			}
 			else
 			{
@@ -320,11 +320,11 @@ namespace Bulldozer
 			// Normalized time is kept inside 0.01–0.99. At either end the speed drops to 0, so the
 			// clip stops instead of wrapping. A negative speed plays the rotation backward. If
 			// both directions are held, left wins.
-			if ((double)bladeRotateTime > 0.01 && IsBladeRotateLeft())
+			if (bladeRotateTime > 0.01 && IsBladeRotateLeft())
 			{
-				anim.SetFloat("BladeRotateSpeed", 0f - BULL_ROTATE_SPEED);
+				anim.SetFloat("BladeRotateSpeed", -BULL_ROTATE_SPEED);
 			}
-			else if ((double)bladeRotateTime < 0.99 && IsBladeRotateRight())
+			else if (bladeRotateTime < 0.99 && IsBladeRotateRight())
 			{
 				anim.SetFloat("BladeRotateSpeed", BULL_ROTATE_SPEED);
 			}
@@ -344,7 +344,7 @@ namespace Bulldozer
 			}
 			else if (upDownArmTime > 0f && IsPullDownArm())
 			{
-				anim.SetFloat("ArmSpeed", 0f - UP_DOWN_ARM_SPEED);
+				anim.SetFloat("ArmSpeed", -UP_DOWN_ARM_SPEED);
 			}
 			else
 			{
