@@ -31,7 +31,7 @@ namespace MagicalFX
             {
                 // Spawned Distance ahead and Offset to the side, then turned to face this object's
                 // right.
-                var go = (GameObject)Instantiate(Skill, transform.position + transform.forward * Distance + transform.right * Offset, Skill.transform.rotation);
+                var go = Instantiate(Skill, transform.position + transform.forward * Distance + transform.right * Offset, Skill.transform.rotation);
                 go.transform.forward = transform.right;
             }
 
