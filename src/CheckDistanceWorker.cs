@@ -58,12 +58,11 @@ public class CheckDistanceWorker : MonoBehaviour
 		bool isDetect = false;
 		var positionWorker = gameObject.transform.position;
 		var direction = target.position - gameObject.transform.position;
-		var localDirect = direction;
 		for (float heightIndex = 0; heightIndex <= WORKER_HEIGHT; heightIndex += 0.1f)
 		{
 			positionWorker.y = gameObject.transform.position.y + heightIndex;
 			RaycastHit hit;
-			Ray ray = new Ray(positionWorker, localDirect);
+			Ray ray = new Ray(positionWorker, direction);
 
 			if (Physics.Raycast(ray, out hit, MIN_DISTANCE_WORKER_YUMBO, LayerMask.GetMask("Yumbo")))
 			{

@@ -105,14 +105,13 @@ public class WorkerActivityControl : MonoBehaviour
 	{
 		var positionWorker = gameObject.transform.position;
 		var direction = raycastTarget.position - gameObject.transform.position;
-		var localDirect = direction;
 		// Rays start from the feet and rise in 0.1 steps up to 2 m, each 5 m long on the "Worker"
 		// layer; this worker's own collider is skipped.
 		for (float heightIndex = 0; heightIndex <= WORKER_HEIGHT; heightIndex += 0.1f)
 		{
 			positionWorker.y = gameObject.transform.position.y + heightIndex;
 			RaycastHit hit;
-			Ray ray = new Ray(positionWorker, localDirect);
+			Ray ray = new Ray(positionWorker, direction);
 
 			if (Physics.Raycast(ray, out hit, 5f, LayerMask.GetMask("Worker")))
 			{
