@@ -206,9 +206,9 @@ public class WorkerController : MonoBehaviour, IHumanNav
     /// </summary>
     public bool WasMoveToTarget(Vector3 target)
     {
-        float dis = Vector3.Distance(transform.position, CalculateAgentTarget(target));
+        float distance = Vector3.Distance(transform.position, CalculateAgentTarget(target));
         // A worker stopped by stoppingDistance counts as there, give or take 0.1.
-        if (dis <= agent.stoppingDistance + 0.1f)
+        if (distance <= agent.stoppingDistance + 0.1f)
             return true;
 
         return false;
