@@ -115,7 +115,7 @@ public class PlaneTruckCollision : MonoBehaviour
 
 	void TakeNumberObjectOnTruck( Collider _other, string _objName, string _change )
 	{
-		GameObject objCollidered = _other.gameObject;
+		GameObject collidedObject = _other.gameObject;
 		GrappleCollision grappleScript = _other.gameObject.GetComponent<GrappleCollision>();
 
 		// When the collider is a child part, the count uses the object that owns the
@@ -125,7 +125,7 @@ public class PlaneTruckCollision : MonoBehaviour
 			grappleScript = _other.GetComponentInParent<GrappleCollision>();
 
 			if( grappleScript )
-				objCollidered = grappleScript.itself;
+				collidedObject = grappleScript.itself;
 		}
 
 
@@ -135,11 +135,11 @@ public class PlaneTruckCollision : MonoBehaviour
 				{
 					// Added only while the object touches the bed plane or another grapple object;
 					// Contains prevents duplicates.
-					if( grappleScript.isCollisionTruckPlane && !listGameobjectOnTruck.Contains( objCollidered ) )
-						listGameobjectOnTruck.Add( objCollidered );
+					if( grappleScript.isCollisionTruckPlane && !listGameobjectOnTruck.Contains( collidedObject ) )
+						listGameobjectOnTruck.Add( collidedObject );
 				}
 				else if( _change == "minus" && listGameobjectOnTruck != null )
-						listGameobjectOnTruck.Remove( objCollidered );
+						listGameobjectOnTruck.Remove( collidedObject );
 		}
 	}
 
