@@ -29,12 +29,12 @@ public class ElectricalWireCollision : MonoBehaviour
 
     private void ActivityCollisionWire(ObiActor _rope)
     {
-        ObiRope tempRope = _rope.gameObject.GetComponent<ObiRope>();
-        tempRope.tearable = true;
+        ObiRope rope = _rope.gameObject.GetComponent<ObiRope>();
+        rope.tearable = true;
         // Lowers the stretching scale to 0.7 so the rope pulls tighter, and the change is then
         // pushed to the solver so it applies.
-        tempRope.DistanceConstraints.stretchingScale = 0.7f;
-        tempRope.DistanceConstraints.PushDataToSolver(ParticleData.NONE);
+        rope.DistanceConstraints.stretchingScale = 0.7f;
+        rope.DistanceConstraints.PushDataToSolver(ParticleData.NONE);
 
         //active sound
         source.Play();
