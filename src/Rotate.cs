@@ -6,13 +6,13 @@ public class Rotate : MonoBehaviour
 
 	private void Start()
 	{
-		angle = base.transform.eulerAngles;
+		angle = transform.eulerAngles;
 	}
 
 	private void Update()
 	{
 		// The object spins about Y at 100 degrees per second, whatever the frame rate.
 		angle.y += Time.deltaTime * 100f;
-		base.transform.eulerAngles = angle;
+		transform.eulerAngles = angle;
 	}
 }

@@ -72,7 +72,7 @@ namespace Bulldozer
 
 		private void AwakeDriver()
 		{
-			myTransform = base.transform;
+			myTransform = transform;
 			StartUvScript();
 		}
 
@@ -486,7 +486,7 @@ namespace Bulldozer
 		{
 			// eulerAngles lie in [0, 360). A tilt counts as falling strictly between 50 and 300.
 			// Example: x = 340 (−20°) is upright, and x = 90 is falling.
-			if ((base.transform.eulerAngles.x < MAX_ANGLE_ROTATE && base.transform.eulerAngles.x > MIN_ANGLE_ROTATE) || (base.transform.eulerAngles.z < MAX_ANGLE_ROTATE && base.transform.eulerAngles.z > MIN_ANGLE_ROTATE))
+			if ((transform.eulerAngles.x < MAX_ANGLE_ROTATE && transform.eulerAngles.x > MIN_ANGLE_ROTATE) || (transform.eulerAngles.z < MAX_ANGLE_ROTATE && transform.eulerAngles.z > MIN_ANGLE_ROTATE))
 			{
 				return true;
 			}
