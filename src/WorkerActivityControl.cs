@@ -13,7 +13,7 @@ public class WorkerActivityControl : MonoBehaviour
 
 	private NavMeshObstacle obstacle;
 	private Vector3 currentTarget;
-	private Vector3 beginTransform;
+	private Vector3 beginPosition;
 
 	private bool wasDetectedHuman = false;
 	private bool wasChangeTarget = false;
@@ -39,7 +39,7 @@ public class WorkerActivityControl : MonoBehaviour
 	void Start()
 	{
 		currentTarget = beginTarget;
-		beginTransform = transform.position;
+		beginPosition = transform.position;
 		obstacle.enabled = false;
 		workerScript.Move(currentTarget);
 	}
@@ -66,10 +66,10 @@ public class WorkerActivityControl : MonoBehaviour
 		// of these two values.
 		if (currentTarget == beginTarget)
 		{
-			currentTarget = beginTransform;
+			currentTarget = beginPosition;
 			workerScript.Move(currentTarget);
 		}
-		else if (currentTarget == beginTransform)
+		else if (currentTarget == beginPosition)
 		{
 			currentTarget = beginTarget;
 			workerScript.Move(currentTarget);
