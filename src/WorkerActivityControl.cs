@@ -13,7 +13,7 @@ public class WorkerActivityControl : MonoBehaviour
 
 	private NavMeshObstacle obstacle;
 	private Vector3 currentTarget;
-	private Vector3 beginTransform;
+	private Vector3 beginPosition;
 
 	private bool wasDetectedHuman = false;
 	private bool wasChangeTarget = false;
@@ -39,7 +39,7 @@ public class WorkerActivityControl : MonoBehaviour
 	void Start()
 	{
 		currentTarget = beginTarget;
-		beginTransform = transform.position;
+		beginPosition = transform.position;
 		obstacle.enabled = false;
 		workerScript.Move(currentTarget);
 	}
@@ -66,10 +66,10 @@ public class WorkerActivityControl : MonoBehaviour
 		// of these two values.
 		if (currentTarget == beginTarget)
 		{
-			currentTarget = beginTransform;
+			currentTarget = beginPosition;
 			workerScript.Move(currentTarget);
 		}
-		else if (currentTarget == beginTransform)
+		else if (currentTarget == beginPosition)
 		{
 			currentTarget = beginTarget;
 			workerScript.Move(currentTarget);
@@ -105,14 +105,13 @@ public class WorkerActivityControl : MonoBehaviour
 	{
 		var positionWorker = gameObject.transform.position;
 		var direction = raycastTarget.position - gameObject.transform.position;
-		var localDirect = direction;
 		// Rays start from the feet and rise in 0.1 steps up to 2 m, each 5 m long on the "Worker"
 		// layer; this worker's own collider is skipped.
 		for (float heightIndex = 0; heightIndex <= WORKER_HEIGHT; heightIndex += 0.1f)
 		{
 			positionWorker.y = gameObject.transform.position.y + heightIndex;
 			RaycastHit hit;
-			Ray ray = new Ray(positionWorker, localDirect);
+			Ray ray = new Ray(positionWorker, direction);
 
 			if (Physics.Raycast(ray, out hit, 5f, LayerMask.GetMask("Worker")))
 			{
