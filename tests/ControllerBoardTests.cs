@@ -110,8 +110,8 @@ public class ControllerBoardTests : GameTest
     [Fact]
     public void ControllerAndPatternChoiceIsStoredAndTheWarningFollowsTheShownPattern()
     {
-        Assert.Equal(0, PlayerPrefs.GetInt("ControllerID"));
-        Assert.Equal(0, PlayerPrefs.GetInt("PatternID"));
+        Assert.Equal((int)ControllerID.PS4, PlayerPrefs.GetInt("ControllerID"));
+        Assert.Equal((int)PatternLayerID.JIS, PlayerPrefs.GetInt("PatternID"));
         Assert.Equal("Axis 14 positive", KeyOf(CommandID.OpenShovel));
         Assert.False(custom.txtError.gameObject.activeSelf);
         Assert.Equal(Color.white, controllers[0].buttonText.color);
@@ -120,7 +120,7 @@ public class ControllerBoardTests : GameTest
 
         chooser.SetButton(patterns[1].button);
         chooser.SetCustomPattern("komatsu");
-        Assert.Equal(1, PlayerPrefs.GetInt("PatternID"));
+        Assert.Equal((int)PatternLayerID.Komatsu, PlayerPrefs.GetInt("PatternID"));
         Assert.Equal("Axis 3 positive", KeyOf(CommandID.OpenShovel));
         Assert.Equal(0f, patterns[0].panelImage.color.a);
 
@@ -138,7 +138,7 @@ public class ControllerBoardTests : GameTest
 
         chooser.SetButton(controllers[1].button);
         chooser.SetCustomController("ps3");
-        Assert.Equal(1, PlayerPrefs.GetInt("ControllerID"));
+        Assert.Equal((int)ControllerID.PS3, PlayerPrefs.GetInt("ControllerID"));
         Assert.Equal(ControllerID.PS3, ConfigControllerSetting.Instance.selectedController);
         Assert.Equal(Color.white, controllers[1].buttonText.color);
         Assert.Equal("Axis 3 positive", KeyOf(CommandID.OpenShovel));
