@@ -104,10 +104,10 @@ public class LanguageTests : GameTest
     [Fact]
     public void TableHoldsEveryKeyTheScriptsShowInBothLanguages()
     {
-        string src = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(src, "src", "Game.csproj"))) src = Path.GetDirectoryName(src);
+        string root = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(root, "src", "Game.csproj"))) root = Path.GetDirectoryName(root);
         var call = new Regex("(?:SetText\\(DynamicTextName\\.\\w+, *|ChangeLocalizationKey\\(|PutDrumUpAgain\\()\"([^\"]+)\"");
-        string[] keys = Directory.GetFiles(Path.Combine(src, "src"), "*.cs", SearchOption.AllDirectories)
+        string[] keys = Directory.GetFiles(Path.Combine(root, "src"), "*.cs", SearchOption.AllDirectories)
             .SelectMany(f => call.Matches(File.ReadAllText(f)).Select(m => m.Groups[1].Value))
             .Where(k => k.Contains(".")).Select(k => k.Replace("\\u0008", "")).Distinct().ToArray();
         Assert.True(keys.Length > 90);
