@@ -98,7 +98,7 @@ public class WorkerTests : GameTest
         // Knocked over: the scream, the fall, the carried pick hidden; a fallen worker neither walks nor works.
         Frames(1);
         Assert.True(prop.activeSelf);
-        ((IHumanNav)wc).Falling();
+        wc.Falling();
         foreach (GameObject b in by) b.GetComponent<HumanManage>().isFalling = true;
         Assert.True(man.GetComponent<AudioSource>().isPlaying && wc.isFall);
         wc.Move(Vector3.zero);
