@@ -11,9 +11,9 @@ namespace UnityEngine
         public string name { get; set; }
         public AnimatorControllerParameterType type { get; set; }
         public int nameHash { get { return Animator.StringToHash(name); } }
-        internal float f;
-        internal int i;
-        internal bool b;
+        internal float floatValue;
+        internal int intValue;
+        internal bool boolValue;
         internal AnimatorControllerParameter Copy() { return (AnimatorControllerParameter)MemberwiseClone(); }
     }
 
@@ -100,14 +100,14 @@ namespace UnityEngine
             if (p == null) parameterList.Add(p = new AnimatorControllerParameter { name = name, type = type });
             return p;
         }
-        public void SetBool(string name, bool value) { Param(name, AnimatorControllerParameterType.Bool).b = value; }
-        public bool GetBool(string name) { AnimatorControllerParameter p = Find(name); return p != null && p.b; }
-        public void SetFloat(string name, float value) { Param(name, AnimatorControllerParameterType.Float).f = value; }
-        public float GetFloat(string name) { AnimatorControllerParameter p = Find(name); return p != null ? p.f : 0f; }
-        public void SetInteger(string name, int value) { Param(name, AnimatorControllerParameterType.Int).i = value; }
-        public int GetInteger(string name) { AnimatorControllerParameter p = Find(name); return p != null ? p.i : 0; }
-        public void SetTrigger(string name) { Param(name, AnimatorControllerParameterType.Trigger).b = true; }
-        public void ResetTrigger(string name) { Param(name, AnimatorControllerParameterType.Trigger).b = false; }
+        public void SetBool(string name, bool value) { Param(name, AnimatorControllerParameterType.Bool).boolValue = value; }
+        public bool GetBool(string name) { AnimatorControllerParameter p = Find(name); return p != null && p.boolValue; }
+        public void SetFloat(string name, float value) { Param(name, AnimatorControllerParameterType.Float).floatValue = value; }
+        public float GetFloat(string name) { AnimatorControllerParameter p = Find(name); return p != null ? p.floatValue : 0f; }
+        public void SetInteger(string name, int value) { Param(name, AnimatorControllerParameterType.Int).intValue = value; }
+        public int GetInteger(string name) { AnimatorControllerParameter p = Find(name); return p != null ? p.intValue : 0; }
+        public void SetTrigger(string name) { Param(name, AnimatorControllerParameterType.Trigger).boolValue = true; }
+        public void ResetTrigger(string name) { Param(name, AnimatorControllerParameterType.Trigger).boolValue = false; }
 
         // ---- layers and states ----
         public int layerCount { get { return layers.Count; } }
@@ -156,8 +156,8 @@ namespace UnityEngine
             foreach (Transition t in transitions)
             {
                 AnimatorControllerParameter p = Find(t.parameter);
-                if (t.layer < 0 || t.layer >= layers.Count || p == null || p.b != t.value) continue;
-                if (p.type == AnimatorControllerParameterType.Trigger) p.b = false;
+                if (t.layer < 0 || t.layer >= layers.Count || p == null || p.boolValue != t.value) continue;
+                if (p.type == AnimatorControllerParameterType.Trigger) p.boolValue = false;
                 else if (layers[t.layer].state == t.state) continue;
                 layers[t.layer].state = t.state;
                 layers[t.layer].time = 0f;
