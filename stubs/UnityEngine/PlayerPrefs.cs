@@ -15,7 +15,7 @@ namespace UnityEngine
         }
         static Store store;
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
-        static Store S
+        static Store Prefs
         {
             get
             {
@@ -26,16 +26,16 @@ namespace UnityEngine
         }
         internal static void Reload() { store = null; }
 
-        public static void SetInt(string key, int value) { DeleteKey(key, false); S.ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { DeleteKey(key, false); S.floats[key] = value; Save(); }
-        public static void SetString(string key, string value) { DeleteKey(key, false); S.strings[key] = value; Save(); }
-        public static int GetInt(string key, int defaultValue = 0) { return S.ints.TryGetValue(key, out int v) ? v : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return S.floats.TryGetValue(key, out float v) ? v : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { return S.strings.TryGetValue(key, out string v) ? v : defaultValue; }
-        public static bool HasKey(string key) { return S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key); }
+        public static void SetInt(string key, int value) { DeleteKey(key, false); Prefs.ints[key] = value; Save(); }
+        public static void SetFloat(string key, float value) { DeleteKey(key, false); Prefs.floats[key] = value; Save(); }
+        public static void SetString(string key, string value) { DeleteKey(key, false); Prefs.strings[key] = value; Save(); }
+        public static int GetInt(string key, int defaultValue = 0) { return Prefs.ints.TryGetValue(key, out int v) ? v : defaultValue; }
+        public static float GetFloat(string key, float defaultValue = 0f) { return Prefs.floats.TryGetValue(key, out float v) ? v : defaultValue; }
+        public static string GetString(string key, string defaultValue = "") { return Prefs.strings.TryGetValue(key, out string v) ? v : defaultValue; }
+        public static bool HasKey(string key) { return Prefs.ints.ContainsKey(key) || Prefs.floats.ContainsKey(key) || Prefs.strings.ContainsKey(key); }
         public static void DeleteKey(string key) { DeleteKey(key, true); }
-        static void DeleteKey(string key, bool save) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); if (save) Save(); }
+        static void DeleteKey(string key, bool save) { Prefs.ints.Remove(key); Prefs.floats.Remove(key); Prefs.strings.Remove(key); if (save) Save(); }
         public static void DeleteAll() { store = new Store(); Save(); }
-        public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(S)); }
+        public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs)); }
     }
 }
