@@ -100,7 +100,7 @@ namespace UnityEngine
                 if (pair.Value is Component c && !(c is Transform)) RemapFields(c, map);
             clone.activeSelfValue = srcGo.activeSelf;
             EngineLoop.RefreshActive(clone);
-            return original is GameObject ? (Object)clone : (Object)map[original];
+            return original is GameObject ? clone : (Object)map[original];
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
