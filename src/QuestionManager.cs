@@ -155,7 +155,7 @@ public class QuestionManager : GUIControl
         }
     }
     /// <summary>
-    /// Marks the question finished; question steps presumably read this flag.
+    /// Marks the question finished; QuestionControl and ChoiceQuestion read this flag.
     /// </summary>
     public void SubmitDone()
     {
