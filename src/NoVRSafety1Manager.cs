@@ -50,8 +50,8 @@ public class NoVRSafety1Manager : StageManager
         tutorialSteps.Add(tieWire);
         tutorialSteps.Add(goInYumbo);
         tutorialSteps.Add(playAgain);
-       // Only the first step is started here. The later steps are presumably started one by one by
-       // StageManager as each succeeds.
+       // Only the first step is started here. StageManager.NextStep starts the later steps one by
+       // one as each succeeds.
        tutorialSteps[0].OnStart();
 
     }
