@@ -1,5 +1,5 @@
 /// <summary>
-/// Kept across scenes; the stages initialise it when they finish.
+/// Kept across scenes; a stage's Awake initialises it when no settings store is loaded yet.
 /// </summary>
 public class HightScoreManager : Singleton<HightScoreManager>
 {
