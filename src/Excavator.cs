@@ -2378,8 +2378,8 @@ public class Excavator : MonoBehaviour
     /// <param name="distance">Distance.</param>
     bool IsYumboTooHigh(float distance)
     {
-        // A threshold of 0.1 or below always reports "not too high". Since MIN_HIGH_YUMBO is
-        // exactly 0.1, the physics check above never gets true.
+        // A threshold of 0.1 or below always reports "not too high". MIN_HIGH_YUMBO, as a float,
+        // lies just above the double 0.1, so the physics check still runs for it.
         if(distance <= 0.1)
         {
             return false;
