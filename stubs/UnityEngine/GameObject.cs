@@ -18,12 +18,11 @@ namespace UnityEngine
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
+        public GameObject(string name, params Type[] components) : this(name)
         {
             foreach (Type t in components) AddComponent(t);
         }
-        internal GameObject(string name, bool register)
+        public GameObject(string name)
         {
             this.name = name;
             sceneHandle = SceneManager.activeHandle;

@@ -105,7 +105,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
         {
-            var go = new GameObject(src.name, false);
+            var go = new GameObject(src.name);
             go.tag = src.tag; go.layer = src.layer; go.activeSelfValue = src.activeSelf;
             map[src] = go;
             Transform st = src.transform, t = go.transform;
