@@ -338,7 +338,7 @@ public class NoVRSafetyTests : GameTest
         Frames(1);
         Assert.True(Anim(worker, "IsFalling") && Open(GUIName.AlertDialog));
         Assert.Equal(-0.9f, worker.transform.position.y, 3);
-        Says(DynamicTextName.Alert, "safetysim.stage6.alert_collision_worker");
+        Says(DynamicTextName.Alert, SafetyRig.WorkerHit);
         Halted();
 
         // The scene is reset and the worker outlined; the solution opens while the worker is in view.
@@ -486,7 +486,7 @@ public class NoVRSafetyTests : GameTest
         Physics.Touch(yumbo, worker, true, "enter");
         Frames(1);
         Assert.True(Anim(worker, "IsFalling") && Open(GUIName.AlertDialog));
-        Says(DynamicTextName.Alert, "safetysim.stage6.alert_collision_worker");
+        Says(DynamicTextName.Alert, SafetyRig.WorkerHit);
         Until(() => Outlined(worker), 5f);
         Assert.False(Open(GUIName.AlertDialog) || ex.canWorking);
         Assert.Equal(new Vector3(3, 0, -8), worker.transform.position);
