@@ -46,17 +46,17 @@ namespace UnityEngine
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.inFixed = true;
-                foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "FixedUpdate", null, false);
+                foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "FixedUpdate", null);
                 OnFixedStep?.Invoke(Time.fixedDeltaTime);
                 Time.inFixed = false;
             }
-            foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "Update", null, false);
+            foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "Update", null);
             RunStarts();
             OnEngineUpdate?.Invoke(Time.deltaTime);
             StepCoroutines(false);
             RunInvokes();
-            foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "LateUpdate", null, false);
-            foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "OnGUI", null, false);
+            foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "LateUpdate", null);
+            foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "OnGUI", null);
             StepCoroutines(true);
             EndOfFrame();
         }
@@ -178,10 +178,10 @@ namespace UnityEngine
             return m;
         }
 
-        static void CallMessage(MonoBehaviour mb, string name) { Call(mb, name, null, false); }
+        static void CallMessage(MonoBehaviour mb, string name) { Call(mb, name, null); }
 
         /// <summary>Calls a message on a behaviour; a returned IEnumerator runs as a coroutine. False when it has none.</summary>
-        public static bool Call(MonoBehaviour mb, string name, object arg, bool withArg)
+        public static bool Call(MonoBehaviour mb, string name, object arg)
         {
             MethodInfo m = FindMethod(mb.GetType(), name);
             if (m == null) return false;
@@ -296,7 +296,7 @@ namespace UnityEngine
                 if (e.cancelled || Time.time < e.at - 1e-5f) continue;
                 if (e.mb.destroyed) { e.cancelled = true; continue; }
                 if (e.repeat > 0f) e.at += e.repeat; else e.cancelled = true;
-                if (e.mb.isActiveAndEnabled || e.repeat <= 0f) Call(e.mb, e.name, null, false);
+                if (e.mb.isActiveAndEnabled || e.repeat <= 0f) Call(e.mb, e.name, null);
             }
             invokes.RemoveAll(x => x.cancelled);
         }
@@ -304,7 +304,7 @@ namespace UnityEngine
         /// <summary>Tells every live behaviour that the application quits (OnApplicationQuit).</summary>
         public static void Quit()
         {
-            foreach (MonoBehaviour mb in behaviours.ToArray()) if (!mb.destroyed) Call(mb, "OnApplicationQuit", null, false);
+            foreach (MonoBehaviour mb in behaviours.ToArray()) if (!mb.destroyed) Call(mb, "OnApplicationQuit", null);
         }
     }
 }

@@ -160,7 +160,7 @@ namespace UnityEngine
         {
             bool any = false;
             foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
-                any |= EngineLoop.Call(mb, methodName, value, true);
+                any |= EngineLoop.Call(mb, methodName, value);
             if (!any && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }

@@ -167,7 +167,7 @@ namespace UnityEngine
             if (body != null && body.gameObject != g) receivers.Add(body.gameObject);
             foreach (GameObject r in receivers)
                 foreach (MonoBehaviour mb in r.GetComponents<MonoBehaviour>())
-                    if (!mb.destroyed) EngineLoop.Call(mb, message, arg, true);
+                    if (!mb.destroyed) EngineLoop.Call(mb, message, arg);
         }
 
         /// <summary>The collision as self sees it: the contact lies on the other's bounds, its normal points toward self.</summary>
