@@ -61,9 +61,9 @@ public class CameraLocationControl : MonoBehaviour
             }
         }
     }
-    public void ChangeCanGoing(bool _value)
+    public void ChangeCanGoing(bool _canGoing)
     {
-        exScript.CanGoing = _value;
+        exScript.CanGoing = _canGoing;
     }
 
     public void CloseBox()
