@@ -75,7 +75,7 @@ namespace VRStandardAssets.Utils
                 m_IsSelectionRadialActive = false;
                 m_RadialFilled = true;
                 // isComplete is never set in this class, so completion fires on every finished
-                // fill unless it is set elsewhere.
+                // fill.
                 if (!isComplete)
                     SelectionComplete();
             }
