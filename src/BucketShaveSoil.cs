@@ -45,7 +45,7 @@ public class BucketShaveSoil : MonoBehaviour
     private float timeForward = 0;
     private float timeReverse = 0;
     private int levelDigging;
-    private bool status;
+    private bool isInsideDumper;
 
     private Vector3 pointFallSoilEffect = Vector3.zero;
 	private Vector3 normalVec = new Vector3 (0f,1f,0f);
@@ -66,7 +66,7 @@ public class BucketShaveSoil : MonoBehaviour
     void Start()
     {
         isCanFallSoil = false;
-        status = false;
+        isInsideDumper = false;
         if (fallSoilParticle != null)
             fallSoilParticle.SetActive(false);
     }
@@ -89,9 +89,9 @@ public class BucketShaveSoil : MonoBehaviour
         SHAVEL_ANGLE = _value;
     }
 
-    public void ChangeStatus(bool _status)
+    public void ChangeIsInsideDumper(bool _isInsideDumper)
     {
-        status = _status;
+        isInsideDumper = _isInsideDumper;
     }
 
     public void changeIsBucketSoil(bool _value)
@@ -319,8 +319,8 @@ public class BucketShaveSoil : MonoBehaviour
             PlayEffectFallSoil();
             fallSoilParticle.transform.position = point;
             isDigging = false;
-            // The success event is posted only when status was set from outside.
-            if(status)
+            // The success event is posted only while the bucket is inside the dumper.
+            if(isInsideDumper)
                 this.PostEvent(EventID.OnFallSoilSuccess, true);
         }
 	}

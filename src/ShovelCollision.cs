@@ -20,14 +20,14 @@ public class ShovelCollision : MonoBehaviour {
   
   // Update is called once per frame
   void Update () {
-    // Uses the result from the previous frame, so the status trails the real position by one
+    // Uses the result from the previous frame, so the dumper check trails the real position by one
     // frame.
     if (insiteDumperCollider) {
-      bucketScript.ChangeStatus(true);
+      bucketScript.ChangeIsInsideDumper(true);
 
     }
     else {
-      bucketScript.ChangeStatus(false);
+      bucketScript.ChangeIsInsideDumper(false);
     }
     shovelStatus = false;
     // The components are fetched again every frame. If "DumperCollider" was not found in Start,
