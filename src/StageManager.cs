@@ -21,10 +21,10 @@ public class StageManager : MonoBehaviour
 
     protected void Awake()
     {
-        var objs = FindObjectsOfType<ConfigControllerSetting>();
+        var configControllers = FindObjectsOfType<ConfigControllerSetting>();
         // Configs are only initialised when no ConfigControllerSetting exists yet, so a scene
         // opened directly still works without initialising them twice.
-        if (objs.Length == 0)
+        if (configControllers.Length == 0)
         {
             // Init game configs
             SettingConfig.Instance.Init();

@@ -36,8 +36,8 @@ public class Ver1Stage2Manager : MonoBehaviour
 
     private void Awake()
     {
-        var objs = FindObjectsOfType<ConfigControllerSetting>();
-        if (objs.Length == 0)
+        var configControllers = FindObjectsOfType<ConfigControllerSetting>();
+        if (configControllers.Length == 0)
         {
             SettingConfig.Instance.Init();
             ConfigControllerSetting.Instance.Init();

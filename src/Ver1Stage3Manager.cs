@@ -311,8 +311,8 @@ public class Ver1Stage3Manager : MonoBehaviour
 
     private void CacheObjects()
     {
-        var objs = FindObjectsOfType<ConfigControllerSetting>();
-        if (objs.Length == 0)
+        var configControllers = FindObjectsOfType<ConfigControllerSetting>();
+        if (configControllers.Length == 0)
         {
             SettingConfig.Instance.Init();
             ConfigControllerSetting.Instance.Init();

@@ -30,9 +30,9 @@ public class Ver1Stage4Manager : MonoBehaviour
 
     private void Awake()
     {
-        var objs = FindObjectsOfType<ConfigControllerSetting>();
+        var configControllers = FindObjectsOfType<ConfigControllerSetting>();
 
-        if (objs.Length == 0)
+        if (configControllers.Length == 0)
         {
             SettingConfig.Instance.Init();
             ConfigControllerSetting.Instance.Init();
