@@ -37,7 +37,7 @@ public class Ver1Stage3Manager : MonoBehaviour
 
     #region Variables
     private int index;
-    private float waitTimeNextStep, timeWaitting, _time;
+    private float waitTimeNextStep, timeWaitting, timeSinceStart;
     private Animator exAnim;
     private DrumControl drumScript;
     private Excavator exScript;
@@ -154,8 +154,8 @@ public class Ver1Stage3Manager : MonoBehaviour
     /// </summary>
     private void SetActiveColliderBucket()
     {
-        _time += Time.deltaTime;
-        if (_time > 0.8f)
+        timeSinceStart += Time.deltaTime;
+        if (timeSinceStart > 0.8f)
         {
             if (!colliderBucket.activeInHierarchy) colliderBucket.SetActive(true);
             if (!bucketBoxCollider.enabled) bucketBoxCollider.enabled = true;
