@@ -22,7 +22,7 @@ public class Ver2Stage2Manager : MonoBehaviour
     [HideInInspector]
     public bool isFinished;
     private float waitTimeNextStep, alertTime;
-    private float indexCollisionWorker, localTime, successTime, timeShowSuccess;
+    private float lastCollisionWorker, localTime, successTime, timeShowSuccess;
     private float timeWaitting;
     private bool isSuccessTime;
     bool isCollisionWorker, isPlusNumberSuccess, isCompleteStep, isLastStep;
@@ -127,11 +127,11 @@ public class Ver2Stage2Manager : MonoBehaviour
     /// </summary>
     private void CheckColliderWorker()
     {
-        if (YCScript.totalCollisionWorker > indexCollisionWorker)
+        if (YCScript.totalCollisionWorker > lastCollisionWorker)
         {
             TextManager.SetText(DynamicTextName.Alert, "message.detect_collision");
             GUIManager.ShowGUI(GUIName.AlertDialog);
-            indexCollisionWorker = YCScript.totalCollisionWorker;
+            lastCollisionWorker = YCScript.totalCollisionWorker;
             localTime += Time.deltaTime;
             isCollisionWorker = true;
         }
