@@ -124,9 +124,9 @@ public class Ver2Stage1Manager : MonoBehaviour
         CalculatePercent();
         TextManager.SetText(DynamicTextName.Percent, total.ToString() + " %");
     }
-    public void UpdatePercent(int _val)
+    public void UpdatePercent(int _points)
     {
-        percent += _val;
+        percent += _points;
     }
 
     /// <summary>
