@@ -34,7 +34,7 @@ public class GoToGoalPoint : NextStepCondition
     {
         // Success needs both the final index and the arrow's trigger flag, which ArrowControl
         // clears once it finds a new target.
-        if (index == targetPos.Count - 1 && arrowControl.is_trigger == true) 
+        if (index == targetPos.Count - 1 && arrowControl.is_trigger) 
         {
             return true;
         }
