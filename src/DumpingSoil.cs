@@ -62,7 +62,7 @@ public class DumpingSoil : NextStepCondition
 				if(!arrow.activeInHierarchy) {
 					arrow.SetActive(true);
 				}
-				LookAtDiggingArea();
+				LookAtTruck();
 			}
 			else {				
 				arrow.SetActive(false);
@@ -118,7 +118,7 @@ public class DumpingSoil : NextStepCondition
 
 		#region My Function
 		
-		void LookAtDiggingArea() {
+		void LookAtTruck() {
 			Vector3 targetDir = truck.transform.position - volvo.transform.position;
 			Quaternion targetRotation = Quaternion.LookRotation(targetDir);
 
