@@ -69,8 +69,8 @@ public class FlatDirt : MonoBehaviour {
 			effectDropSoil.Play();
 		}
 		else {
-			GameObject effect = Instantiate(ListEffectDropSoil, ListEffectDropSoil.transform.position, ListEffectDropSoil.transform.rotation, this.transform);
-			effect.GetComponent<ParticleSystem>().Play();
+			GameObject effectInstance = Instantiate(ListEffectDropSoil, ListEffectDropSoil.transform.position, ListEffectDropSoil.transform.rotation, this.transform);
+			effectInstance.GetComponent<ParticleSystem>().Play();
 		}
 	}
 
