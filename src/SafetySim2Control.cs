@@ -40,11 +40,11 @@ public class SafetySim2Control : MonoBehaviour
     private void Awake()
     {
         // check if have SettingController Script
-        ConfigControllerSetting[] gameMaster = FindObjectsOfType<ConfigControllerSetting>();
+        ConfigControllerSetting[] configControllers = FindObjectsOfType<ConfigControllerSetting>();
 
         // Scene launched directly without the menu has no settings object, so the settings
         // singletons are initialised here before any step reads them.
-        if (gameMaster.Length == 0)
+        if (configControllers.Length == 0)
         {
             Singleton<SettingConfig>.Instance.Init();
             Singleton<ConfigControllerSetting>.Instance.Init();

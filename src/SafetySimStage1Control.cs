@@ -27,9 +27,9 @@ public class SafetySimStage1Control : MonoBehaviour
     private void Awake()
     {
         // check if have SettingController Script
-        ConfigControllerSetting[] gameMaster = FindObjectsOfType<ConfigControllerSetting>();
+        ConfigControllerSetting[] configControllers = FindObjectsOfType<ConfigControllerSetting>();
 
-        if (gameMaster.Length == 0)
+        if (configControllers.Length == 0)
         {
             Singleton<SettingConfig>.Instance.Init();
             Singleton<ConfigControllerSetting>.Instance.Init();

@@ -37,10 +37,10 @@ namespace SafetySim3
         private void Awake()
         {
             // check if have SettingController Script
-            ConfigControllerSetting[] gameMaster = FindObjectsOfType<ConfigControllerSetting>();
+            ConfigControllerSetting[] configControllers = FindObjectsOfType<ConfigControllerSetting>();
 
             // Same guard as the other stages, so the scene also runs when opened on its own.
-            if (gameMaster.Length == 0)
+            if (configControllers.Length == 0)
             {
                 Singleton<SettingConfig>.Instance.Init();
                 Singleton<ConfigControllerSetting>.Instance.Init();
