@@ -94,9 +94,9 @@ namespace NoVRSafetySim4
         {
             cakeslice.Outline[] outliens = Worker.GetComponentsInChildren<cakeslice.Outline>();
 
-            foreach (cakeslice.Outline i in outliens)
+            foreach (cakeslice.Outline outline in outliens)
             {
-                i.enabled = _isActive;
+                outline.enabled = _isActive;
             }
         }
 
