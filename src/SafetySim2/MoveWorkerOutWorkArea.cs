@@ -118,8 +118,7 @@ namespace SafetySim2
         }
 
         /// <summary>
-        /// Hands control back to the machine. CanGoing is turned off again by
-        /// NoVRMovecolliderWorker.OnStart.
+        /// Hands control back to the machine.
         /// </summary>
         public override void OnComplete() {
             exScript.canWorking = true;
