@@ -84,7 +84,7 @@ namespace NoVRSafetySim6
             // of the box and still count.
             if (dumperCollider.bounds.Contains(bucketCenter) && bucketScript.isCanFallSoil)
             {
-                // The truck's soil effect is switched on here and only ever turned on in this
+                // The truck's soil effect is switched on here and never turned off in this
                 // step. isComplete then ends the step.
                 truckControl.ActiveTruckSoilEffect(true);
 
