@@ -34,8 +34,7 @@ public class NoVRSafety1Manager : StageManager
         // receives the true starting pose.
         defaultYumboPos = yumbo.transform.position;
         var outline = Wire.GetComponent<cakeslice.Outline>();
-        // The wire outline starts off; it is expected to be turned on later, when the wire becomes
-        // the target.
+        // The wire outline starts off; ControlHuman turns it on when the wire becomes the target.
         outline.enabled = false;
     }
 
