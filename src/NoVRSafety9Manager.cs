@@ -32,7 +32,7 @@ public class NoVRSafety9Manager : StageManager
         exScript = yumbo.GetComponent<Excavator>();
         exObs = yumbo.GetComponent<NavMeshObstacle>();
         // The excavator's NavMeshObstacle starts disabled, so it does not carve the navmesh for
-        // on-foot agents until something turns it back on.
+        // on-foot agents until GoOutYumbo turns it back on.
         exObs.enabled = false;
     }
 
