@@ -74,7 +74,7 @@ public class NoVRSafety5Controller : StageManager
 
 
     /// <summary>
-    /// Unlike the other stages, this one does not set canWorking to false, so the excavator stays
+    /// Like stages 6 to 8, this one does not set canWorking to false, so the excavator stays
     /// operable behind the finish dialog.
     /// </summary>
     void FinishActivity()
