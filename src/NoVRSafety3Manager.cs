@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Stage 3 has two steps: a side-slip accident, then a controlled replay.
+/// Stage 3 has two steps: a side-slip accident, then the solution on foot.
 /// </summary>
 public class NoVRSafety3Manager : StageManager
 {
@@ -37,11 +37,11 @@ public class NoVRSafety3Manager : StageManager
     void Start()
     {
         var sideSlip = new NoVRSafetySim3.SideSlipYumbo(yumbo, rope, sandBagScript, FadeImage);
-        // The sand bag's pose is captured at Start, so the replay can put the bag back where the
+        // The sand bag's pose is captured at Start, so the next step can put the bag back where the
         // scene placed it.
-        var playAgain = new NoVRSafetySim3.ControlHuman(yumbo, yumboCamera, yumboController, humanPlayer, rope, shovel, solutionButton, sandBag, sandBag.transform.position, sandBag.transform.rotation, FadeImage);
+        var controlHuman = new NoVRSafetySim3.ControlHuman(yumbo, yumboCamera, yumboController, humanPlayer, rope, shovel, solutionButton, sandBag, sandBag.transform.position, sandBag.transform.rotation, FadeImage);
         tutorialSteps.Add(sideSlip);
-        tutorialSteps.Add(playAgain);
+        tutorialSteps.Add(controlHuman);
         tutorialSteps[0].OnStart();
 
     }
