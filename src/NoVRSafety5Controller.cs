@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Stage 5: lowering a board fails, the player checks on foot, gets back in, and repeats. The
+/// Stage 5: driving onto a board fails, the player checks on foot, gets back in, and repeats. The
 /// header groups match the order of the steps.
 /// </summary>
 public class NoVRSafety5Controller : StageManager
