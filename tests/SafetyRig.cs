@@ -88,7 +88,7 @@ public static class SafetyRig
         return ex;
     }
 
-    /// <summary>A worker as the stages hold him: tagged Worker, a trigger body, a fall sound and the animator's four bools;
+    /// <summary>A worker as the stages hold him: tagged Worker, a trigger body, a fall sound and the animator's six bools;
     /// the Working state plays one second.</summary>
     public static GameObject Worker(string name, Vector3 pos, params Type[] scripts)
     {
