@@ -431,9 +431,9 @@ static class Program
                 if (o == null || o is UnityEngine.Object u && u == null) throw new HostError("null has no " + name);
                 if (o is IList l && int.TryParse(name, out int i)) { o = i >= 0 && i < l.Count ? l[i] : throw new HostError(name + " is past the end of " + Format(o)); continue; }
                 MemberInfo m = Lookup(o.GetType(), name);
-                AnimatorControllerParameter k = m == null && o is Animator an ? an.parameters.FirstOrDefault(x => x.name == name) : null;
-                o = k == null ? GetValue(m ?? Member(o.GetType(), name), o) : k.type == AnimatorControllerParameterType.Float ? ((Animator)o).GetFloat(name)
-                    : k.type == AnimatorControllerParameterType.Int ? ((Animator)o).GetInteger(name) : (object)((Animator)o).GetBool(name);
+                AnimatorControllerParameter parameter = m == null && o is Animator an ? an.parameters.FirstOrDefault(x => x.name == name) : null;
+                o = parameter == null ? GetValue(m ?? Member(o.GetType(), name), o) : parameter.type == AnimatorControllerParameterType.Float ? ((Animator)o).GetFloat(name)
+                    : parameter.type == AnimatorControllerParameterType.Int ? ((Animator)o).GetInteger(name) : (object)((Animator)o).GetBool(name);
             }
             return o;
         }
@@ -525,9 +525,9 @@ static class Program
             if (s.StartsWith("{") && !typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject)) return Row(s, t);
             if (t == typeof(bool)) return bool.Parse(x);
             if (t == typeof(LayerMask))
-                return (LayerMask)(double.TryParse(x, NumberStyles.Float, Inv, out double k) ? (int)k
+                return (LayerMask)(double.TryParse(x, NumberStyles.Float, Inv, out double number) ? (int)number
                     : x.Split(',').Aggregate(0, (mask, n) => mask | 1 << (LayerMask.NameToLayer(n) is int l && l >= 0 ? l : throw new HostError("no layer " + n))));
-            if (t.IsEnum) return double.TryParse(x, NumberStyles.Float, Inv, out double e) ? Enum.ToObject(t, (long)e) : Enum.Parse(t, x, true);
+            if (t.IsEnum) return double.TryParse(x, NumberStyles.Float, Inv, out double number) ? Enum.ToObject(t, (long)number) : Enum.Parse(t, x, true);
             if (t.IsPrimitive || t == typeof(decimal)) return Convert.ChangeType(Num(x), t, Inv);
             if (typeof(UnityEngine.Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject)) return Asset(x, t);
             float[] v = x.Split(',').Select(p => (float)Num(p)).ToArray();
