@@ -2345,7 +2345,7 @@ public class Excavator : MonoBehaviour
     /// </summary>
     void StartPhysic()
     {
-        physicScript = GetComponent<Rigidbody>();
+        physicBody = GetComponent<Rigidbody>();
     }
 
     /// <summary>
@@ -2357,12 +2357,12 @@ public class Excavator : MonoBehaviour
         {
             // Both branches leave the constraints at None: the freeze in the other branch is
             // overwritten at once.
-            physicScript.constraints = RigidbodyConstraints.None;
+            physicBody.constraints = RigidbodyConstraints.None;
         }
         else
         {
-            physicScript.constraints = RigidbodyConstraints.FreezeRotation;
-            physicScript.constraints = RigidbodyConstraints.None;
+            physicBody.constraints = RigidbodyConstraints.FreezeRotation;
+            physicBody.constraints = RigidbodyConstraints.None;
         }
     }
 
@@ -2398,7 +2398,7 @@ public class Excavator : MonoBehaviour
     #endregion
 
     #region PHYSIC FIELD
-    Rigidbody physicScript;
+    Rigidbody physicBody;
 
     #endregion
 
