@@ -1812,7 +1812,7 @@ public class Excavator : MonoBehaviour
         MotionSmallArm();
         MotionBigArm();
         MotionShovel();
-        MotionRotateShovel();
+        MotionRotateGrapple();
         MotionGraple();
     }
 
@@ -2106,9 +2106,9 @@ public class Excavator : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sets the motion rotate shove.
+	/// Sets the motion rotate grapple.
 	/// </summary>
-	private void MotionRotateShovel()
+	private void MotionRotateGrapple()
 	{
 		
 		if(IsRotatingRightGrapple())
