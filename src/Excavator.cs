@@ -799,18 +799,18 @@ public class Excavator : MonoBehaviour
     bool isPointerUpLeft = true;
     bool isPointerUpRight = true;
 
-    public void GetJoyStickValues(string joystickName, Vector2 _value, bool _isPointerUp)
+    public void GetJoyStickValues(string joystickName, Vector2 inputVector, bool _isPointerUp)
     {
         // The joystick is told apart only by its exact object name. Any other name is ignored and
         // leaves both vectors as they are.
         if(joystickName == "Fixed JoystickLeft")
         {
-            joystickleftVector = _value;
+            joystickleftVector = inputVector;
             isPointerUpLeft = _isPointerUp;
         }
         else if(joystickName == "Fixed JoystickRight")
         {
-            joystickrightVector = _value;
+            joystickrightVector = inputVector;
             isPointerUpRight = _isPointerUp;
         }
     }
