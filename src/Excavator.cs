@@ -905,25 +905,25 @@ public class Excavator : MonoBehaviour
     /// Names that match no case are ignored, and the last value set for a name is kept until it is
     /// set again.
     /// </summary>
-    public void ChangeVirtualKey(string _name, bool _value){
-        switch(_name){
+    public void ChangeVirtualKey(string keyName, bool isPressed){
+        switch(keyName){
             case "virtualL1" : 
-                virtualL1 = _value;
+                virtualL1 = isPressed;
                 break;
             case "virtualR1" :
-                virtualR1 = _value;
+                virtualR1 = isPressed;
                 break;
             case "virtualL2" :
-                virtualL2 = _value;
+                virtualL2 = isPressed;
                 break;
             case "virtualR2" :
-                virtualR2 = _value;
+                virtualR2 = isPressed;
                 break;
             case "RotateLeft" : 
-                virtualGrappleRotateLeft = _value;
+                virtualGrappleRotateLeft = isPressed;
                 break;
             case "RotateRight" :
-                virtualGrappleRotateRight = _value;
+                virtualGrappleRotateRight = isPressed;
                 break;
             default :
                 break;
