@@ -1841,9 +1841,9 @@ public class Excavator : MonoBehaviour
 
 	bool isGrappleStop;
 
-	public void ChangeGrappleStop(bool change)
+	public void ChangeGrappleStop(bool isStop)
 	{
-		isGrappleStop = change;
+		isGrappleStop = isStop;
 	}
 
 	public bool IsGrappleStop()
