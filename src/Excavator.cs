@@ -2265,7 +2265,7 @@ public class Excavator : MonoBehaviour
 	private bool IsClosingShovel()
 	{
 		// The grapple stop blocks only closing. Opening works even while the stop is set.
-		if(isGrappleStop == false && shovelTime > 0 && anim.GetInteger("ShovelPosition") >= 0 && j && canJ)
+		if(!isGrappleStop && shovelTime > 0 && anim.GetInteger("ShovelPosition") >= 0 && j && canJ)
 		{
 			return true;
 		}
@@ -2293,7 +2293,7 @@ public class Excavator : MonoBehaviour
 	{
 		// This checks the ShovelPosition parameter, not a grapple one, so the grapple's limits
 		// follow the shovel's integer.
-		if(isGrappleStop == false && grapleTime > 0 && anim.GetInteger("ShovelPosition") >= 0 && j && canJ)
+		if(!isGrappleStop && grapleTime > 0 && anim.GetInteger("ShovelPosition") >= 0 && j && canJ)
 		{
 			return true;
 		}
@@ -2544,19 +2544,19 @@ public class Excavator : MonoBehaviour
     {
         
         // U and V pick which texture axes scroll. With the values set here, only V scrolls.
-        if(U==true && V==true)
+        if(U && V)
         {
             matL.mainTextureOffset = new Vector2(offsetL, offsetL);
             matR.mainTextureOffset = new Vector2(offsetR, offsetR);
         }
         
-        else if(U==true && V==false)
+        else if(U && !V)
         {
             matL.mainTextureOffset = new Vector2(offsetL, 0);
             matR.mainTextureOffset = new Vector2(offsetR, 0);
         }
         
-        else if(U==false && V==true)
+        else if(!U && V)
         {
             matL.mainTextureOffset = new Vector2(0, offsetL);
             matR.mainTextureOffset = new Vector2(0, offsetR);
