@@ -2472,8 +2472,8 @@ public class Excavator : MonoBehaviour
         {
             isFall = false;
             // This runs only while a sound is still playing with no input and no collision. It
-            // then switches to the idle clip, unless an arm motion finished or a shovel, grapple
-            // or clip 7 sound is playing.
+            // then switches to the idle clip: always after an arm motion, otherwise only when no
+            // shovel, grapple or clip 7 sound is playing.
             if(source.isPlaying && !IsYumboWorking() &&!isCollison)
             {
                 if(isArmMotion)
