@@ -799,18 +799,18 @@ public class Excavator : MonoBehaviour
     bool isPointerUpLeft = true;
     bool isPointerUpRight = true;
 
-    public void GetJoyStickValues(string joystickName, Vector2 _value, bool _isPointerUp)
+    public void GetJoyStickValues(string joystickName, Vector2 inputVector, bool _isPointerUp)
     {
         // The joystick is told apart only by its exact object name. Any other name is ignored and
         // leaves both vectors as they are.
         if(joystickName == "Fixed JoystickLeft")
         {
-            joystickleftVector = _value;
+            joystickleftVector = inputVector;
             isPointerUpLeft = _isPointerUp;
         }
         else if(joystickName == "Fixed JoystickRight")
         {
-            joystickrightVector = _value;
+            joystickrightVector = inputVector;
             isPointerUpRight = _isPointerUp;
         }
     }
@@ -905,25 +905,25 @@ public class Excavator : MonoBehaviour
     /// Names that match no case are ignored, and the last value set for a name is kept until it is
     /// set again.
     /// </summary>
-    public void ChangeVirtualKey(string _name, bool _value){
-        switch(_name){
+    public void ChangeVirtualKey(string keyName, bool isPressed){
+        switch(keyName){
             case "virtualL1" : 
-                virtualL1 = _value;
+                virtualL1 = isPressed;
                 break;
             case "virtualR1" :
-                virtualR1 = _value;
+                virtualR1 = isPressed;
                 break;
             case "virtualL2" :
-                virtualL2 = _value;
+                virtualL2 = isPressed;
                 break;
             case "virtualR2" :
-                virtualR2 = _value;
+                virtualR2 = isPressed;
                 break;
             case "RotateLeft" : 
-                virtualGrappleRotateLeft = _value;
+                virtualGrappleRotateLeft = isPressed;
                 break;
             case "RotateRight" :
-                virtualGrappleRotateRight = _value;
+                virtualGrappleRotateRight = isPressed;
                 break;
             default :
                 break;
@@ -1812,7 +1812,7 @@ public class Excavator : MonoBehaviour
         MotionSmallArm();
         MotionBigArm();
         MotionShovel();
-        MotionRotateShovel();
+        MotionRotateGrapple();
         MotionGraple();
     }
 
@@ -1841,9 +1841,9 @@ public class Excavator : MonoBehaviour
 
 	bool isGrappleStop;
 
-	public void ChangeGrappleStop(bool change)
+	public void ChangeGrappleStop(bool isStop)
 	{
-		isGrappleStop = change;
+		isGrappleStop = isStop;
 	}
 
 	public bool IsGrappleStop()
@@ -2106,9 +2106,9 @@ public class Excavator : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sets the motion rotate shove.
+	/// Sets the motion rotate grapple.
 	/// </summary>
-	private void MotionRotateShovel()
+	private void MotionRotateGrapple()
 	{
 		
 		if(IsRotatingRightGrapple())
@@ -2265,7 +2265,7 @@ public class Excavator : MonoBehaviour
 	private bool IsClosingShovel()
 	{
 		// The grapple stop blocks only closing. Opening works even while the stop is set.
-		if(isGrappleStop == false && shovelTime > 0 && anim.GetInteger("ShovelPosition") >= 0 && j && canJ)
+		if(!isGrappleStop && shovelTime > 0 && anim.GetInteger("ShovelPosition") >= 0 && j && canJ)
 		{
 			return true;
 		}
@@ -2293,7 +2293,7 @@ public class Excavator : MonoBehaviour
 	{
 		// This checks the ShovelPosition parameter, not a grapple one, so the grapple's limits
 		// follow the shovel's integer.
-		if(isGrappleStop == false && grapleTime > 0 && anim.GetInteger("ShovelPosition") >= 0 && j && canJ)
+		if(!isGrappleStop && grapleTime > 0 && anim.GetInteger("ShovelPosition") >= 0 && j && canJ)
 		{
 			return true;
 		}
@@ -2345,7 +2345,7 @@ public class Excavator : MonoBehaviour
     /// </summary>
     void StartPhysic()
     {
-        physicScript = GetComponent<Rigidbody>();
+        physicBody = GetComponent<Rigidbody>();
     }
 
     /// <summary>
@@ -2357,12 +2357,12 @@ public class Excavator : MonoBehaviour
         {
             // Both branches leave the constraints at None: the freeze in the other branch is
             // overwritten at once.
-            physicScript.constraints = RigidbodyConstraints.None;
+            physicBody.constraints = RigidbodyConstraints.None;
         }
         else
         {
-            physicScript.constraints = RigidbodyConstraints.FreezeRotation;
-            physicScript.constraints = RigidbodyConstraints.None;
+            physicBody.constraints = RigidbodyConstraints.FreezeRotation;
+            physicBody.constraints = RigidbodyConstraints.None;
         }
     }
 
@@ -2398,7 +2398,7 @@ public class Excavator : MonoBehaviour
     #endregion
 
     #region PHYSIC FIELD
-    Rigidbody physicScript;
+    Rigidbody physicBody;
 
     #endregion
 
@@ -2472,8 +2472,8 @@ public class Excavator : MonoBehaviour
         {
             isFall = false;
             // This runs only while a sound is still playing with no input and no collision. It
-            // then switches to the idle clip, unless an arm motion finished or a shovel, grapple
-            // or clip 7 sound is playing.
+            // then switches to the idle clip: always after an arm motion, otherwise only when no
+            // shovel, grapple or clip 7 sound is playing.
             if(source.isPlaying && !IsYumboWorking() &&!isCollison)
             {
                 if(isArmMotion)
@@ -2544,19 +2544,19 @@ public class Excavator : MonoBehaviour
     {
         
         // U and V pick which texture axes scroll. With the values set here, only V scrolls.
-        if(U==true && V==true)
+        if(U && V)
         {
             matL.mainTextureOffset = new Vector2(offsetL, offsetL);
             matR.mainTextureOffset = new Vector2(offsetR, offsetR);
         }
         
-        else if(U==true && V==false)
+        else if(U && !V)
         {
             matL.mainTextureOffset = new Vector2(offsetL, 0);
             matR.mainTextureOffset = new Vector2(offsetR, 0);
         }
         
-        else if(U==false && V==true)
+        else if(!U && V)
         {
             matL.mainTextureOffset = new Vector2(0, offsetL);
             matR.mainTextureOffset = new Vector2(0, offsetR);
