@@ -384,7 +384,7 @@ namespace Bulldozer
 
 		private void UpdatePhysic()
 		{
-			CalculateYumboFalling();
+			CalculateDump();
 			ResetPlusTime();
 		}
 
@@ -441,7 +441,7 @@ namespace Bulldozer
 			}
 		}
 
-		private void CalculateYumboFalling()
+		private void CalculateDump()
 		{
 			// wasCalculateDump is never reset. TotalDump therefore rises at most once per
 			// component lifetime, on the first frame with any input, and is saved at once.
