@@ -10,7 +10,7 @@ public class CheckGrappleAction : MonoBehaviour
     public Excavator exScript;
 
     private int numberHandTouch;
-    private int touch1, touch2, touch3, touch;
+    private int touch1, touch2, touch3, handTouchCount;
     private List<string> listObject;
     private List<string> listTouch;
     private int number;
@@ -50,19 +50,19 @@ public class CheckGrappleAction : MonoBehaviour
         }
 
         // Counts how many of the three hands touch something, from 0 to 3.
-        touch = touch1 + touch2 + touch3;
+        handTouchCount = touch1 + touch2 + touch3;
 
         // With two or more objects, two hands are enough to hold; a single object needs all three.
         if (listObject.Count > 1)
         {
-            if (touch > 1)
+            if (handTouchCount > 1)
                 exScript.ChangeGrappleStop(true);
             else
                 exScript.ChangeGrappleStop(false);
         }
         else if (listObject.Count == 1)
         {
-            if (touch == 3)
+            if (handTouchCount == 3)
                 exScript.ChangeGrappleStop(true);
             else
                 exScript.ChangeGrappleStop(false);
@@ -70,7 +70,7 @@ public class CheckGrappleAction : MonoBehaviour
         else
         {
             // With nothing held, it lets go only once every hand is free.
-            if (touch == 0)
+            if (handTouchCount == 0)
             {
                 if (exScript.IsGrappleStop())
                     exScript.ChangeGrappleStop(false);
