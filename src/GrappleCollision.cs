@@ -76,7 +76,7 @@ public class GrappleCollision : MonoBehaviour
 	{
 		// isPlusDrop is reset only when the bar is grabbed again, so each release onto terrain
 		// adds one to totalDrop.
-		if( (isCollisionTerrain == true) && !isPlusDrop && isGrappleOpen )
+		if( isCollisionTerrain && !isPlusDrop && isGrappleOpen )
 		{
 			yumboColliderScript.totalDrop++;
 			isPlusDrop = true;
