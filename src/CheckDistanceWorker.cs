@@ -58,9 +58,9 @@ public class CheckDistanceWorker : MonoBehaviour
 		bool isDetect = false;
 		var positionWorker = gameObject.transform.position;
 		var direction = target.position - gameObject.transform.position;
-		for (float heightIndex = 0; heightIndex <= WORKER_HEIGHT; heightIndex += 0.1f)
+		for (float rayHeight = 0; rayHeight <= WORKER_HEIGHT; rayHeight += 0.1f)
 		{
-			positionWorker.y = gameObject.transform.position.y + heightIndex;
+			positionWorker.y = gameObject.transform.position.y + rayHeight;
 			RaycastHit hit;
 			Ray ray = new Ray(positionWorker, direction);
 

@@ -107,9 +107,9 @@ public class WorkerActivityControl : MonoBehaviour
 		var direction = raycastTarget.position - gameObject.transform.position;
 		// Rays start from the feet and rise in 0.1 steps up to 2 m, each 5 m long on the "Worker"
 		// layer; this worker's own collider is skipped.
-		for (float heightIndex = 0; heightIndex <= WORKER_HEIGHT; heightIndex += 0.1f)
+		for (float rayHeight = 0; rayHeight <= WORKER_HEIGHT; rayHeight += 0.1f)
 		{
-			positionWorker.y = gameObject.transform.position.y + heightIndex;
+			positionWorker.y = gameObject.transform.position.y + rayHeight;
 			RaycastHit hit;
 			Ray ray = new Ray(positionWorker, direction);
 
