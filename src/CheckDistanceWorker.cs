@@ -50,7 +50,7 @@ public class CheckDistanceWorker : MonoBehaviour
 	}	
 
 	/// <summary>
-	/// Casts eleven or more rays at 0.1 steps up to 2 m of height toward target, each 5 m long, on
+	/// Casts twenty rays at 0.1 steps up to 2 m of height toward target, each 5 m long, on
 	/// the "Yumbo" layer; one hit is enough.
 	/// </summary>
 	private bool IsRayCastYumbo()
