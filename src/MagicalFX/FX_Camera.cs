@@ -4,7 +4,7 @@ namespace MagicalFX
 {
     public class FX_Camera : MonoBehaviour
     {
-        Vector3 positionTemp;
+        Vector3 startPosition;
         Vector3 forcePower;
 
         // Use this for initialization
@@ -14,7 +14,7 @@ namespace MagicalFX
             CameraEffect.CameraFX = this;
             // The camera is pinned to this start position, and other movement is overwritten each
             // frame.
-            positionTemp = transform.position;
+            startPosition = transform.position;
         }
 
         public void Shake(Vector3 power)
@@ -27,7 +27,7 @@ namespace MagicalFX
         {
             // The offset decays toward zero at rate 5 per second while oscillating with cos(80·t).
             forcePower = Vector3.Lerp(forcePower, Vector3.zero, Time.deltaTime * 5);
-            transform.position = positionTemp + new Vector3(Mathf.Cos(Time.time * 80) * forcePower.x, Mathf.Cos(Time.time * 80) * forcePower.y, Mathf.Cos(Time.time * 80) * forcePower.z);
+            transform.position = startPosition + new Vector3(Mathf.Cos(Time.time * 80) * forcePower.x, Mathf.Cos(Time.time * 80) * forcePower.y, Mathf.Cos(Time.time * 80) * forcePower.z);
         }
     }
 
