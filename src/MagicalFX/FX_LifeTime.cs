@@ -8,7 +8,7 @@ namespace MagicalFX
         public float LifeTime = 3f;
         public GameObject SpawnAfterDead;
 
-        float timeTemp;
+        float startTime;
 
         // Use this for initialization
         void Start()
@@ -18,13 +18,13 @@ namespace MagicalFX
             if (SpawnAfterDead == null)
                 Destroy(gameObject, LifeTime);
             else
-                timeTemp = Time.time;
+                startTime = Time.time;
         }
 
         // Update is called once per frame
         void Update()
         {
-            if (SpawnAfterDead != null && Time.time > timeTemp + LifeTime)
+            if (SpawnAfterDead != null && Time.time > startTime + LifeTime)
             {
                 Destroy(gameObject);
                 Instantiate(SpawnAfterDead, transform.position, SpawnAfterDead.transform.rotation);
