@@ -28,9 +28,9 @@ public class WorkerSetMove : MonoBehaviour
         if (!workerScript)
             workerScript = gameObject.AddComponent<WorkerController>();
         obstacle = GetComponent<NavMeshObstacle>();
-        // Both targets start at the spawn point, which CacheVariable puts first in the route.
+        // Both targets start at the spawn point, which CacheTargetPositions puts first in the route.
         oldTarget = target = gameObject.transform.position;
-        CacheVariable();
+        CacheTargetPositions();
     }
 
     private void Start()
@@ -104,7 +104,7 @@ public class WorkerSetMove : MonoBehaviour
         }
     }
 
-    private void CacheVariable()
+    private void CacheTargetPositions()
     {
         // Adds the start position as point 0. The targets list is changed in place, so this must
         // run only once.
