@@ -82,19 +82,19 @@ public class CheckGrappleAction : MonoBehaviour
     /// <summary>
     /// Objects are keyed by name, so two objects that share a name count as one.
     /// </summary>
-    public void AddObject(string _value)
+    public void AddObject(string _objectName)
     {
-        if (!CheckExitsIn(listObject, _value))
+        if (!CheckExitsIn(listObject, _objectName))
         {
-            listObject.Add(_value);
+            listObject.Add(_objectName);
         }
     }
 
-    public void RemoveObject(string _value)
+    public void RemoveObject(string _objectName)
     {
-        if (CheckExitsIn(listObject, _value))
+        if (CheckExitsIn(listObject, _objectName))
         {
-            listObject.Remove(_value);
+            listObject.Remove(_objectName);
         }
     }
 
