@@ -74,7 +74,7 @@ public class ConfigControllerSetting : Singleton<ConfigControllerSetting>
     public List<Command> GetDuplicateCommand()
     {
         // Contains compares references, which is what keeps a command from being added twice.
-        List<Command> loopCommand = new List<Command>();
+        List<Command> duplicateCommands = new List<Command>();
         List<Command> listCommand = selectedPattern.listCommand;
         for (var i = 0; i < listCommand.Count; i++)
         {
@@ -84,18 +84,18 @@ public class ConfigControllerSetting : Singleton<ConfigControllerSetting>
                 // buttonType still count as duplicates.
                 if (listCommand[j].buttonKeyCode == listCommand[i].buttonKeyCode)
                 {
-                    if (!loopCommand.Contains(listCommand[i]))
+                    if (!duplicateCommands.Contains(listCommand[i]))
                     {
-                        loopCommand.Add(listCommand[i]);
+                        duplicateCommands.Add(listCommand[i]);
                     }
-                    if (!loopCommand.Contains(listCommand[j]))
+                    if (!duplicateCommands.Contains(listCommand[j]))
                     {
-                        loopCommand.Add(listCommand[j]);
+                        duplicateCommands.Add(listCommand[j]);
                     }
                 }
             }
         }        
-        return loopCommand;
+        return duplicateCommands;
     }
 
     /// <summary>
