@@ -46,7 +46,7 @@ public class ConfigControllerSetting : Singleton<ConfigControllerSetting>
         // keeps its previous value.
         foreach (Pattern pattern in GetListPattern())
         {
-            if (pattern.isActive == true)
+            if (pattern.isActive)
             {
                 selectedPattern = pattern;
             }
