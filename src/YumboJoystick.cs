@@ -14,7 +14,7 @@ public class YumboJoystick : MonoBehaviour
     /// Starts true: until the first touch the machine is told the stick is released.
     /// </summary>
     private bool isPointerUp = true;
-    private string name;
+    private string joystickName;
     private void Awake()
     {
         fixedJoystick = GetComponent<FixedJoystick>();
@@ -37,7 +37,7 @@ public class YumboJoystick : MonoBehaviour
     private void Start()
     {
         // The GameObject name tells GetJoyStickValues which joystick this is.
-        name = gameObject.name;
+        joystickName = gameObject.name;
         Yumbo = GameObject.Find("Yumbo");
         if (Yumbo)
         {
@@ -48,7 +48,7 @@ public class YumboJoystick : MonoBehaviour
     {
         // Sent every frame, release state included, so the machine also sees the zeroed input
         // after release.
-        exScript.GetJoyStickValues(name, fixedJoystick.inputVector, isPointerUp);
+        exScript.GetJoyStickValues(joystickName, fixedJoystick.inputVector, isPointerUp);
     }
     private void OnDrag()
     {
