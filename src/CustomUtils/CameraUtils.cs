@@ -12,7 +12,7 @@ namespace CustomUtils
         public static bool IsInView(Camera camera, GameObject toCheck)
         {
 
-            Vector3 pointOnScreen = GetPointOnScreenOfObject(camera, toCheck); //this gives y and x. z is always 1
+            Vector3 pointOnScreen = GetPointOnScreenOfObject(camera, toCheck); //this gives y and x. z is the depth
 
 
             //Is in front
@@ -40,7 +40,7 @@ namespace CustomUtils
         public static bool IsInView(Camera camera, GameObject toCheck, LayerMask layerMask)
         {
 
-            Vector3 pointOnScreen = GetPointOnScreenOfObject(camera, toCheck); //this gives y and x. z is always 1
+            Vector3 pointOnScreen = GetPointOnScreenOfObject(camera, toCheck); //this gives y and x. z is the depth
 
 
             //Is in front
