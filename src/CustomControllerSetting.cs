@@ -66,7 +66,7 @@ public class CustomControllerSetting : MonoBehaviour
         // Throws when the controller has no pattern list, because GetListPattern returns null.
         foreach (Pattern pattern in listPattern)
         {
-            if (pattern.isActive == true)
+            if (pattern.isActive)
             {
                 foreach (ControllerButtonComponent item in this.listPattern)
                 {
