@@ -216,10 +216,10 @@ public class CustomControllerSetting : MonoBehaviour
         }
     }
 
-    private Color SetAlphaColor(Color color, float alphaIndex)
+    private Color SetAlphaColor(Color color, float alpha)
     {
         Color resultColor = color;
-        resultColor.a = alphaIndex;
+        resultColor.a = alpha;
         return resultColor;
     }
     private void UnRegisterSetting()
