@@ -113,8 +113,7 @@ public class CustomControllerSetting : MonoBehaviour
         {
             txtError.gameObject.SetActive(true);
         }        
-        // Writes back the same list object already held in the dictionary, which keeps the entry
-        // set even when none existed.
+        // Writes back the same list object already held in the dictionary.
         Singleton<ConfigControllerSetting>.Instance.listController[Singleton<ConfigControllerSetting>.Instance.selectedController] = listPattern;
         patternScript.ActiveGuideButton(_pattern);
         commandScript.UpdateCommandPanel(); 
