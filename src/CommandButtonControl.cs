@@ -139,10 +139,10 @@ public class CommandButtonControl : MonoBehaviour
             txt.color = txtColor;
     }
 
-    private Color SetAlphaColor(Color color, float alphaIndex)
+    private Color SetAlphaColor(Color color, float alpha)
     {
         Color newColor = color;
-        newColor.a = alphaIndex;
+        newColor.a = alpha;
         return newColor;
     }
 
