@@ -281,8 +281,7 @@ public class CommandButtonControl : MonoBehaviour
         // throws.
         for (int i = 1; i <= 28; i++)
         {
-            string _axis = "Axis " + i;
-            SetKeyCodeAxis(_axis);
+            SetKeyCodeAxis("Axis " + i);
         }
     }
 
