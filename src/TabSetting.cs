@@ -151,10 +151,10 @@ public class TabSetting : MonoBehaviour {
 		}
 	}
 
-	private Color SetAlphaColor(Color color, float alphaIndex)
+	private Color SetAlphaColor(Color color, float alpha)
 	{
 		Color setColor = color;
-		setColor.a = alphaIndex;
+		setColor.a = alpha;
 		
 		return setColor;
 	}
