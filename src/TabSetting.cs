@@ -39,7 +39,7 @@ public class TabSetting : MonoBehaviour {
 	/// Hides the pattern guide whenever the menu opens on any tab other than Controller.
 	/// </summary>
 	private void OnEnable() {
-		if(ControllerContent.activeInHierarchy == false)
+		if(!ControllerContent.activeInHierarchy)
 		{
 			patternScript.DisablePatternGuide();
 		}
