@@ -29,7 +29,7 @@ public class TabSetting : MonoBehaviour {
 		SoundContent.SetActive(true);
 		LangguageContent.SetActive(false);
 		ControllerContent.SetActive(false);
-		// The Speed tab is optional, so every use of it is null-checked. The switch cases reach it
+		// The Speed tab is optional, so it is null-checked here. The switch cases reach it
 		// only when "Speed" is passed.
 		if(SpeedContent)
 			SpeedContent.SetActive(false);
