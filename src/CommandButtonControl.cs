@@ -139,10 +139,10 @@ public class CommandButtonControl : MonoBehaviour
             txt.color = txtColor;
     }
 
-    private Color SetAlphaColor(Color color, float alphaIndex)
+    private Color SetAlphaColor(Color color, float alpha)
     {
         Color newColor = color;
-        newColor.a = alphaIndex;
+        newColor.a = alpha;
         return newColor;
     }
 
@@ -281,8 +281,7 @@ public class CommandButtonControl : MonoBehaviour
         // throws.
         for (int i = 1; i <= 28; i++)
         {
-            string _axis = "Axis " + i;
-            SetKeyCodeAxis(_axis);
+            SetKeyCodeAxis("Axis " + i);
         }
     }
 

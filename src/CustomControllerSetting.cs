@@ -66,7 +66,7 @@ public class CustomControllerSetting : MonoBehaviour
         // Throws when the controller has no pattern list, because GetListPattern returns null.
         foreach (Pattern pattern in listPattern)
         {
-            if (pattern.isActive == true)
+            if (pattern.isActive)
             {
                 foreach (ControllerButtonComponent item in this.listPattern)
                 {
@@ -113,8 +113,7 @@ public class CustomControllerSetting : MonoBehaviour
         {
             txtError.gameObject.SetActive(true);
         }        
-        // Writes back the same list object already held in the dictionary, which keeps the entry
-        // set even when none existed.
+        // Writes back the same list object already held in the dictionary.
         Singleton<ConfigControllerSetting>.Instance.listController[Singleton<ConfigControllerSetting>.Instance.selectedController] = listPattern;
         patternScript.ActiveGuideButton(_pattern);
         commandScript.UpdateCommandPanel(); 
@@ -216,10 +215,10 @@ public class CustomControllerSetting : MonoBehaviour
         }
     }
 
-    private Color SetAlphaColor(Color color, float alphaIndex)
+    private Color SetAlphaColor(Color color, float alpha)
     {
         Color resultColor = color;
-        resultColor.a = alphaIndex;
+        resultColor.a = alpha;
         return resultColor;
     }
     private void UnRegisterSetting()

@@ -29,7 +29,7 @@ public class TabSetting : MonoBehaviour {
 		SoundContent.SetActive(true);
 		LangguageContent.SetActive(false);
 		ControllerContent.SetActive(false);
-		// The Speed tab is optional, so every use of it is null-checked. The switch cases reach it
+		// The Speed tab is optional, so it is null-checked here. The switch cases reach it
 		// only when "Speed" is passed.
 		if(SpeedContent)
 			SpeedContent.SetActive(false);
@@ -39,7 +39,7 @@ public class TabSetting : MonoBehaviour {
 	/// Hides the pattern guide whenever the menu opens on any tab other than Controller.
 	/// </summary>
 	private void OnEnable() {
-		if(ControllerContent.activeInHierarchy == false)
+		if(!ControllerContent.activeInHierarchy)
 		{
 			patternScript.DisablePatternGuide();
 		}
@@ -151,10 +151,10 @@ public class TabSetting : MonoBehaviour {
 		}
 	}
 
-	private Color SetAlphaColor(Color color, float alphaIndex)
+	private Color SetAlphaColor(Color color, float alpha)
 	{
 		Color setColor = color;
-		setColor.a = alphaIndex;
+		setColor.a = alpha;
 		
 		return setColor;
 	}
